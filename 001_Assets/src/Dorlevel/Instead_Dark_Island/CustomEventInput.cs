@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class CustomEventInput : MonoBehaviour {
+
+	StandaloneInputModule input;
+
+	void Start ()
+	{
+		input = GetComponent<StandaloneInputModule>();
+	}
+}

@@ -1,0 +1,47 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CameraBobbing : MonoBehaviour
+{
+    public float bobSpeed, bobDistance = 1;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        StartCoroutine(Bobbing());
+    }
+
+    IEnumerator Bobbing()
+    {
+        float xMoveAmount = Random.Range(-bobDistance, bobDistance);
+        float zMoveAmount = Random.Range(-bobDistance, bobDistance);
+        Vector3 desiredBobPos = new Vector3(Camera.main.transform.localPosition.x + xMoveAmount,Camera.main.transform.localPosition.y, Camera.main.transform.localPosition.z + zMoveAmount);
+
+        while(Camera.main.transform.localPosition != desiredBobPos)
+        {
+            Camera.main.transform.localPosition = Vector3.MoveTowards(Camera.main.transform.localPosition, desiredBobPos, bobSpeed * Time.deltaTime);
+
+            yield return null;
+        }
+       
+        yield return new WaitForSeconds(0.2f);
+
+        StartCoroutine(ZoomCheck(Camera.main.orthographicSize));
+    }  
+    
+    IEnumerator ZoomCheck(float camSize)
+    {
+        yield return new WaitForSeconds(1);
+
+        if(Camera.main.orthographicSize != camSize)
+        {
+            StartCoroutine(ZoomCheck(Camera.main.orthographicSize));
+        }else
+        {
+            StartCoroutine(Bobbing());
+        }
+    }
+
+   
+}

@@ -1,0 +1,7 @@
+namespace Pewter.Platform.Interfaces
+{
+	public interface IPlatformConfiguration
+	{
+		string GameName { get; set; }
+	}
+}
