@@ -4,7 +4,8 @@ namespace Pewter.Platform.Interfaces
 	{
 		Success,
 		Failure,
-		DataCorrupted
+		DataCorrupted,
+		DataNotFound
 	}
 
 	public class PlatformLoadResult<T> where T : ISaveable<T>

@@ -42,7 +42,7 @@ public class SaveLoad
 		
 		promise.Then(result =>
 		{
-			if (result.Result == LoadResult.Failed)
+			if (result.Result != LoadResult.Success)
 			{
 				Debug.LogWarning(string.Format("Couldn't load the save game called {0}", saveGameName));
 			}

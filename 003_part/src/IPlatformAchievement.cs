@@ -1,0 +1,6 @@
+namespace Pewter.Platform.Interfaces
+{
+	public interface IPlatformAchievement
+	{
+	}
+}
