@@ -1,10 +1,8 @@
 using System;
 using Assets.Scripts.App;
-using InControl;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Pewter.Core.Messaging;
-using Pewter.Core.Hub;
 using Pewter.Core;
 using System.Linq;
 using Pewter.Platform;

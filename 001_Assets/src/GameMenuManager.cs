@@ -2,13 +2,10 @@ using System;
 using System.Collections;
 using Assets.Scripts.App;
 using Assets.Scripts.Scenes;
-using InControl;
 using UnityEngine;
 using Pewter.Core;
-using Pewter.Core.Hub;
 using Pewter.Core.Messaging;
 using Pewter.Platform;
-using tk2dRuntime.TileMap;
 using Zenject;
 
 public class GameMenuManager : MonoBehaviour, IMessageSubscriber

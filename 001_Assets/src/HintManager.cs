@@ -2,9 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.App;
 using Pewter.Core.Messaging;
-using Pewter.Core.Hub;
+using Pewter.Core;
 using System;
-using Assets.Scripts.Util.Extensions;
 using Zenject;
 
 public partial class HintManager : MonoBehaviour, IMessageSubscriber {
@@ -37,13 +36,13 @@ public partial class HintManager : MonoBehaviour, IMessageSubscriber {
 			GameProgress.current = new GameProgress ();
 		}
 
-		MessageBus.Subscribe((int)MessageTypes.LanguageChanged, this);
+		Hub.MessageBus.Subscribe((int)MessageTypes.LanguageChanged, this);
 	}
 
 	public void HandleMessage<T>(int messageType, T data)
 		where T : struct
 	{
-		if ((MessageTypes)messageType == MessageTypes.LanguageChanged) {
+		if (messageType == MessageTypes.LanguageChanged) {
 
 			TranslateTextOnShow ();
 		}
@@ -134,7 +133,7 @@ public partial class HintManager : MonoBehaviour, IMessageSubscriber {
 
 	void OnDestroy(){
 		
-		MessageBus.Unsubscribe((int)MessageTypes.LanguageChanged, this);
+		Hub.MessageBus.Unsubscribe((int)MessageTypes.LanguageChanged, this);
 	}
 
 	void OnEnable ()
@@ -235,7 +234,7 @@ public partial class HintManager : MonoBehaviour, IMessageSubscriber {
 			if (Camera.main.GetComponent<CursorManager> ().FindIfControllerIsBeingUsed ()) {
 				notesButton.GetComponent<Selectable> ().Select ();
 			}
-			Platform.UnlockAchievement(12, null);
+			Hub.Platform.UnlockAchievement(12, null);
 		}
 	}
 

@@ -147,7 +147,7 @@ namespace UnityEngine
             {
                 float len = Length(clip);
                 _time += dt * Mathf.Abs(pitch);
-                if (_time >= len)
+                if (_time >= len - Time.Epsilon)
                 {
                     if (loop && len > 0f) _time %= len;
                     else { _playing = false; _time = 0f; }
@@ -157,7 +157,7 @@ namespace UnityEngine
             for (int i = shots.Count - 1; i >= 0; i--)
             {
                 shots[i] -= dt * Mathf.Abs(pitch);
-                if (shots[i] <= 0f) shots.RemoveAt(i);
+                if (shots[i] <= Time.Epsilon) shots.RemoveAt(i);
             }
         }
     }

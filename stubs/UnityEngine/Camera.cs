@@ -23,7 +23,7 @@ namespace UnityEngine
         {
             get
             {
-                foreach (var go in EngineHost.SceneObjectsSnapshot())
+                foreach (var go in EngineHost.SceneObjects())
                 {
                     if (go._destroyed || go._tag != "MainCamera" || !go.activeInHierarchy) continue;
                     foreach (var c in go._components)

@@ -98,7 +98,7 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : UIBehaviour
     {
-        private static readonly List<EventSystem> _enabled = new List<EventSystem>();
+        private static readonly List<EventSystem> s_enabled = new List<EventSystem>();
         private GameObject _selected;
         private bool _selecting;
 
@@ -107,31 +107,31 @@ namespace UnityEngine.EventSystems
         {
             get
             {
-                for (int i = _enabled.Count - 1; i >= 0; i--)
+                for (int i = s_enabled.Count - 1; i >= 0; i--)
                 {
-                    if (_enabled[i] == null) { _enabled.RemoveAt(i); continue; }
-                    return _enabled[i];
+                    if (s_enabled[i] == null) { s_enabled.RemoveAt(i); continue; }
+                    return s_enabled[i];
                 }
                 return null;
             }
             set
             {
                 if (value == null) return;
-                _enabled.Remove(value);
-                _enabled.Add(value);
+                s_enabled.Remove(value);
+                s_enabled.Add(value);
             }
         }
 
         protected override void OnEnable()
         {
             base.OnEnable();
-            _enabled.Remove(this);
-            _enabled.Add(this);
+            s_enabled.Remove(this);
+            s_enabled.Add(this);
         }
 
         protected override void OnDisable()
         {
-            _enabled.Remove(this);
+            s_enabled.Remove(this);
             base.OnDisable();
         }
 

@@ -255,7 +255,7 @@ namespace UnityEngine
         internal static List<Collider> AllColliders()
         {
             var list = new List<Collider>();
-            foreach (var go in EngineHost.SceneObjectsSnapshot())
+            foreach (var go in EngineHost.SceneObjects())
             {
                 if (go._destroyed || !go.activeInHierarchy) continue;
                 foreach (var comp in go._components)

@@ -20,7 +20,20 @@ namespace UnityEngine.UI
         /// <summary>The transform of the object, as the RectTransform every UI object has.</summary>
         public RectTransform rectTransform
         {
-            get { return transform as RectTransform; }
+            get
+            {
+                var rt = transform as RectTransform;
+                if (rt == null && gameObject != null) rt = gameObject.AddComponent<RectTransform>();
+                return rt;
+            }
+        }
+
+        // As in Unity, an object with a Graphic has a RectTransform: a plain Transform is turned into one
+        // when the graphic wakes, before its own Awake runs.
+        internal override void EngineAwake()
+        {
+            if (gameObject != null && !(transform is RectTransform)) gameObject.AddComponent<RectTransform>();
+            base.EngineAwake();
         }
 
         /// <summary>Sets the extra alpha the graphic is drawn with; the fade is immediate, as nothing is drawn.</summary>

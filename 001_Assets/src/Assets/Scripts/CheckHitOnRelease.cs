@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
 using Pewter.Core.Messaging;
-using Pewter.Core.Hub;
+using Pewter.Core;
 using Assets.Scripts.Utils;
 
 public class CheckHitOnRelease : MonoBehaviour, IMessageSubscriber
@@ -43,7 +43,7 @@ public class CheckHitOnRelease : MonoBehaviour, IMessageSubscriber
   //connects the sound, dialogue, cursor and text box, and sets the lines for the current language
 	void Start ()
   {
-    MessageBus.Subscribe((int)MessageTypes.LanguageChanged, this);
+    Hub.MessageBus.Subscribe((int)MessageTypes.LanguageChanged, this);
     
     sfx = sfxManager.GetComponent<SFXManager>();
     dialogue = dialogueHolder.GetComponent<DialogueAudio>();
@@ -112,7 +112,7 @@ public class CheckHitOnRelease : MonoBehaviour, IMessageSubscriber
 
   void OnDestroy()
   {
-    MessageBus.Unsubscribe((int)MessageTypes.LanguageChanged, this);
+    Hub.MessageBus.Unsubscribe((int)MessageTypes.LanguageChanged, this);
   }
 
   /// <summary>

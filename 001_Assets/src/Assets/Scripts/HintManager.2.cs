@@ -1,5 +1,4 @@
 using Assets.Scripts.App;
-using Assets.Scripts.CutScenes.Stories;
 using Corale.Colore.Core;
 using Pewter;
 using Pewter.Core.Messaging;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using Assets.Scripts.App;
-using Pewter.Core.Hub;
+using Pewter.Core;
 using Pewter.Core.Messaging;
 using UnityEngine;
 using UnityEngine.AI;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Pewter.Core.Messaging;
-using Pewter.Core.Hub;
+using Pewter.Core;
 using Zenject;
 
 using Assets.Scripts.App;
@@ -21,12 +21,12 @@ public class DialogueAudio : MonoBehaviour, IMessageSubscriber
             GameProgress.current = new GameProgress();
         }
         talk.volume = Settings != null ? Settings.DialogueVolume : 0.5f;
-        MessageBus.Subscribe ((int)MessageTypes.DialogueVolumeChanged, this);
+        Hub.MessageBus.Subscribe ((int)MessageTypes.DialogueVolumeChanged, this);
     }
 
     public void OnDestroy()
     {
-        MessageBus.Unsubscribe ((int)MessageTypes.DialogueVolumeChanged, this);
+        Hub.MessageBus.Unsubscribe ((int)MessageTypes.DialogueVolumeChanged, this);
     }
 
 

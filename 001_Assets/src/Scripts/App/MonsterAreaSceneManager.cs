@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.App;
-using Pewter.Core.Hub;
+using Pewter.Core;
 using Pewter.Core.Messaging;
 using UnityEngine;
 using UnityEngine.AI;
@@ -112,7 +112,7 @@ public class MonsterAreaSceneManager : MonoBehaviour, IMessageSubscriber
     //For Message System
     private void Start()
     {
-        MessageBus.Subscribe((int)MessageTypes.LanguageChanged, this);
+        Hub.MessageBus.Subscribe((int)MessageTypes.LanguageChanged, this);
         TranslateText();
         text = textDisplayBox.GetComponent<Text>();
         speak = dialogueHolder.GetComponent<DialogueAudio>();
@@ -125,7 +125,7 @@ public class MonsterAreaSceneManager : MonoBehaviour, IMessageSubscriber
     {
         switch (messageType)
         {
-            case (int)MessageTypes.LanguageChanged:
+            case int _ when messageType == (int)MessageTypes.LanguageChanged:
                 TranslateText();
                 break;
         }
@@ -176,7 +176,7 @@ public class MonsterAreaSceneManager : MonoBehaviour, IMessageSubscriber
     }
     private void OnDestroy()
     {
-        MessageBus.Unsubscribe((int)MessageTypes.LanguageChanged, this);
+        Hub.MessageBus.Unsubscribe((int)MessageTypes.LanguageChanged, this);
     }
 
 	#region COROUTINE'S
@@ -685,7 +685,7 @@ public class MonsterAreaSceneManager : MonoBehaviour, IMessageSubscriber
 
     public void LilyJumped()
     {
-        Platform.UnlockAchievement((int)Achievement.LilyToSaveSynovo, null);
+        Hub.Platform.UnlockAchievement((int)Achievement.LilyToSaveSynovo, null);
         GameProgress.current.goingAfterMerr = true;
         levelLoader.GetComponent<BigWorldLevelLoader>().FadeOutAndLoadLevel();
 

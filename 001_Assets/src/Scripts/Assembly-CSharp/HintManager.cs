@@ -1,5 +1,4 @@
 using Assets.Scripts.App;
-using Assets.Scripts.Game.Scenes;
 using Pewter.Core.Messaging;
 using UnityEngine;
 using Zenject;
@@ -9,7 +8,6 @@ using Zenject;
 /// </summary>
 public partial class HintManager : MonoBehaviour, IMessageSubscriber
 {
-    [Inject] private GameSettings _settings;
     /// <summary>
     /// Update the hint text when in the lab.
     /// </summary>

@@ -1,6 +1,4 @@
-using Assets.Scripts.ObjectScripts;
 using Assets.Scripts.App;
-using Assets.Scripts.Messaging;
 using UnityEngine;
 using Pewter.Core.Messaging;
 using UnityEngine.SceneManagement;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Random = System.Random;
 
+namespace Trials.Cave {
 public class Button : MonoBehaviour
 {
 	public bool Glowing;
@@ -50,4 +51,5 @@ public class Button : MonoBehaviour
 
 	}
 
+}
 }

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Assets.Scripts.Core.ModalWindow;
-using Assets.Scripts.Core.IAP;
 using Assets.Scripts.Utils;
 using Zenject;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Pewter.Core.Hub;
+using Pewter.Core;
 using System.Linq;
 
 public class BulbCounter : MonoBehaviour

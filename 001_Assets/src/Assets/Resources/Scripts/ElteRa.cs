@@ -4,7 +4,7 @@ using System.Collections;
 using UnityEngine.UI;
 using Assets.Scripts.App;
 using Pewter.Core.Messaging;
-using Pewter.Core.Hub;
+using Pewter.Core;
 using Zenject;
 using Assets.Scripts.Utils;
 
@@ -65,7 +65,7 @@ public class ElteRa : MonoBehaviour, IMessageSubscriber
 	
 	void Start ()
 	{
-		MessageBus.Subscribe((int)MessageTypes.LanguageChanged, this);
+		Hub.MessageBus.Subscribe((int)MessageTypes.LanguageChanged, this);
 		TranslateText();
 
 		speakAudio = dialogueHolder.GetComponent<DialogueAudio>();
@@ -130,7 +130,7 @@ public class ElteRa : MonoBehaviour, IMessageSubscriber
 
 	private void OnDestroy()
 	{
-		MessageBus.Unsubscribe((int)Assets.Scripts.App.MessageTypes.LanguageChanged, this);
+		Hub.MessageBus.Unsubscribe((int)Assets.Scripts.App.MessageTypes.LanguageChanged, this);
 	}
 
 	void Update ()
@@ -286,7 +286,7 @@ public class ElteRa : MonoBehaviour, IMessageSubscriber
 
 	public void GnomeSmashed()
 	{
-		Platform.UnlockAchievement(15, null);
+		Hub.Platform.UnlockAchievement(15, null);
 		CursorManager cursor = Camera.main.GetComponent<CursorManager>();
 		cursor.ShowHotSpots();
 		GameProgress.current.gnomeBroken = true;

@@ -3,7 +3,7 @@ using System.Collections;
 using UnityEngine.UI;
 using Assets.Scripts.App;
 using Pewter.Core.Messaging;
-using Pewter.Core.Hub;
+using Pewter.Core;
 using Zenject;
 
 public class FrontGardenSceneManager : MonoBehaviour, IMessageSubscriber
@@ -157,13 +157,13 @@ public class FrontGardenSceneManager : MonoBehaviour, IMessageSubscriber
 			pathAfterCrystal.SetActive(true);
 		}
 
-		MessageBus.Subscribe((int)MessageTypes.LanguageChanged, this);
+		Hub.MessageBus.Subscribe((int)MessageTypes.LanguageChanged, this);
 		TranslateText();
 	}
 
 	public void OnDestroy()
 	{
-		MessageBus.Unsubscribe((int)MessageTypes.LanguageChanged, this);
+		Hub.MessageBus.Unsubscribe((int)MessageTypes.LanguageChanged, this);
 	}
 
 	public void HandleMessage<T>(int messageType, T data) where T : struct

@@ -7,7 +7,6 @@ using Pewter.Core.Messaging;
 using UnityEngine.EventSystems;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.Data;
 using Assets.Scripts.Utils;
 using Zenject;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Pewter.Core;
 using Assets.Scripts.Utils;
-using Assets.Scripts.Data;
 using Zenject;
 
 namespace Assets.Scripts.App

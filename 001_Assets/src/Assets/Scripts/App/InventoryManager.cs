@@ -7,10 +7,8 @@ using System.Linq;
 using Assets.Scripts;
 using Assets.Scripts.App;
 using Assets.Scripts.Utils;
-using MessageType = Pewter.Core.Messaging.MessageType;
 using Pewter.Core;
 using Pewter.Core.Messaging;
-using UnityEngine.SocialPlatforms;
 using Zenject;
 
 public class InventoryManager : MonoBehaviour, IMessageSubscriber

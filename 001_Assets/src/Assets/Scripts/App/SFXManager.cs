@@ -6,6 +6,13 @@ using Zenject;
 
 public class SFXManager : MonoBehaviour, IMessageSubscriber
 {
+	// Indices into clips for DougalBoneWaiting; the scene's clip array is not in the code, so they follow the order of use.
+	public enum weaponSFX
+	{
+		HitWithBone,
+		LilyFallenInWall
+	}
+
 	[Inject] public GameSettings Settings { get; set; }
 	
     public AudioClip[] clips;

@@ -1,6 +1,6 @@
 using System;
 using Assets.Scripts.App;
-using Pewter.Core.Hub;
+using Pewter.Core;
 using Pewter.Core.Messaging;
 using UnityEngine;
 using Zenject;
@@ -41,9 +41,9 @@ public class SettingsBasedVolumeAdjuster : MonoBehaviour, IMessageSubscriber
 			source.volume = Settings == null ? 0.5f : Settings.MusicVolume;
 		}
 
-		MessageBus.Subscribe((int) MessageTypes.SfxVolumeChanged, this);
-		MessageBus.Subscribe((int) MessageTypes.DialogueVolumeChanged, this);
-		MessageBus.Subscribe((int) MessageTypes.MusicVolumeChanged, this);
+		Hub.MessageBus.Subscribe((int) MessageTypes.SfxVolumeChanged, this);
+		Hub.MessageBus.Subscribe((int) MessageTypes.DialogueVolumeChanged, this);
+		Hub.MessageBus.Subscribe((int) MessageTypes.MusicVolumeChanged, this);
 
 		if (turnOffAfterSetUp)
 		{
@@ -53,9 +53,9 @@ public class SettingsBasedVolumeAdjuster : MonoBehaviour, IMessageSubscriber
 
 	public void OnDestroy()
 	{
-		MessageBus.Unsubscribe((int) MessageTypes.SfxVolumeChanged, this);
-		MessageBus.Unsubscribe((int) MessageTypes.DialogueVolumeChanged, this);
-		MessageBus.Unsubscribe((int) MessageTypes.MusicVolumeChanged, this);
+		Hub.MessageBus.Unsubscribe((int) MessageTypes.SfxVolumeChanged, this);
+		Hub.MessageBus.Unsubscribe((int) MessageTypes.DialogueVolumeChanged, this);
+		Hub.MessageBus.Unsubscribe((int) MessageTypes.MusicVolumeChanged, this);
 	}
 
 	public void HandleMessage<T>(int messageType, T data) where T : struct

@@ -1,6 +1,6 @@
 using System.Collections;
 using Assets.Scripts.App;
-using Pewter.Core.Hub;
+using Pewter.Core;
 using Pewter.Core.Messaging;
 using UnityEngine;
 using UnityEngine.UI;
@@ -35,7 +35,7 @@ public class ShedLilySceneManager : MonoBehaviour, IMessageSubscriber
     void Start() 
 	{
 		Cursor.visible = false;
-		MessageBus.Subscribe((int)MessageTypes.LanguageChanged,this);
+		Hub.MessageBus.Subscribe((int)MessageTypes.LanguageChanged,this);
 		TranslateText();
 		text = textDisplayBox.GetComponent<Text>();
 		if (GameProgress.current == null)
@@ -90,7 +90,7 @@ public class ShedLilySceneManager : MonoBehaviour, IMessageSubscriber
 	
 	public void OnDestroy()
 	{
-		MessageBus.Unsubscribe((int)MessageTypes.LanguageChanged,this);
+		Hub.MessageBus.Unsubscribe((int)MessageTypes.LanguageChanged,this);
 	}
 
 	private static void __Compile()

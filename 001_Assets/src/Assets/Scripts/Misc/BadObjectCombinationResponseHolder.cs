@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Pewter.Core;
 using Pewter.Core.Messaging;
-using Assets.Scripts.UI;
 using Assets.Scripts.App;
 using Zenject;
 using Assets.Scripts.Utils;

@@ -3,7 +3,6 @@ using System.Collections;
 using Pewter.Core;
 using Pewter.Core.Messaging;
 using Assets.Scripts.App;
-using Assets.Scripts.Platform.Interfaces;
 using Zenject;
 using UnityEngine.UI;
 using UnityEngine.AI;

@@ -1,13 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.App;
-using Assets.Scripts.IntegratedUxManager;
-using Assets.Scripts.IntegratedUxManager.Assets.Scripts.IntegratedUxManager;
 using Pewter.Core;
-using Pewter.Core.Actor;
-using Pewter.Core.CommandInput.Actions;
 using Pewter.Core.Messaging;
-using App = Assets.Scripts.App.App;
 using Pewter;
 
 public partial class HintManager : MonoBehaviour, IMessageSubscriber

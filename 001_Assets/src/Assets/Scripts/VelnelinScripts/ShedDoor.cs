@@ -1,7 +1,7 @@
 using System;
 using Assets.Scripts.App;
 using Assets.Scripts.Utils;
-using Pewter.Core.Hub;
+using Pewter.Core;
 using Pewter.Core.Messaging;
 using UnityEngine;
 using UnityEngine.UI;
@@ -62,7 +62,7 @@ public class ShedDoor : MonoBehaviour, IMessageSubscriber
 		{
 			locked = true;
 		}
-		MessageBus.Subscribe((int)MessageTypes.LanguageChanged,this);
+		Hub.MessageBus.Subscribe((int)MessageTypes.LanguageChanged,this);
 		TranslateText();
 	}
 	private static void __Compile()
@@ -108,7 +108,7 @@ public class ShedDoor : MonoBehaviour, IMessageSubscriber
 
 	public void OnDestroy()
 	{
-		MessageBus.Unsubscribe((int)MessageTypes.LanguageChanged,this);
+		Hub.MessageBus.Unsubscribe((int)MessageTypes.LanguageChanged,this);
 	}
 
 	void OnLevelWasLoaded()

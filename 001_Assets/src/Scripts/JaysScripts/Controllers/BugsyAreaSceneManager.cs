@@ -1,9 +1,5 @@
 using Assets.Scripts.App;
-using Assets.Scripts.JaysScripts;
-using Assets.Scripts.JaysScripts.DialogueStuff;
-using Assets.Scripts.JaysScripts.Save_Related;
-using Assets.Scripts.PersonalScripts.FoldersToOrganise.IndividualStageControllers;
-using Pewter.Core.Hub;
+using Pewter.Core;
 using Pewter.Core.Messaging;
 using UnityEngine;
 using System.Collections;
@@ -128,7 +124,7 @@ public class BugsyAreaSceneManager : MonoBehaviour, IMessageSubscriber
         text = textDisplayBox.GetComponent<UnityEngine.UI.Text>();
         Cursor.visible = false;
 
-        MessageBus.Subscribe((int)MessageTypes.LanguageChanged, this); // Update localized text when language is changed.
+        Hub.MessageBus.Subscribe((int)MessageTypes.LanguageChanged, this); // Update localized text when language is changed.
         TranslateText(); // Initial text localization.
 
         text = textDisplayBox.GetComponent<UnityEngine.UI.Text>();
@@ -298,13 +294,13 @@ public class BugsyAreaSceneManager : MonoBehaviour, IMessageSubscriber
 
     void OnDestroy()
     {
-        MessageBus.Unsubscribe((int)MessageTypes.LanguageChanged, this);
+        Hub.MessageBus.Unsubscribe((int)MessageTypes.LanguageChanged, this);
     }
 
     //end of game
     public void LeftInThePlant()
     {
-        Platform.UnlockAchievement(10, null);
+        Hub.Platform.UnlockAchievement(10, null);
         //load new level
         BigWorldLevelLoader level = finishedLevelLoader.GetComponent<BigWorldLevelLoader>();
         level.FadeOutAndLoadLevel();

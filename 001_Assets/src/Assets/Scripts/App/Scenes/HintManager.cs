@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Pewter.Core.Messaging;
-using Pewter.Input.TouchInput;
 using Zenject;
 using Assets.Scripts.App;
 using Corale.Colore.Core;

@@ -1,6 +1,5 @@
 using System.Collections;
 using Assets.Scripts.App;
-using Assets.Scripts.Game.Control;
 using Assets.Scripts.Utils;
 using Pewter.Core;
 using Pewter.Core.Messaging;

@@ -4,7 +4,6 @@ using Assets.Scripts.App;
 using Corale.Colore.Core;
 using Pewter.Core;
 using Pewter.Core.Messaging;
-using Pewter.Core.Utils;
 using Zenject;
 using UnityEngine;
 using UnityEngine.UI;

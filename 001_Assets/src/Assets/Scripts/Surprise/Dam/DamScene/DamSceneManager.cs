@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using Pewter.Core.Messaging;
-using Pewter.Core.Hub;
+using Pewter.Core;
 using Assets.Scripts.App;
 using Zenject;
 
@@ -11,7 +11,7 @@ public class DamSceneManager :  MonoBehaviour, IMessageSubscriber
     private void Start()
     {
         // Observe for any change in language
-        MessageBus.Subscribe(
+        Hub.MessageBus.Subscribe(
             (int)MessageTypes.LanguageChanged,
             this);
 
@@ -78,7 +78,7 @@ public class DamSceneManager :  MonoBehaviour, IMessageSubscriber
     // Destroy
     void OnDestroy()
     {
-        MessageBus.Unsubscribe(
+        Hub.MessageBus.Unsubscribe(
             (int)MessageTypes.LanguageChanged,
             this);
     }

@@ -1,0 +1,6 @@
+using UnityEngine.EventSystems;
+
+// The input module that PauseMenuOpener and ModalDialogue add to the EventSystems they create.
+public class CustomStandaloneInputModule : StandaloneInputModule
+{
+}

@@ -1,0 +1,7 @@
+namespace Assets.Scripts.App
+{
+	public static class GameSettingsContainer
+	{
+		public static GameSettings Settings;
+	}
+}

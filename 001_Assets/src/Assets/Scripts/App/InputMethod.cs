@@ -1,0 +1,9 @@
+namespace Assets.Scripts.App
+{
+	public enum InputMethod
+	{
+		Gamepad,
+		MouseAndKeyboard,
+		Mouse
+	}
+}
