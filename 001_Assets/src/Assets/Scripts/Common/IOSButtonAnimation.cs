@@ -9,6 +9,7 @@ public class IOSButtonAnimation : MonoBehaviour
 
     private void OnEnable()
     {
+        StartCoroutine(Animate());
     }
 
     private IEnumerator Animate()

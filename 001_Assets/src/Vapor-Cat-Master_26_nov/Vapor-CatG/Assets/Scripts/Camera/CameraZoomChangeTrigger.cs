@@ -111,6 +111,7 @@ public class CameraZoomChangeTrigger : MonoBehaviour {
         {
             SynovoBigWorldMovement bigWorld = player.GetComponent<SynovoBigWorldMovement>();
             bigWorld.SetDistinationWithoutRay(desiredWalkToPosition);
+            this.player = player;
             clickedOn = true;
         }
 
