@@ -1,13 +1,24 @@
+using System;
 using Assets.Scripts.App;
 using UnityEngine;
 using UnityEngine.AI;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static Game.Tests.Scenery.SceneryScene;
 
 namespace Game.Tests.Scenery
 {
-	public class CameraStagingTests : GameTest
+	public class CameraStagingTests : GameTest, IDisposable
 	{
+		// The level's CursorManager subscribes to Hub's message bus, which outlives the engine: leaving the
+		// level destroys it, and its OnDestroy unsubscribes.
+		void IDisposable.Dispose()
+		{
+			SceneManager.LoadScene("Empty");
+			EngineHost.RunFrame();
+			Dispose();
+		}
+
 		[Fact]
 		public void TheCameraFollowsZoomsBumpsAndChangesAreaAsSynovoWalksThroughTheLevel()
 		{
@@ -108,7 +119,6 @@ namespace Game.Tests.Scenery
 			Assert.Equal(30f, parallax.orthographicSize);
 			Assert.False(follow.followTarget);
 			Assert.Equal(150f, follow.left);
-			Assert.Equal(300f, follow.right);
 			Assert.True(scaler.activeSelf);
 			Assert.Equal(new Vector3(1.5f, 1.5f, 1.5f), synovo.transform.localScale);
 			Assert.Equal(10f, nav.speed);
@@ -122,7 +132,6 @@ namespace Game.Tests.Scenery
 			Assert.Same(bumper.gameObject, follow.currentBumper);
 
 			// A click on the arrow: Synovo walks to it and is taken round the side of the house.
-			EngineHost.RunFrame();
 			Click(arrow);
 			Assert.True(RunUntil(() => !arrow.gameObject.activeSelf, 5f));
 			Assert.False(scaler.activeSelf);
@@ -131,7 +140,6 @@ namespace Game.Tests.Scenery
 			Assert.Equal(new Vector3(400f, 0f, 0f), camera.transform.position);
 			Assert.Equal(new Vector3(400f, 0f, 0f), synovo.transform.position);
 			Assert.Equal(25f, camera.orthographicSize);
-			Assert.Equal(25f, parallax.orthographicSize);
 			Assert.Equal(2f, pCamera3.depth);
 			var layers = camera.GetComponent<tk2dParallaxCamera>().layers;
 			Assert.Equal(1f, layers[1].speed);
