@@ -98,6 +98,11 @@ namespace UnityEngine
         /// registered scenes, log and settings back to their defaults, Random reseeded with 0.</summary>
         public static void Reset()
         {
+            // As when a player quits: every object is destroyed, with its OnDisable and OnDestroy.
+            foreach (var go in s_objects.ToArray())
+            {
+                if (!go._destroyed) DestroyNow(go);
+            }
             foreach (var go in s_objects)
             {
                 go._destroyed = true;

@@ -8,17 +8,8 @@ using static Game.Tests.Scenery.SceneryScene;
 
 namespace Game.Tests.Scenery
 {
-	public class CameraStagingTests : GameTest, IDisposable
+	public class CameraStagingTests : GameTest
 	{
-		// The level's CursorManager subscribes to Hub's message bus, which outlives the engine: leaving the
-		// level destroys it, and its OnDestroy unsubscribes.
-		void IDisposable.Dispose()
-		{
-			SceneManager.LoadScene("Empty");
-			EngineHost.RunFrame();
-			Dispose();
-		}
-
 		[Fact]
 		public void TheCameraFollowsZoomsBumpsAndChangesAreaAsSynovoWalksThroughTheLevel()
 		{
