@@ -1,18 +1,10 @@
-using System.Collections;
-using Assets.Scripts.Utils;
 using UnityEngine;
-using Zenject;
 
 // The shrine's dial panel. Synovo walks over and the camera goes to the panel with the back button shown, as
 // ArthurMachine does for Arthur's machine; CameraInputChecker's "BackButton" (and Mouse1 or "B", as in
 // ArthurRoomMachinePuzzle) calls FreePlayer to come back.
-public class DialPanel : MonoBehaviour
+public class DialPanel : WalkOverTo
 {
-	public bool clickedOn;
-	public bool tooLateToCancel;
-	public GameObject player;
-	public Vector3 desiredPlayerLocation;
-
 	public Vector3 panelCameraPosition;
 	public GameObject backButton;
 	public int JoyStickMin;
@@ -22,59 +14,27 @@ public class DialPanel : MonoBehaviour
 	private bool lookingAtPanel;
 	private Vector3 returnCameraPosition;
 	private bool cameraWasFollowing;
-	private CursorManager cursor;
-	private RaycastHit hit;
 
-	[Inject]
-	private InputWrapper _inputWrapper;
-
-	void Start()
+	protected override void Update()
 	{
-		cursor = Camera.main.GetComponent<CursorManager>();
-	}
-
-	void Update()
-	{
-		if (lookingAtPanel)
+		if (!lookingAtPanel)
 		{
-			clickedOn = false;
-			if (_inputWrapper.GetKeyUp(KeyCode.Mouse1) || Input.GetButtonUp("B"))
-			{
-				FreePlayer();
-			}
+			base.Update();
 			return;
 		}
-
-		if (!clickedOn)
+		clickedOn = false;
+		if (_inputWrapper.GetKeyUp(KeyCode.Mouse1) || Input.GetButtonUp("B"))
 		{
-			return;
-		}
-
-		if (!tooLateToCancel && Vector3.Distance(player.transform.position, desiredPlayerLocation) <= 20.0f)
-		{
-			tooLateToCancel = true;
-			CameraInputChecker checker = Camera.main.GetComponent<CameraInputChecker>();
-			checker.FreezePlayerInput();
-			checker.SetPlayerDestination(desiredPlayerLocation);
-		}
-
-		CheckPlayerClicks();
-
-		if (clickedOn && Vector3.Distance(player.transform.position, desiredPlayerLocation) <= 5.0f)
-		{
-			player.transform.position = desiredPlayerLocation;
-			clickedOn = false;
-			tooLateToCancel = false;
-			LookAtPanel();
+			FreePlayer();
 		}
 	}
 
-	void LookAtPanel()
+	protected override void Arrived()
 	{
 		lookingAtPanel = true;
 
 		CameraInputChecker checker = Camera.main.GetComponent<CameraInputChecker>();
-		ControllerMovement move = player.GetComponent<ControllerMovement>();
+		ControllerMovement move = myPlayer.GetComponent<ControllerMovement>();
 		if (cursor.FindIfControllerIsBeingUsed())
 		{
 			move.autoAnimate = false;
@@ -117,54 +77,17 @@ public class DialPanel : MonoBehaviour
 		Camera.main.transform.position = returnCameraPosition;
 		Camera.main.GetComponent<CameraFollow>().followTarget = cameraWasFollowing;
 
-		CameraInputChecker checker = Camera.main.GetComponent<CameraInputChecker>();
-		ControllerMovement move = player.GetComponent<ControllerMovement>();
+		ControllerMovement move = myPlayer.GetComponent<ControllerMovement>();
 		move.firstPersonMode = false;
+		move.enabled = true;
+		base.FreePlayer(inputPopUp);
 		if (cursor.FindIfControllerIsBeingUsed())
 		{
-			move.inputFrozen = false;
-			move.enabled = true;
-			move.nav.ResetPath();
 			cursor.enabled = false;
-			if (inputPopUp)
-			{
-				inputPopUp.GetComponent<InputPopUp>().Restore();
-			}
 		}
 		else
 		{
-			checker.UnFreezePlayer();
-			checker.UnFreezePlayerInput();
-			checker.enabled = true;
-			cursor.HideCursor = false;
 			cursor.SetToNormal();
 		}
-		cursor.ShowInventoryY(true);
-	}
-
-	void CheckPlayerClicks()
-	{
-		Ray ray;
-		if (cursor.FindIfControllerIsBeingUsed())
-		{
-			Vector2 screenPosition = Camera.main.WorldToScreenPoint(cursor.joystickInput.position);
-			ray = Camera.main.ScreenPointToRay(screenPosition);
-		}
-		else
-		{
-			ray = Camera.main.ScreenPointToRay(_inputWrapper.GetMousePosition());
-		}
-
-		if (Physics.Raycast(ray, out hit, 1000.0f) && _inputWrapper.GetKey(KeyCode.Mouse0) && hit.transform.gameObject != gameObject && !tooLateToCancel)
-		{
-			clickedOn = false;
-			StartCoroutine(ResetPlayer());
-		}
-	}
-
-	IEnumerator ResetPlayer()
-	{
-		yield return new WaitForSeconds(0.1f);
-		player.GetComponent<UnityEngine.AI.NavMeshAgent>().ResetPath();
 	}
 }

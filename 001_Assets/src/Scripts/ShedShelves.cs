@@ -1,18 +1,12 @@
 using System.Collections;
 using Assets.Scripts;
-using Assets.Scripts.Utils;
 using UnityEngine;
-using Zenject;
 
 // The shelves with the puzzle box on top (tag "BoxOnShelf"). Climbing their steps breaks them (brokeShelves, after which
 // HouseSceneManager lets the stool be picked up); with the stool Synovo climbs, falls and the box falls to the floor.
-public class ShedShelves : MonoBehaviour
+public class ShedShelves : WalkOverTo
 {
-	public bool clickedOn;
-	public bool tooLateToCancel;
 	public bool stepsBroken;
-	public GameObject player;
-	public Vector3 desiredPlayerLocation;
 
 	public string climbAnimation;
 	public float climbTime = 2.0f;
@@ -28,15 +22,10 @@ public class ShedShelves : MonoBehaviour
 
 	private bool usingStool;
 	private bool interactedWith;
-	private CursorManager cursor;
-	private RaycastHit hit;
 
-	[Inject]
-	private InputWrapper _inputWrapper;
-
-	void Start()
+	protected override void Start()
 	{
-		cursor = Camera.main.GetComponent<CursorManager>();
+		base.Start();
 		if (GameProgress.current == null)
 		{
 			GameProgress.current = new GameProgress();
@@ -65,7 +54,7 @@ public class ShedShelves : MonoBehaviour
 		clickedOn = true;
 		if (cursor.FindIfControllerIsBeingUsed())
 		{
-			player.GetComponent<ControllerMovement>().SetCustomDestination(desiredPlayerLocation);
+			myPlayer.GetComponent<ControllerMovement>().SetCustomDestination(desiredPlayerLocation);
 		}
 	}
 
@@ -79,38 +68,17 @@ public class ShedShelves : MonoBehaviour
 		clickedOn = true;
 	}
 
-	void Update()
+	protected override void Arrived()
 	{
-		if (!clickedOn || interactedWith)
+		interactedWith = true;
+		FreezePlayer();
+		if (usingStool)
 		{
-			return;
+			ClimbWithStool();
 		}
-
-		if (!tooLateToCancel && Vector3.Distance(player.transform.position, desiredPlayerLocation) <= 20.0f)
+		else
 		{
-			tooLateToCancel = true;
-			CameraInputChecker checker = Camera.main.GetComponent<CameraInputChecker>();
-			checker.FreezePlayerInput();
-			checker.SetPlayerDestination(desiredPlayerLocation);
-		}
-
-		CheckPlayerClicks();
-
-		if (clickedOn && Vector3.Distance(player.transform.position, desiredPlayerLocation) <= 5.0f)
-		{
-			player.transform.position = desiredPlayerLocation;
-			clickedOn = false;
-			interactedWith = true;
-			FreezePlayer();
-
-			if (usingStool)
-			{
-				ClimbWithStool();
-			}
-			else
-			{
-				StartCoroutine(BreakSteps());
-			}
+			StartCoroutine(BreakSteps());
 		}
 	}
 
@@ -129,7 +97,7 @@ public class ShedShelves : MonoBehaviour
 		yield return new WaitForSeconds(climbTime);
 
 		shelfBreakDescriber.SetActive(true);
-		FreePlayer();
+		Release();
 	}
 
 	void ClimbWithStool()
@@ -139,7 +107,7 @@ public class ShedShelves : MonoBehaviour
 		GameProgress.current.puzzleOnFloor = true;
 		cursor.EmptyCurrentSlot();
 
-		player.SetActive(false);
+		myPlayer.SetActive(false);
 		stoolAnimation.SetActive(true);
 		tk2dSpriteAnimator anim = stoolAnimation.GetComponent<tk2dSpriteAnimator>();
 		anim.AnimationCompleted = HitCompleteDelegate;
@@ -157,83 +125,15 @@ public class ShedShelves : MonoBehaviour
 		}
 
 		stoolAnimation.SetActive(false);
-		player.SetActive(true);
+		myPlayer.SetActive(true);
 		puzzleOnShelf.SetActive(false);
 		puzzleOnFloor.SetActive(true);
-		FreePlayer();
+		Release();
 	}
 
-	void FreezePlayer()
+	void Release()
 	{
-		CameraInputChecker checker = Camera.main.GetComponent<CameraInputChecker>();
-		if (cursor.FindIfControllerIsBeingUsed())
-		{
-			ControllerMovement move = player.GetComponent<ControllerMovement>();
-			move.inputFrozen = true;
-			move.autoAnimate = false;
-		}
-		else
-		{
-			checker.FreezePlayerInput();
-			checker.FreezePlayer();
-		}
-		cursor.HideCursor = true;
-		cursor.HideHotSpots();
-		cursor.HideInventoryY(true);
-	}
-
-	void FreePlayer()
-	{
-		CameraInputChecker checker = Camera.main.GetComponent<CameraInputChecker>();
-		if (cursor.FindIfControllerIsBeingUsed())
-		{
-			ControllerMovement move = player.GetComponent<ControllerMovement>();
-			move.inputFrozen = false;
-			move.autoAnimate = false;
-			move.nav.ResetPath();
-			if (inputPopUp)
-			{
-				inputPopUp.GetComponent<InputPopUp>().Restore();
-			}
-		}
-		else
-		{
-			checker.UnFreezePlayer();
-			checker.UnFreezePlayerInput();
-			checker.ReturnAnimationControl();
-			checker.enabled = true;
-			cursor.HideCursor = false;
-			cursor.ShowHotSpots();
-		}
-		cursor.ShowInventoryY(true);
-
-		tooLateToCancel = false;
+		FreePlayer(inputPopUp);
 		interactedWith = false;
-	}
-
-	void CheckPlayerClicks()
-	{
-		Ray ray;
-		if (cursor.FindIfControllerIsBeingUsed())
-		{
-			Vector2 screenPosition = Camera.main.WorldToScreenPoint(cursor.joystickInput.position);
-			ray = Camera.main.ScreenPointToRay(screenPosition);
-		}
-		else
-		{
-			ray = Camera.main.ScreenPointToRay(_inputWrapper.GetMousePosition());
-		}
-
-		if (Physics.Raycast(ray, out hit, 1000.0f) && _inputWrapper.GetKey(KeyCode.Mouse0) && hit.transform.gameObject != gameObject && !tooLateToCancel)
-		{
-			clickedOn = false;
-			StartCoroutine(ResetPlayer());
-		}
-	}
-
-	IEnumerator ResetPlayer()
-	{
-		yield return new WaitForSeconds(0.1f);
-		player.GetComponent<UnityEngine.AI.NavMeshAgent>().ResetPath();
 	}
 }

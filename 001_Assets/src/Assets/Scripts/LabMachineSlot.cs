@@ -1,56 +1,14 @@
 using System.Collections;
 using Assets.Scripts;
-using Assets.Scripts.Utils;
 using UnityEngine;
-using UnityEngine.AI;
-using Zenject;
 
 // "LabSlotOrange" or "LabSlotBlue": the PowerGlobe goes in here; with it in place the slot's ItemPickUp takes it back.
-public class LabMachineSlot : MonoBehaviour
+public class LabMachineSlot : WalkOverTo
 {
-	public bool clickedOn;
-	public bool tooLateToCancel;
-	public bool interactedWith;
-	public GameObject myPlayer;
-	public Vector3 desiredPlayerLocation;
-
 	public GameObject labSceneManager;
 	public GameObject inputPopUp;
 	public GameObject orbInPlace;
 	public GameObject glowButtons;
-
-	[Inject]
-	private InputWrapper _inputWrapper;
-
-	private CursorManager cursor;
-	private RaycastHit hit;
-
-	private void Start()
-	{
-		cursor = Camera.main.GetComponent<CursorManager>();
-	}
-
-	private void Update()
-	{
-		if (!clickedOn)
-		{
-			return;
-		}
-		if (!tooLateToCancel && Vector3.Distance(myPlayer.transform.position, desiredPlayerLocation) <= 20)
-		{
-			tooLateToCancel = true;
-			CameraInputChecker stop = Camera.main.GetComponent<CameraInputChecker>();
-			stop.FreezePlayerInput();
-			stop.SetPlayerDestination(desiredPlayerLocation);
-		}
-		CheckPlayerClicks();
-		if (clickedOn && !interactedWith && Vector3.Distance(myPlayer.transform.position, desiredPlayerLocation) <= 5)
-		{
-			interactedWith = true;
-			myPlayer.transform.position = desiredPlayerLocation;
-			PlaceOrb();
-		}
-	}
 
 	public void ClickedOnWithPowerGlobe()
 	{
@@ -66,7 +24,7 @@ public class LabMachineSlot : MonoBehaviour
 		}
 	}
 
-	private void PlaceOrb()
+	protected override void Arrived()
 	{
 		bool orangeSlot = transform.name == "LabSlotOrange";
 		GameProgress.current.hasLabDoorKey = false;
@@ -161,54 +119,5 @@ public class LabMachineSlot : MonoBehaviour
 	{
 		yield return new WaitForSeconds(time);
 		effect.SetActive(false);
-	}
-
-	private void FreePlayer()
-	{
-		CameraInputChecker play = Camera.main.GetComponent<CameraInputChecker>();
-		if (cursor.FindIfControllerIsBeingUsed())
-		{
-			ControllerMovement move = myPlayer.GetComponent<ControllerMovement>();
-			move.autoAnimate = false;
-			move.usingItemCommand = false;
-			move.inputFrozen = false;
-		}
-		else
-		{
-			play.UnFreezePlayer();
-			play.UnFreezePlayerInput();
-			play.enabled = true;
-			cursor.HideCursor = false;
-			cursor.ShowHotSpots();
-		}
-		cursor.ShowInventoryY(true);
-		clickedOn = false;
-		tooLateToCancel = false;
-		interactedWith = false;
-	}
-
-	private void CheckPlayerClicks()
-	{
-		Ray ray;
-		if (cursor.FindIfControllerIsBeingUsed())
-		{
-			ray = Camera.main.ScreenPointToRay(Camera.main.WorldToScreenPoint(cursor.joystickInput.position));
-		}
-		else
-		{
-			ray = Camera.main.ScreenPointToRay(_inputWrapper.GetMousePosition());
-		}
-		if (Physics.Raycast(ray, out hit, 1000f) && _inputWrapper.GetKey(KeyCode.Mouse0)
-			&& hit.transform.gameObject != gameObject && !tooLateToCancel)
-		{
-			clickedOn = false;
-			StartCoroutine(ResetPlayer());
-		}
-	}
-
-	private IEnumerator ResetPlayer()
-	{
-		yield return new WaitForSeconds(0.1f);
-		myPlayer.GetComponent<NavMeshAgent>().ResetPath();
 	}
 }

@@ -1,15 +1,11 @@
 using System.Collections;
 using Assets.Scripts;
-using Assets.Scripts.App;
-using Pewter.Core;
-using Pewter.Core.Messaging;
 using UnityEngine;
 using UnityEngine.UI;
-using Zenject;
 
 // The window ledge, in HintManager.InWindowLedge's order: the angry bird stops Synovo crossing and drops a feather,
 // the feather on the cat's tail gets the bird eaten (angryBirdIsEaten), and then the ledge can be walked.
-public class WindowLedgeSceneManager : MonoBehaviour, IMessageSubscriber
+public class WindowLedgeSceneManager : MonoBehaviour
 {
 	public GameObject player;
 	public GameObject angryBird;
@@ -24,40 +20,15 @@ public class WindowLedgeSceneManager : MonoBehaviour, IMessageSubscriber
 	public float birdAttackTime = 2f;
 	public float catEatTime = 3f;
 
+	// Its LanguageManager holds the lines in the current language: 0 the bird's attack, 1 the feather, 2 the cat.
 	public GameObject textDisplayBox;
 	private Text text;
+	private LanguageManager lines;
 	public GameObject dialogueHolder;
 	private DialogueAudio speak;
 	public int birdAttackDialogueNumber;
 	public int featherDialogueNumber;
 	public int catDialogueNumber;
-
-	[Inject]
-	private GameSettings _settings;
-
-	public string line1;
-	public string englishLine1;
-	public string spanishLine1;
-	public string frenchLine1;
-	public string germanLine1;
-	public string russianLine1;
-	public string portugueseLine1;
-
-	public string line2;
-	public string englishLine2;
-	public string spanishLine2;
-	public string frenchLine2;
-	public string germanLine2;
-	public string russianLine2;
-	public string portugueseLine2;
-
-	public string line3;
-	public string englishLine3;
-	public string spanishLine3;
-	public string frenchLine3;
-	public string germanLine3;
-	public string russianLine3;
-	public string portugueseLine3;
 
 	private CursorManager cursor;
 	private bool birdAttacking;
@@ -65,14 +36,13 @@ public class WindowLedgeSceneManager : MonoBehaviour, IMessageSubscriber
 
 	private void Start()
 	{
-		Hub.MessageBus.Subscribe((int)MessageTypes.LanguageChanged, this);
-		TranslateText();
 		if (GameProgress.current == null)
 		{
 			GameProgress.current = new GameProgress();
 		}
 		cursor = Camera.main.GetComponent<CursorManager>();
 		text = textDisplayBox.GetComponent<Text>();
+		lines = textDisplayBox.GetComponent<LanguageManager>();
 		if (dialogueHolder)
 		{
 			speak = dialogueHolder.GetComponent<DialogueAudio>();
@@ -83,59 +53,6 @@ public class WindowLedgeSceneManager : MonoBehaviour, IMessageSubscriber
 		{
 			angryBird.SetActive(false);
 		}
-	}
-
-	public void HandleMessage<T>(int messageType, T data) where T : struct
-	{
-		if (messageType == (int)MessageTypes.LanguageChanged)
-		{
-			TranslateText();
-		}
-	}
-
-	private void TranslateText()
-	{
-		if (_settings.CurrentLanguage == Language.English)
-		{
-			line1 = englishLine1;
-			line2 = englishLine2;
-			line3 = englishLine3;
-		}
-		else if (_settings.CurrentLanguage == Language.Spanish)
-		{
-			line1 = spanishLine1;
-			line2 = spanishLine2;
-			line3 = spanishLine3;
-		}
-		else if (_settings.CurrentLanguage == Language.French)
-		{
-			line1 = frenchLine1;
-			line2 = frenchLine2;
-			line3 = frenchLine3;
-		}
-		else if (_settings.CurrentLanguage == Language.German)
-		{
-			line1 = germanLine1;
-			line2 = germanLine2;
-			line3 = germanLine3;
-		}
-		else if (_settings.CurrentLanguage == Language.Russian)
-		{
-			line1 = russianLine1;
-			line2 = russianLine2;
-			line3 = russianLine3;
-		}
-		else if (_settings.CurrentLanguage == Language.Portuguese)
-		{
-			line1 = portugueseLine1;
-			line2 = portugueseLine2;
-			line3 = portugueseLine3;
-		}
-	}
-
-	private void OnDestroy()
-	{
-		Hub.MessageBus.Unsubscribe((int)MessageTypes.LanguageChanged, this);
 	}
 
 	private void Update()
@@ -174,7 +91,7 @@ public class WindowLedgeSceneManager : MonoBehaviour, IMessageSubscriber
 		feather.SetActive(false);
 		inventoryManager.GetComponent<InventoryManager>().FindAFreeSlot("Feather");
 		SaveLoad.Save(GameConstants.SaveGameName);
-		StartCoroutine(Say(featherDialogueNumber, line2, 2.5f));
+		StartCoroutine(Say(featherDialogueNumber, 1, 2.5f));
 	}
 
 	public void UseFeatherOnCat()
@@ -199,7 +116,7 @@ public class WindowLedgeSceneManager : MonoBehaviour, IMessageSubscriber
 			birdAttackAnimation.SetActive(true);
 			birdAttackAnimation.GetComponent<tk2dSpriteAnimator>().Play();
 		}
-		StartCoroutine(Say(birdAttackDialogueNumber, line1, birdAttackTime + 1f));
+		StartCoroutine(Say(birdAttackDialogueNumber, 0, birdAttackTime + 1f));
 		yield return new WaitForSeconds(birdAttackTime);
 		if (birdAttackAnimation)
 		{
@@ -230,16 +147,16 @@ public class WindowLedgeSceneManager : MonoBehaviour, IMessageSubscriber
 		angryBird.SetActive(false);
 		SaveLoad.Save(GameConstants.SaveGameName);
 		ReturnControl();
-		StartCoroutine(Say(catDialogueNumber, line3, 3f));
+		StartCoroutine(Say(catDialogueNumber, 2, 3f));
 	}
 
-	private IEnumerator Say(int dialogueNumber, string line, float time)
+	private IEnumerator Say(int dialogueNumber, int line, float time)
 	{
 		if (speak)
 		{
 			speak.FindAndPlay(dialogueNumber);
 		}
-		text.text = line;
+		text.text = lines.lines[line];
 		yield return new WaitForSeconds(time);
 		text.text = string.Empty;
 	}
