@@ -64,6 +64,7 @@ namespace Game.Tests.Level
 				{
 					addObjects(scene);
 				}
+				AsLoaded();
 			});
 			EngineHost.LoadFirstScene(sceneName);
 			EngineHost.MousePosition = new Vector3(1f, 1f, 0f);
@@ -100,6 +101,41 @@ namespace Game.Tests.Level
 
 			Clicks.Synovo = Player;
 			Cursor.Inventory = Inventory.gameObject;
+		}
+
+		// A scene file holds "" for a string left empty and an empty array or list, never null: so do the game's
+		// components here, for their serialized fields that the builders left unset.
+		private static void AsLoaded()
+		{
+			var scene = (GameObject[])typeof(EngineHost).GetMethod("SceneObjectsSnapshot", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+			foreach (var go in scene)
+			{
+				foreach (var behaviour in go.GetComponents<MonoBehaviour>())
+				{
+					for (var type = behaviour.GetType(); type.Assembly == typeof(GameProgress).Assembly; type = type.BaseType)
+					{
+						foreach (var field in type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+						{
+							if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField))) || field.IsNotSerialized || field.IsInitOnly || field.GetValue(behaviour) != null)
+							{
+								continue;
+							}
+							if (field.FieldType == typeof(string))
+							{
+								field.SetValue(behaviour, string.Empty);
+							}
+							else if (field.FieldType.IsArray)
+							{
+								field.SetValue(behaviour, Array.CreateInstance(field.FieldType.GetElementType(), 0));
+							}
+							else if (field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+							{
+								field.SetValue(behaviour, Activator.CreateInstance(field.FieldType));
+							}
+						}
+					}
+				}
+			}
 		}
 
 		private void BuildCamera()
