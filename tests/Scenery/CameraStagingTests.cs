@@ -14,7 +14,7 @@ namespace Game.Tests.Scenery
 		public void TheCameraFollowsZoomsBumpsAndChangesAreaAsSynovoWalksThroughTheLevel()
 		{
 			Camera camera;
-			var synovo = Level(out camera);
+			var synovo = SceneryScene.Level(out camera);
 			var follow = camera.GetComponent<CameraFollow>();
 			follow.left = -100f;
 			follow.right = 40f;
