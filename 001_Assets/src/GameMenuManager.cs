@@ -254,7 +254,7 @@ public class GameMenuManager : MonoBehaviour, IMessageSubscriber
 
     void OnGUI()
     {       
-        if (this._inputMethodSwitcher.CurrentInputMethod == InputMethod.Mouse && this.currentCursor != null)
+        if (this._inputMethodSwitcher.CurrentInputMethod == InputMethod.MouseAndKeyboard && this.currentCursor != null)
         {
             GUI.DrawTexture(new Rect(Event.current.mousePosition.x + cursorOffSetx - cursorSizeX / 2, Event.current.mousePosition.y + cursorOffSety - cursorSizeY / 2, cursorSizeX/1.5f, cursorSizeY/1.5f), this.currentCursor);
         }

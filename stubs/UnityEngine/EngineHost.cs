@@ -59,6 +59,9 @@ namespace UnityEngine
         /// <summary>When true, an exception in a callback is rethrown to the host instead of only logged.</summary>
         public static bool RethrowExceptions;
 
+        /// <summary>The textures GUI.DrawTexture drew in the last frame's OnGUI, in order.</summary>
+        public static List<Texture> DrawnTextures = new List<Texture>();
+
         /// <summary>Called every frame after Update (e.g. Zenject's ITickable). Cleared by Reset.</summary>
         public static event Action Ticked;
 
@@ -132,6 +135,7 @@ namespace UnityEngine
             Exceptions = new List<Exception>();
             RethrowExceptions = false;
             Ticked = null;
+            DrawnTextures = new List<Texture>();
 
             var r = Resetting;
             if (r != null) r();
@@ -168,6 +172,7 @@ namespace UnityEngine
 
             foreach (var c in AllComponents())
                 if (Runnable(c)) c.EngineLateUpdate();
+            DrawnTextures.Clear();
             foreach (var c in AllComponents())
                 if (Runnable(c)) c.EngineOnGUI();
 
@@ -313,6 +318,8 @@ namespace UnityEngine
             Collect(go, subtree);
             if (go.activeInHierarchy) GameObject.Deactivate(go);
             else foreach (var o in subtree) foreach (var c in o._components.ToArray()) c.EngineDeactivated();
+            // As in Unity, an object is no longer active while its OnDestroy runs: Find and FindGameObjectsWithTag miss it.
+            foreach (var o in subtree) if (o._inScene) { o._inScene = false; s_objects.Remove(o); }
             foreach (var o in subtree)
                 foreach (var c in o._components.ToArray())
                     if (c._awoken && !c._destroyed)

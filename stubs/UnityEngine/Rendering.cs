@@ -174,13 +174,13 @@ namespace UnityEngine
         ARGB32 = 5
     }
 
-    /// <summary>Immediate-mode GUI: draws nothing; buttons are never pressed.</summary>
+    /// <summary>Immediate-mode GUI: draws nothing (DrawTexture notes its texture in EngineHost.DrawnTextures); buttons are never pressed.</summary>
     public class GUI
     {
         public static Color color { get; set; } = Color.white;
         public static int depth { get; set; }
 
-        public static void DrawTexture(Rect position, Texture image) { }
+        public static void DrawTexture(Rect position, Texture image) { EngineHost.DrawnTextures.Add(image); }
         public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
         public static void Box(Rect position, string text) { }

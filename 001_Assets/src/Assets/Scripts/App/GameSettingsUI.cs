@@ -217,6 +217,7 @@ namespace Assets.Scripts.App
             Hub.MessageBus.Unsubscribe((int) MessageTypes.InputMethodChanged, this);
             Hub.MessageBus.Unsubscribe((int)MessageTypes.InGameMenuOpened, this);
             Hub.MessageBus.Unsubscribe((int)MessageTypes.ModalDialogueClosed, this);
+            Hub.Platform.SaveSettings(_settings);
         }
 
         public void EnglishLanguageSelected(GameObject go)

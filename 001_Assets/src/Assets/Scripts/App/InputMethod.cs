@@ -3,7 +3,6 @@ namespace Assets.Scripts.App
 	public enum InputMethod
 	{
 		Gamepad,
-		MouseAndKeyboard,
-		Mouse
+		MouseAndKeyboard
 	}
 }

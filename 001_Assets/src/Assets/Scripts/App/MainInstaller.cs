@@ -29,8 +29,8 @@ namespace Assets.Scripts.App
 
         private void InstallInputMethodSwitcher()
         {
-            var switchObject = new GameObject("InputMethodSwitcher");
-            switchObject.AddComponent<InputMethodSwitcher>();
+            var switchObject = GameObject.Find("InputMethodSwitcher") ?? new GameObject("InputMethodSwitcher");
+            if (switchObject.GetComponent<InputMethodSwitcher>() == null) switchObject.AddComponent<InputMethodSwitcher>();
             Container.Bind<InputMethodSwitcher>().FromInstance(switchObject.GetComponent<InputMethodSwitcher>()).AsSingle();
             Container.Inject(switchObject.GetComponent<InputMethodSwitcher>());
         }

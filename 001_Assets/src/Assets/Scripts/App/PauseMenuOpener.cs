@@ -84,7 +84,7 @@ namespace Assets.Scripts.App
                     // confirm quit dialogue is open) and, if so, check if it has an inventory displayed. If there is an inventory displayed
                     // and the settings are open, then we know the settings were closed via a back button rather than by opening the
                     // confirm quit dialogue, so the game should remain paused because the inventory is not open.
-                    if (Camera.main != null && Camera.main.GetComponent<CursorManager>().Inventory != null)
+                    if (Camera.main != null && Camera.main.GetComponent<CursorManager>() != null && Camera.main.GetComponent<CursorManager>().Inventory != null)
                     {
                         if (!Camera.main.GetComponent<CursorManager>().Inventory.GetComponent<InventoryManager>().ShowingSettings)
                         {
