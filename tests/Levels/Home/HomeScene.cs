@@ -52,6 +52,20 @@ namespace Game.Tests.Levels.Home
 			return go;
 		}
 
+		/// <summary>An item Synovo walks to (standAt) and picks up with a clip of that name.</summary>
+		public static ItemPickUp PickUp(LevelScene level, string name, string tag, string item, Vector3 position, Vector3 standAt)
+		{
+			var pickUp = Thing(name, tag, position).AddComponent<ItemPickUp>();
+			pickUp.myPlayer = level.Player;
+			pickUp.desiredPlayerLocation = standAt;
+			pickUp.ItemName = item;
+			pickUp.InteractionAnimationToPlay = "PickUp" + name;
+			pickUp.textDisplayBox = level.Subtitle.gameObject;
+			pickUp.dialogueHolder = level.Voice.gameObject;
+			pickUp.inventoryManager = level.Inventory.gameObject;
+			return pickUp;
+		}
+
 		public static GameObject Plain(string name, bool active = false)
 		{
 			var go = new GameObject(name);
