@@ -50,7 +50,7 @@ namespace Game.Tests.Levels.Home
 				// the flags (tag "Inventory"), which would drop them whenever a slot is emptied.
 				s.Inventory.gameObject.tag = "Untagged";
 				s.Achievements(new SteamAchievement("FinishedBedroom", 25));
-				HomeScene.CursorArt(s.Cursor);
+				HomeScene.Prepare(s);
 				var puzzle = bedroom.Puzzle = s.Camera.AddComponent<MorningPuzzleManager>();
 				puzzle.inventory = s.Inventory.gameObject;
 				puzzle.textDisplayBox = s.Subtitle.gameObject;

@@ -13,14 +13,16 @@ namespace Game.Tests.Levels.Home
 	/// </summary>
 	public static class HomeScene
 	{
-		/// <summary>Every picture of the cursor, each its own texture, as the scene sets them: CursorManager tells the
-		/// held item from the empty hand by the picture.</summary>
-		public static void CursorArt(CursorManager cursor)
+		/// <summary>What the home levels set beyond LevelScene: every picture of the cursor, each its own texture
+		/// (CursorManager tells the held item from the empty hand by the picture), and the pad movement's animator,
+		/// which its Awake takes from myAnimation when the scene has set that first.</summary>
+		public static void Prepare(LevelScene level)
 		{
 			foreach (var field in typeof(CursorManager).GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.FieldType == typeof(Texture2D)))
 			{
-				field.SetValue(cursor, new Texture2D(8, 8) { name = field.Name });
+				field.SetValue(level.Cursor, new Texture2D(8, 8) { name = field.Name });
 			}
+			level.Pad.anim = level.Anim;
 		}
 
 		/// <summary>An animation object: its tk2d animator plays that clip (seconds long) when it is first shown.</summary>

@@ -32,7 +32,7 @@ namespace Game.Tests.Levels.Home
 					setFlags();
 				}
 				s.Achievements(new SteamAchievement("WokeLily", 3));
-				HomeScene.CursorArt(s.Cursor);
+				HomeScene.Prepare(s);
 				s.Camera.AddComponent<tk2dParallaxCamera>();
 				s.Camera.AddComponent<CameraFollow>();
 				var sfx = HomeScene.Sfx().gameObject;
