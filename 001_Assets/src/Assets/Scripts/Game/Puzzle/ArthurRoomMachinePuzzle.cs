@@ -337,6 +337,7 @@ public class ArthurRoomMachinePuzzle : MonoBehaviour, IMessageSubscriber
             {
                 xboxController.SetActive(false);
             }
+            StartCoroutine(HideTextFreePlayer());
         }
 
         TranslateText();
