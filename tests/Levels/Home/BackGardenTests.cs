@@ -19,7 +19,8 @@ namespace Game.Tests.Levels.Home
 			public ShedDoor Door;
 			public BigWorldLevelLoader DoorLoader;
 			public BackGardenTransition Transition;
-			public ItemPickUp Jug;
+			public ItemPickUp Jug, Pump;
+			public PlaceWaterJug JugPlace;
 		}
 
 		private static Garden Load(string lastLevel, Action setFlags = null, Action<LevelScene> addObjects = null)
@@ -47,17 +48,14 @@ namespace Game.Tests.Levels.Home
 				manager.desiredLayer = 7;
 				manager.myCameras = new[] { new GameObject("ParallaxCamera").AddComponent<Camera>().gameObject };
 				foreach (var name in new[] { "machinePoweredNoise", "fromHouseScaler", "fromShedScaler", "houseClickSpot", "shedClickSpot",
-					"PumpNeedingWaterJug", "PumpInteractToBreak", "PumpFinished", "waterJugHotSpot", "waterJugInputPopUp", "StumpHotSpot", "machine",
+					"PumpFinished", "waterJugHotSpot", "waterJugInputPopUp", "StumpHotSpot", "machine",
 					"machineDescription", "movingMachineDescription", "Hammer", "HammerHotSpot", "shedDescription", "receiverDescription",
 					"receiverWorkingDescription", "inputPopUpShedDoor", "pumpHandle", "pumpHandleStuck", "pumpHandleFinished",
 					"inventoryClickFromHouse", "inventoryClickFromShed", "walkUpTrigger", "walkDownTrigger" })
 				{
 					LevelScene.Set(manager, name, HomeScene.Plain(name));
 				}
-				foreach (var pump in new[] { manager.PumpNeedingWaterJug, manager.PumpInteractToBreak, manager.PumpFinished })
-				{
-					pump.AddComponent<BoxCollider>();
-				}
+				manager.PumpFinished.AddComponent<BoxCollider>();
 				foreach (var name in new[] { "MachineParts", "RotatorBlades", "shedMachine" })
 				{
 					var animated = HomeScene.Plain(name, true);
@@ -69,8 +67,18 @@ namespace Game.Tests.Levels.Home
 				manager.shedDoorAnimation.GetComponent<tk2dSpriteAnimator>().playAutomatically = false;
 				manager.sprite_waterJug = Sprite.Create(new Texture2D(8, 8), new Rect(0f, 0f, 8f, 8f), Vector2.zero);
 
-				// The pump, stuck since the jug went on it and it broke.
-				manager.PumpBroken = HomeScene.Thing("PumpStuck", "Pump", new Vector3(40f, 60f, -10f), false, "Pump");
+				// The pump in its states: waiting for a jug, ready to pump (it breaks, and a shard comes off), stuck.
+				var pumpAt = new Vector3(40f, 60f, -10f);
+				manager.PumpNeedingWaterJug = HomeScene.Thing("PumpNeedingJug", "Pump", pumpAt, false, "Pump");
+				garden.JugPlace = manager.PumpNeedingWaterJug.AddComponent<PlaceWaterJug>();
+				garden.JugPlace.myPlayer = s.Player;
+				garden.JugPlace.desiredPlayerLocation = new Vector3(40f, 30f, -5f);
+				garden.JugPlace.sceneManager = s.Camera;
+				manager.PumpBroken = HomeScene.Thing("PumpStuck", "Pump", pumpAt, false, "Pump");
+				garden.Pump = HomeScene.PickUp(s, "Pump", "Pump", "Water Pump", pumpAt, garden.JugPlace.desiredPlayerLocation);
+				garden.Pump.pumpBroken = manager.PumpBroken;
+				garden.Pump.gameObject.SetActive(false);
+				manager.PumpInteractToBreak = garden.Pump.gameObject;
 				var jug = garden.Jug = HomeScene.PickUp(s, "WaterJug", "Untagged", "Water", new Vector3(70f, 60f, -10f), new Vector3(70f, 30f, -5f));
 				jug.hoverSpot = HomeScene.Plain("JugHoverSpot");
 				manager.waterJug = jug.gameObject;
@@ -216,6 +224,34 @@ namespace Game.Tests.Levels.Home
 			level.Click(garden.Jug.gameObject);
 			Assert.True(level.RunUntil(() => GameProgress.current.hasWater));
 			Assert.NotNull(HomeScene.SlotOf(level, "Water"));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void TheEmptyJugGoesOnThePumpWhichBreaksWhenPumpedAndLeavesAShard()
+		{
+			var garden = Load("ShedInterior", () => GameProgress.current.hasEmptyJug = true);
+			var level = garden.Level;
+			var manager = garden.Manager;
+			Assert.True(manager.PumpNeedingWaterJug.activeSelf);
+			Assert.False(garden.Pump.gameObject.activeSelf);
+
+			HomeScene.Use(level, "Water Jug", manager.PumpNeedingWaterJug);
+			Assert.True(level.RunUntil(() => GameProgress.current.pumpHasWaterJug));
+			Assert.Equal(garden.JugPlace.desiredPlayerLocation, level.Player.transform.position);
+			Assert.False(GameProgress.current.hasEmptyJug);
+			Assert.Null(HomeScene.SlotOf(level, "Water Jug"));
+			Assert.False(manager.PumpNeedingWaterJug.activeSelf);
+			Assert.True(garden.Pump.gameObject.activeSelf && manager.waterJug.activeSelf);
+			Assert.True(level.Clicks.enabled);
+			Assert.False(level.Cursor.HideCursor || level.Walker.inputFrozen);
+
+			level.Click(garden.Pump.gameObject);
+			Assert.True(level.RunUntil(() => GameProgress.current.pumpBroken));
+			Assert.True(GameProgress.current.hasShard);
+			Assert.NotNull(HomeScene.SlotOf(level, "Water Pump"));
+			Assert.True(manager.PumpBroken.activeSelf);
+			Assert.True(manager.PumpBroken.GetComponent<Collider>().enabled);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 

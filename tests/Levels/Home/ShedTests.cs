@@ -15,6 +15,7 @@ namespace Game.Tests.Levels.Home
 			public ShedLightSwitch Switch;
 			public ItemPickUp Poker;
 			public ItemPickUp PuzzleBox;
+			public ShedShelves Shelves;
 			public GameObject LitThing, DarkThing;
 		}
 
@@ -42,7 +43,7 @@ namespace Game.Tests.Levels.Home
 				manager.englishLine2 = "Lily will love it.";
 				manager.englishBoxLine = "For Lily";
 				manager.boxText = LevelScene.Ui<Text>("BoxText").gameObject;
-				foreach (var name in new[] { "darkness", "Shelves", "objectsInTheLight", "ClickDescribeDarkness", "MachineKeyHole", "shelfBreakDescriber",
+				foreach (var name in new[] { "darkness", "objectsInTheLight", "ClickDescribeDarkness", "MachineKeyHole", "shelfBreakDescriber",
 					"DougalWithNote", "Mayor", "DougalAttacking", "ambienceBeforePower", "ambienceAfterLightsOn" })
 				{
 					LevelScene.Set(manager, name, HomeScene.Plain(name));
@@ -105,6 +106,22 @@ namespace Game.Tests.Levels.Home
 				shed.PuzzleBox.gameObject.SetActive(false);
 				manager.puzzleBoxOnFloor = shed.PuzzleBox.gameObject;
 				light.puzzleOnFloor = shed.PuzzleBox.gameObject;
+
+				// The shelves with the box on top: their steps break under Synovo; the stool gets him up.
+				var shelves = shed.Shelves = HomeScene.Thing("Shelves", "BoxOnShelf", new Vector3(0f, 60f, -10f), true, "Shelves").AddComponent<ShedShelves>();
+				shelves.GetComponent<Sentence>().englishLine1 = "The steps are broken.";
+				shelves.GetComponent<Sentence>().line1Timer = 2f;
+				shelves.GetComponent<Sentence>().textDisplayBox = s.Subtitle.gameObject;
+				shelves.myPlayer = s.Player;
+				shelves.desiredPlayerLocation = new Vector3(0f, 30f, -5f);
+				shelves.climbAnimation = "ClimbShelves";
+				shelves.shelfBreak = manager.shelfBreak;
+				shelves.shelfBreakDescriber = manager.shelfBreakDescriber;
+				shelves.stoolAnimation = HomeScene.Clip("StoolClimb", "PlaceStoolAndClimbandFall", false, 3f);
+				shelves.stoolAnimation.GetComponent<tk2dSpriteAnimator>().playAutomatically = false;
+				shelves.puzzleOnShelf = manager.puzzleBox;
+				shelves.puzzleOnFloor = shed.PuzzleBox.gameObject;
+				manager.Shelves = shelves.gameObject;
 			});
 			return shed;
 		}
@@ -219,6 +236,48 @@ namespace Game.Tests.Levels.Home
 			Assert.False(manager.puzzleBox.activeSelf || manager.MachineDoor.activeSelf || shed.Poker.gameObject.activeSelf);
 			Assert.Equal("ArthursRoom", manager.Exit.GetComponent<BigWorldLevelLoader>().level);
 			Assert.False(manager.Exit.activeSelf);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void TheShelvesStepsBreakUnderSynovoThenFromTheStoolHeKnocksThePuzzleBoxDown()
+		{
+			var shed = Load(() =>
+			{
+				GameProgress.current.shedLightOn = true;
+				GameProgress.current.hasStool = true;
+			});
+			var level = shed.Level;
+			var shelves = shed.Shelves;
+
+			level.Click(shelves.gameObject);
+			Assert.True(level.RunUntil(() => GameProgress.current.brokeShelves));
+			Assert.Equal(shelves.desiredPlayerLocation, level.Player.transform.position);
+			Assert.Equal("ClimbShelves", level.Clip);
+			Assert.Equal("ShelfBreak", shelves.shelfBreak.GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
+			Assert.True(level.Saved().brokeShelves);
+			Assert.True(level.RunUntil(() => shelves.shelfBreakDescriber.activeSelf && level.Clicks.enabled && !level.Cursor.HideCursor));
+
+			level.Click(shelves.gameObject);
+			Assert.Equal("The steps are broken.", level.Subtitle.text);
+			Assert.True(level.RunUntil(() => level.Subtitle.text == string.Empty));
+
+			// The click walked him up to the shelves (there is no floor plan to stop him); he steps back first.
+			level.ClickAt(new Vector3(0f, 0f, 0f));
+			Assert.True(level.RunUntil(() => level.Walker.idle));
+
+			HomeScene.Use(level, "Stool", shelves.gameObject);
+			Assert.True(level.RunUntil(() => GameProgress.current.stoolUsedOnShelves));
+			Assert.True(GameProgress.current.puzzleOnFloor);
+			Assert.False(GameProgress.current.hasStool);
+			Assert.Null(HomeScene.SlotOf(level, "Stool"));
+			Assert.False(level.Player.activeSelf);
+			Assert.Equal("PlaceStoolAndClimbandFall", shelves.stoolAnimation.GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
+			Assert.True(level.RunUntil(() => level.Player.activeSelf));
+			Assert.True(shed.PuzzleBox.gameObject.activeSelf);
+			Assert.False(shed.Manager.puzzleBox.activeSelf);
+			Assert.True(level.Clicks.enabled);
+			Assert.False(level.Cursor.HideCursor || level.Walker.frozen);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
