@@ -93,6 +93,7 @@ namespace Game.Tests.Levels.Lily
 				_dougal.inventoryManager = s.Inventory.gameObject;
 				_dougal.objectToAnimate = _attachNote = LilyScene.Animation("AttachNote", "AttachNote", 2f);
 				_dougal.Case = "DougalWithNote";
+				_dougal.removeInventoryItem = true;
 			});
 		}
 
@@ -159,9 +160,82 @@ namespace Game.Tests.Levels.Lily
 			Assert.False(_idleRight.activeSelf);
 			Assert.True(_idleLeft.activeSelf);
 			Assert.True(_shelfBreak.GetComponent<tk2dSpriteAnimator>().Playing);
+			Assert.Empty(EngineHost.Exceptions);
+		}
 
-			GameProgress.current.gotNote = false;
-			GameProgress.current.usedNote = true;
+		[Fact]
+		public void TheTeddyOnTheMachineIsThrownInAndSentAwaySoLilyKnowsItWorksAndThinksOfLeavingANote()
+		{
+			var level = Shed(() =>
+			{
+				GameProgress.current.LilyHasVisitedShed = true;
+				GameProgress.current.lilyTestedShedMachine = true;
+				GameProgress.current.gotTeddy = true;
+			});
+			LilyScene.Take(level, "Teddy");
+			Assert.Equal("Teddy", level.Cursor.currentItem);
+
+			level.Click(_machine.gameObject);
+			Assert.True(level.RunUntil(() => _throwBear.activeSelf));
+			Assert.Equal(new Vector3(61.5f, -2.3f, -107f), level.Player.transform.position);
+			Assert.False(level.PlayerAnimation.GetComponent<MeshRenderer>().enabled);
+			Assert.True(_machine.teddyBearMachineEffects.activeSelf);
+			Assert.False(level.Clicks.enabled);
+			Assert.True(GameProgress.current.usedTeddy);
+			Assert.False(GameProgress.current.gotTeddy);
+			Assert.DoesNotContain(level.Slots, slot => slot.inUse);
+
+			Assert.True(level.FinishClip(_throwBear.GetComponent<tk2dSpriteAnimator>()));
+			Assert.True(_noteWithDougal.activeSelf);
+			Assert.False(_noteWithoutDougal.activeSelf);
+			EngineHost.RunFor(1.6f);
+			Assert.True(_teddy.activeSelf);
+			Assert.True(_settleAnimation.GetComponent<tk2dSpriteAnimator>().Playing);
+			EngineHost.RunFor(1f);
+			Assert.Equal("Machine_BearFX", _bearEffects.GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
+			EngineHost.RunFor(1.5f);
+			Assert.True(_doorAnimation.GetComponent<MeshRenderer>().enabled);
+			Assert.Equal("ShedMachineDoorClose", _doorAnimation.GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
+			EngineHost.RunFor(5f);
+			Assert.False(_teddy.activeSelf);
+			Assert.False(_bearEffects.activeSelf);
+			Assert.Equal("ShedMachineDoorOpen", _doorAnimation.GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
+			var machineSays = _machine.GetComponent<Sentence>();
+			Assert.Equal(LeaveANote, machineSays.line1);
+			Assert.Equal(17, machineSays.normalLineNumber);
+
+			Assert.True(level.RunUntil(() => level.Subtitle.text == "It works!"));
+			Assert.Same(level.Voice.clips[16], level.Voice.talk.clip);
+			Assert.True(level.RunUntil(() => level.Clicks.enabled));
+			Assert.False(_throwBear.activeSelf);
+			Assert.True(level.PlayerAnimation.GetComponent<MeshRenderer>().enabled);
+			Assert.False(level.Walker.frozen);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void TheNoteGivenToDougalIsUsedUpAndNextTimeInTheShedTheMachineIsReadyForLily()
+		{
+			var level = Shed(() =>
+			{
+				GameProgress.current.LilyHasVisitedShed = true;
+				GameProgress.current.usedTeddy = true;
+				GameProgress.current.gotNote = true;
+			});
+			LilyScene.Take(level, "Note");
+			Assert.True(level.Cursor.holdingItem);
+
+			level.Click(_dougal.gameObject);
+			Assert.True(level.RunUntil(() => _attachNote.activeSelf));
+			Assert.Equal(_dougal.desiredPlayerLocation, level.Player.transform.position);
+			Assert.True(level.FinishClip(_attachNote.GetComponent<tk2dSpriteAnimator>()));
+			Assert.DoesNotContain(level.Slots, slot => slot.inUse);
+			Assert.True(GameProgress.current.usedNote);
+			Assert.False(GameProgress.current.gotNote);
+			Assert.True(level.Saved().usedNote);
+			Assert.True(level.Clicks.enabled);
+			Assert.False(_machineReady.activeSelf);
+
 			ComeBack();
 			Assert.True(_noteIdle.activeSelf);
 			Assert.False(_settle.activeSelf);
@@ -170,6 +244,7 @@ namespace Game.Tests.Levels.Lily
 			Assert.False(_noteWithoutDougal.activeSelf);
 			Assert.True(_machineReady.activeSelf);
 			Assert.False(_machine.gameObject.activeSelf);
+			Assert.DoesNotContain(level.Slots, slot => slot.inUse);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 	}
