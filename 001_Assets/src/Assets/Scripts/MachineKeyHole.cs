@@ -162,8 +162,8 @@ public class MachineKeyHole : MonoBehaviour, IMessageSubscriber
         nav.enabled = false;
         myPlayer.transform.localScale = new Vector3(7.8f, 7.8f, 1.0f);
         myPlayer.transform.position = new Vector3(77.2f, -2.3f, -100.3f);
-        cursor.EmptyCurrentSlot();
         GameProgress.current.hasValveKeyForMachine = false;
+        cursor.EmptyCurrentSlot();
         CameraInputChecker stop = Camera.main.GetComponent<CameraInputChecker>();
         cursor.HideCursor = true;
         cursor.HideInventoryY(true);
