@@ -22,6 +22,7 @@ namespace Game.Tests.Levels.Lily
 				s.Player.name = "Lily";
 				s.Inventory.playingAsLily = true;
 				Stage(s);
+				CursorArt(s);
 				if (addObjects != null)
 				{
 					addObjects(s);
@@ -47,6 +48,19 @@ namespace Game.Tests.Levels.Lily
 			s.Camera.AddComponent<CameraFollow>();
 		}
 
+		/// <summary>The cursor's pictures, one for each of its texture fields, as the scene gives them: CursorManager tells
+		/// the empty hand from an item by them (SetToNormal forgets the item only when the cursor is not regCursor).</summary>
+		public static void CursorArt(LevelScene s)
+		{
+			foreach (var field in typeof(CursorManager).GetFields(BindingFlags.Public | BindingFlags.Instance))
+			{
+				if (field.FieldType == typeof(Texture2D))
+				{
+					field.SetValue(s.Cursor, new Texture2D(8, 8) { name = field.Name });
+				}
+			}
+		}
+
 		public static GameObject Inactive(string name)
 		{
 			var go = new GameObject(name);
@@ -54,12 +68,15 @@ namespace Game.Tests.Levels.Lily
 			return go;
 		}
 
-		/// <summary>An inactive object with an animator whose default clip has that name and length.</summary>
-		public static GameObject Animation(string name, string clip, float seconds = 1f)
+		/// <summary>An inactive object with an animator whose default clip has that name and length (played as the object
+		/// wakes when playAutomatically).</summary>
+		public static GameObject Animation(string name, string clip, float seconds = 1f, bool playAutomatically = false)
 		{
 			var go = Inactive(name);
 			go.AddComponent<MeshRenderer>();
-			go.AddComponent<tk2dSpriteAnimator>().DefaultClip = Clip(clip, seconds);
+			var animator = go.AddComponent<tk2dSpriteAnimator>();
+			animator.DefaultClip = Clip(clip, seconds);
+			animator.playAutomatically = playAutomatically;
 			return go;
 		}
 
@@ -82,14 +99,21 @@ namespace Game.Tests.Levels.Lily
 			return sfx;
 		}
 
-		/// <summary>The mouse wheel shows the inventory and a click on the item's slot takes it in hand.</summary>
+		/// <summary>The mouse wheel shows the inventory and a press on the item's slot takes it in hand: the slot's event
+		/// trigger hands it to CursorManager.InventoryClick while the cursor's own raycast sees the slot too.</summary>
 		public static void Take(LevelScene level, string item)
 		{
 			EngineHost.SetAxis("Mouse ScrollWheel", -1f);
 			EngineHost.RunFrame();
 			EngineHost.SetAxis("Mouse ScrollWheel", 0f);
 			EngineHost.RunFor(0.5f);
-			level.Click(Array.Find(level.Slots, slot => slot.currentItem == item).gameObject);
+			var slot = Array.Find(level.Slots, s => s.currentItem == item).gameObject;
+			level.PointAt(slot);
+			EngineHost.RunFrame();
+			EngineHost.SetMouseButton(0, true);
+			level.Cursor.InventoryClick(slot);
+			EngineHost.RunFrame();
+			EngineHost.SetMouseButton(0, false);
 			EngineHost.RunFor(0.5f);
 		}
 	}

@@ -8,12 +8,14 @@ public class FrontGardenLilySceneManager : MonoBehaviour
 
 	// Called by DougalBoneWaiting when the shop talk ends. The bone has been given (nothing else sets usedBone, so
 	// GameData would put it back), Lily is in the shop, and the hints move on from "use the bone" to the wings stage.
-	// Lily gets control back in the shop; the inventory stays hidden until ExitShop.
+	// HitWithBone emptied the bone's slot while usedBone was still unset, so the rebuilt inventory took it back: it is
+	// rebuilt (and saved) again now. Lily gets control back in the shop; the inventory stays hidden until ExitShop.
 	public void StartWingsScene()
 	{
 		GameProgress.current.usedBone = true;
 		GameProgress.current.lilyInShop = true;
 		GameProgress.current.gotWings = true;
+		Camera.main.GetComponent<CursorManager>().Inventory.GetComponent<InventoryManager>().CheckState();
 
 		foreach (GameObject item in objectsToDeActivateForWings)
 		{
