@@ -15,17 +15,6 @@ namespace Game.Tests.Flow
 			GameObject.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		}
 
-		// Enters "House" from the loading scene, as the game does.
-		private static void EnterHouse()
-		{
-			EngineHost.RegisterScene("House", BuildLevel);
-			RegisterLoadingScene();
-			GameProgress.current = new GameProgress { LevelToLoad = "House" };
-			EngineHost.LoadFirstScene(GameConstants.LoadingScene);
-			EngineHost.RunFrames(3);
-			Assert.Equal("House", Scene);
-		}
-
 		[Fact]
 		public void SaveWritesTheSaveAndShowsTheSavingIconSettingsOpensTheOptionsAndTheThumbnailIsTheLevels()
 		{

@@ -112,5 +112,42 @@ namespace Game.Tests.Flow
 			Assert.Equal(GameConstants.LoadingScene, Scene);
 			Assert.Equal("Bedroom", GameProgress.current.LevelToLoad);
 		}
+
+		[Fact]
+		public void MenuManagerContinuesReloadsLoadsALevelAndGoesToTheCreditsThroughTheLoadingScene()
+		{
+			Platform.SaveGame(GameConstants.SaveGameName, new GameProgress { currentLevel = "DamInterior" });
+			int builds = 0;
+			EngineHost.RegisterScene("DamInterior", () =>
+			{
+				builds++;
+				BuildLevel();
+			});
+			EngineHost.RegisterScene("House", BuildLevel);
+			OpenMenu();
+			var continued = new Listener(MessageTypes.PreviousGameContinued);
+
+			Object.FindObjectOfType<GameMenuManager>().LoadGame();
+			EngineHost.RunFrames(3);
+			Assert.Equal("DamInterior", Scene);
+			Assert.Equal(new[] { (int)MessageTypes.PreviousGameContinued }, continued.Received);
+
+			Time.timeScale = 0f;
+			Object.FindObjectOfType<GameMenuManager>().ReLoadLevel();
+			EngineHost.RunFrame();
+			Assert.Equal(2, builds);
+			Assert.Equal(1f, Time.timeScale);
+
+			Object.FindObjectOfType<GameMenuManager>().LoadALevel("House");
+			EngineHost.RunFrames(3);
+			Assert.Equal("House", Scene);
+
+			Object.FindObjectOfType<GameMenuManager>().GoToCredits();
+			EngineHost.RunFrame();
+			Assert.Equal(GameConstants.LoadingScene, Scene);
+			EngineHost.RunFrames(2);
+			Assert.Equal(GameConstants.Credits, Scene);
+			Assert.Empty(EngineHost.Exceptions);
+		}
 	}
 }

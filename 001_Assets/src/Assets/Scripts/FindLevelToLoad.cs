@@ -89,7 +89,7 @@ public class FindLevelToLoad : MonoBehaviour, IMessageSubscriber
         StartCoroutine(BackgroundLoad());
     }
 
-    public void Destroy()
+    public void OnDestroy()
     {
         Hub.MessageBus.Unsubscribe((int)MessageTypes.ModalDialogueOpened, this);
         Hub.MessageBus.Unsubscribe((int)MessageTypes.ModalDialogueClosed, this);
