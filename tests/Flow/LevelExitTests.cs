@@ -80,25 +80,6 @@ namespace Game.Tests.Flow
 			Assert.Empty(EngineHost.Exceptions);
 		}
 	
-		// A trigger the player walks into when the test clicks on it.
-		private static T Trigger<T>(string name) where T : Component
-		{
-			var trigger = Make<BoxCollider>(name);
-			trigger.isTrigger = true;
-			trigger.size = new Vector3(10, 10, 30);
-			trigger.transform.position = new Vector3(10, 0, 10);
-			return trigger.gameObject.AddComponent<T>();
-		}
-
-		private static void WalkInto(GameObject trigger)
-		{
-			EngineHost.MousePosition = Camera.main.WorldToScreenPoint(trigger.transform.position);
-			EngineHost.SetMouseButton(0, true);
-			EngineHost.RunFrame();
-			EngineHost.SetMouseButton(0, false);
-			EngineHost.RunFor(0.2f);
-		}
-
 		// Runs frames until the level is left; returns the seconds that took.
 		private static float SecondsUntilLeaving(string level)
 		{
