@@ -21,7 +21,7 @@ namespace Game.Tests.Flow
 			var thumbnail = Sprite.Create(new Texture2D(4, 3), new Rect(0, 0, 4, 3), Vector2.zero);
 			EngineHost.RegisterResource("LevelThumbnails/House", thumbnail);
 			RegisterOptions();
-			EnterHouse();
+			Enter("House");
 			Assert.Same(thumbnail, GameObject.Find("LevelThumbnail").GetComponent<Image>().sprite);
 
 			GameProgress.current.hasMask = true;
@@ -44,7 +44,7 @@ namespace Game.Tests.Flow
 		{
 			RegisterModalDialogue();
 			EngineHost.RegisterScene(GameConstants.MenuScene, BuildMenu);
-			EnterHouse();
+			Enter("House");
 			var unsaved = GameProgress.current;
 			unsaved.hasMask = true;
 

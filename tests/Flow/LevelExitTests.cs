@@ -45,12 +45,8 @@ namespace Game.Tests.Flow
 		[Fact]
 		public void ClickingTheExitWalksThereFadesAndLeavesThroughTheLoadingSceneForTheLevelThatPlacesThePlayerByWhereTheyCameFrom()
 		{
-			RegisterLoadingScene();
-			EngineHost.RegisterScene("FrontGardenLily", Level(() => Door("HouseLily")));
 			EngineHost.RegisterScene("HouseLily", Level(HouseLily));
-			GameProgress.current = new GameProgress { LevelToLoad = "FrontGardenLily" };
-			EngineHost.LoadFirstScene(GameConstants.LoadingScene);
-			EngineHost.RunFrames(3);
+			Enter("FrontGardenLily", () => Door("HouseLily"));
 			Assert.Equal("FrontGardenLily", Scene);
 
 			EngineHost.MousePosition = Camera.main.WorldToScreenPoint(new Vector3(50, 0, 10));
@@ -80,26 +76,6 @@ namespace Game.Tests.Flow
 			Assert.Empty(EngineHost.Exceptions);
 		}
 	
-		// Runs frames until the level is left; returns the seconds that took.
-		private static float SecondsUntilLeaving(string level)
-		{
-			float start = Time.time;
-			for (int frame = 0; frame < 300 && Scene == level; frame++)
-			{
-				EngineHost.RunFrame();
-			}
-			return Time.time - start;
-		}
-
-		private static void Enter(string level, Action objects)
-		{
-			RegisterLoadingScene();
-			EngineHost.RegisterScene(level, Level(objects));
-			GameProgress.current = new GameProgress { LevelToLoad = level };
-			EngineHost.LoadFirstScene(GameConstants.LoadingScene);
-			EngineHost.RunFrames(3);
-		}
-
 		[Fact]
 		public void WalkingIntoALevelChangerFadesToBlackAndLoadsItsLevelThroughTheLoadingScene()
 		{

@@ -88,7 +88,10 @@ namespace Game.Tests.Flow
 			GameProgress.current.lastLevel = "House";
 			GameProgress.current.LevelToLoad = "BackGarden";
 			SceneManager.LoadScene(GameConstants.LoadingScene);
-			EngineHost.RunFrames(4);
+			EngineHost.RunFrames(2);
+			Assert.Equal(GameConstants.LoadingScene, Scene);
+			Assert.Equal("Bedroom", gameData.lastLevel);
+			EngineHost.RunFrames(2);
 
 			Assert.Equal("BackGarden", Scene);
 			Assert.Same(gameData, GameData.Instance);
@@ -103,7 +106,7 @@ namespace Game.Tests.Flow
 		public void NothingIsSavedWhileSavesAreDisabled()
 		{
 			EngineHost.RegisterScene("BackGarden", BuildLevel);
-			EnterHouse();
+			Enter("House");
 			var saveButton = GameObject.Find("saveGameButton").GetComponent<UnityEngine.UI.Button>();
 			GameProgress.current.hasMask = true;
 
@@ -127,7 +130,7 @@ namespace Game.Tests.Flow
 		[Fact]
 		public void GameDataHandsThePlayerToThePadOrTheMouseAsTheInputMethodChanges()
 		{
-			EnterHouse();
+			Enter("House");
 			var synovo = GameObject.FindGameObjectWithTag("Player");
 			var cursor = Camera.main.GetComponent<CursorManager>();
 
