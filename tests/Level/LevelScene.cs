@@ -144,6 +144,13 @@ namespace Game.Tests.Level
 			Camera.transform.position = new Vector3(0f, 0f, -100f);
 			Camera.AddComponent<Camera>().orthographicSize = 100f;
 			Cursor = Camera.AddComponent<CursorManager>();
+			foreach (var field in typeof(CursorManager).GetFields())
+			{
+				if (field.FieldType == typeof(Texture2D))
+				{
+					field.SetValue(Cursor, new Texture2D(32, 32) { name = field.Name });
+				}
+			}
 			Clicks = Camera.AddComponent<CameraInputChecker>();
 
 			CursorLabel = Ui<Text>("CursorText").gameObject.AddComponent<CursorText>();
