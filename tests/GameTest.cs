@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using Pewter.Core;
 using Steamworks;
 using UnityEngine;
 using Xunit;
@@ -19,6 +21,8 @@ namespace Game.Tests
 			EngineHost.Reset();
 			EngineHost.PersistentDataPath = DataFolder;
 			SteamUserStats.ResetAllStats(true);
+			// The reset destroys objects without OnDestroy: earlier tests' subscribers go with the old message bus.
+			typeof(Hub).GetField("_messageBus", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 
 		public void Dispose()

@@ -10,7 +10,7 @@
 //   EngineHost.Log, Exceptions                       what was logged; exceptions thrown by the game's callbacks (logged, not rethrown)
 //
 // One frame: Time advances by FrameTime (scaled by Time.timeScale) -> input edges -> Start (components not started yet,
-// active and enabled) -> Update -> Ticked callbacks -> coroutines whose wait is over -> Invokes due -> LateUpdate -> OnGUI
+// active and enabled) -> the physics step (trigger messages) -> Update -> Ticked callbacks -> coroutines whose wait is over -> Invokes due -> LateUpdate -> OnGUI
 // -> WaitForEndOfFrame coroutines -> deferred Destroy -> a pending scene load -> deferred Destroy again.
 // Awake and OnEnable run when a component is added to an active object, or when its object becomes active.
 //
@@ -150,6 +150,7 @@ namespace UnityEngine
                 c._started = true;
                 c.EngineStart();
             }
+            Physics.FixedStep();
             foreach (var c in AllComponents())
                 if (Runnable(c)) c.EngineUpdate();
 

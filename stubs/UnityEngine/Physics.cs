@@ -3,7 +3,7 @@
 // Written for this project from its callers. There is no rotation and no simulation: a box collider is
 // an axis-aligned box from its transform's position and world scale; a raycast returns the nearest
 // enabled collider on an active scene object that the ray enters (not one it starts inside); the frame
-// loop runs Physics.Step after Update (see EnsureHooked) to send trigger messages when bounds start, keep or stop overlapping.
+// loop runs Physics.Step before Update (see EnsureHooked) to send trigger messages when bounds start, keep or stop overlapping.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -150,7 +150,13 @@ namespace UnityEngine
         public bool enabled
         {
             get { return _enabled; }
-            set { _enabled = value; }
+            // As in Unity, a disabled collider leaves its overlaps at once (no OnTriggerExit): enabled again, even
+            // before the next step, it enters them anew.
+            set
+            {
+                if (_enabled && !value) Physics.Forget(this);
+                _enabled = value;
+            }
         }
 
         public bool isTrigger { get; set; }
@@ -292,8 +298,8 @@ namespace UnityEngine
         private static bool s_hooked, s_resetHooked;
 
         /// <summary>
-        /// Puts Step in the frame loop, after Update, through EngineHost's per-frame tick list; done when the
-        /// first collider wakes, and again after each EngineHost.Reset (which empties that list and raises Resetting).
+        /// Puts Step in the frame loop (EngineHost.RunFrame runs it before Update, where Unity runs its physics);
+        /// done when the first collider wakes, and again after each EngineHost.Reset (which raises Resetting).
         /// </summary>
         internal static void EnsureHooked()
         {
@@ -302,11 +308,19 @@ namespace UnityEngine
                 EngineHost.Resetting += Reset;
                 s_resetHooked = true;
             }
-            if (!s_hooked)
-            {
-                EngineHost.AddTickable(Step);
-                s_hooked = true;
-            }
+            s_hooked = true;
+        }
+
+        /// <summary>The frame's physics step, once a collider has woken.</summary>
+        internal static void FixedStep()
+        {
+            if (s_hooked) Step();
+        }
+
+        /// <summary>Drops the collider's overlaps without OnTriggerExit (it was disabled).</summary>
+        internal static void Forget(Collider collider)
+        {
+            s_touching.RemoveAll(p => ReferenceEquals(p.Trigger, collider) || ReferenceEquals(p.Other, collider));
         }
 
         /// <summary>Forgets every overlap and the hook (the engine is being reset).</summary>
@@ -317,7 +331,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One physics step, run by the frame loop after Update: for each trigger collider and each other live
+        /// One physics step, run by the frame loop before Update: for each trigger collider and each other live
         /// collider on another object, OnTriggerEnter(Collider) when their boxes start to overlap, OnTriggerStay
         /// while they still do, OnTriggerExit when they stop. Both objects' MonoBehaviours get the message
         /// (disabled ones too, as in Unity), with the other collider as argument. A pair whose collider was

@@ -49,8 +49,6 @@ namespace Game.Tests.Level
 		/// frame, so that they are injected and started with the rest), then runs the first frames.</summary>
 		public static LevelScene Load(string sceneName, Action<LevelScene> addObjects = null)
 		{
-			// A new game: the engine reset does not call OnDestroy, so last test's subscribers go with the old bus.
-			typeof(Hub).GetField("_messageBus", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			GameProgress.current = new GameProgress();
 			var scene = new LevelScene { Settings = new GameSettings(), Platform = new SteamPlatform() };
 			GameSettingsContainer.Settings = scene.Settings;
