@@ -59,5 +59,49 @@ namespace Game.Tests.Level
 			Assert.True(level.RunUntil(() => prompt.activeSelf));
 			Assert.Empty(EngineHost.Exceptions);
 		}
+	
+		[Fact]
+		public void WithAPadYShowsTheInventoryAndTheStickMovesTheCursorOfTheItemTaken()
+		{
+			Sentence sign = null;
+			var level = LevelScene.Load("FrontGardenLily", s =>
+			{
+				s.Inventory.playingAsLily = true;
+				GameProgress.current.gotSword = true;
+				var go = LevelScene.Thing("Sign", "Sentence", new Vector3(100f, 0f, -5f), new Vector3(30f, 40f, 10f));
+				sign = go.AddComponent<Sentence>();
+				sign.englishCursorString = "Sign";
+			});
+			EngineHost.JoystickNames = XboxPad;
+			level.Stick(1f, 0f);
+			EngineHost.RunFrames(2);
+			level.Stick(0f, 0f);
+			EngineHost.RunFor(0.5f);
+
+			level.PadPress("Y", KeyCode.JoystickButton3);
+			Assert.True(level.Inventory.showingDisplay);
+			Assert.True(level.Pad.inputFrozen);
+			Assert.Same(level.Inventory.swordTextureHighlighted, level.Slots[0].GetComponent<UnityEngine.UI.Image>().sprite);
+
+			EngineHost.SetButton("A", true);
+			EngineHost.SetKey(KeyCode.JoystickButton0, true);
+			level.Cursor.InventoryClick(level.Slots[0].gameObject);
+			EngineHost.RunFrame();
+			EngineHost.SetButton("A", false);
+			EngineHost.SetKey(KeyCode.JoystickButton0, false);
+			EngineHost.RunFor(0.5f);
+			Assert.False(level.Inventory.showingDisplay);
+			Assert.True(level.Cursor.holdingItem);
+			Assert.Equal("Sword", level.Cursor.currentItem);
+			Assert.Equal(0f, level.Cursor.joystickInput.position.x);
+			float playerAt = level.Player.transform.position.x;
+
+			level.Stick(1f, 0f);
+			Assert.True(level.RunUntil(() => level.CursorLabel.cursorText.text == "Sign", 3f));
+			Assert.InRange(level.Cursor.joystickInput.position.x, 85f, 115f);
+			Assert.Equal(level.Cursor.joystickInput.position.x, level.Cursor.joyStickCursor.position.x);
+			Assert.Equal(playerAt, level.Player.transform.position.x);
+			Assert.Empty(EngineHost.Exceptions);
+		}
 	}
 }
