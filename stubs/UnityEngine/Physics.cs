@@ -320,7 +320,8 @@ namespace UnityEngine
         /// <summary>Drops the collider's overlaps without OnTriggerExit (it was disabled).</summary>
         internal static void Forget(Collider collider)
         {
-            s_touching.RemoveAll(p => ReferenceEquals(p.Trigger, collider) || ReferenceEquals(p.Other, collider));
+            // A new list: a trigger message may disable a collider while Step walks the current one.
+            s_touching = s_touching.FindAll(p => !ReferenceEquals(p.Trigger, collider) && !ReferenceEquals(p.Other, collider));
         }
 
         /// <summary>Forgets every overlap and the hook (the engine is being reset).</summary>

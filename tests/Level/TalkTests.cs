@@ -93,5 +93,77 @@ namespace Game.Tests.Level
 			Assert.InRange(level.Player.transform.position.x, -150f, -145f);
 			Assert.Empty(EngineHost.Exceptions);
 		}
+	
+		[Fact]
+		public void WalkingThroughATriggerSwitchesPropsOnAndOffAndStartsATalkThatSaysItsLines()
+		{
+			GameObject oldProp = null, prop = null, later = null, afterTalk = null;
+			SFXManager sfx = null;
+			var level = LevelScene.Load("FrontGarden", s =>
+			{
+				var sounds = new GameObject("SFX");
+				sounds.AddComponent<AudioSource>();
+				sfx = sounds.AddComponent<SFXManager>();
+				sfx.clips = new[] { EngineHost.NewAudioClip("Creak", 0.2f), EngineHost.NewAudioClip("Thud", 3f) };
+
+				oldProp = new GameObject("GateClosed");
+				later = new GameObject("Crow");
+				later.SetActive(false);
+				prop = new GameObject("GateOpening");
+				prop.SetActive(false);
+				prop.AddComponent<tk2dSpriteAnimator>().DefaultClip = new tk2dSpriteAnimationClip { name = "GateOpen", fps = 1f, frameCount = 2 };
+				var behaviours = prop.AddComponent<StartBehaviours>();
+				behaviours.sfxManager = sounds;
+				behaviours.playSoundOnEnable = true;
+				behaviours.playAnimationOnEnable = true;
+				behaviours.activateThings = true;
+				behaviours.thingsToActivate = new[] { later };
+				behaviours.thingsToActivateTimer = 1f;
+
+				var talk = new GameObject("GateTalk");
+				talk.SetActive(false);
+				var holder = talk.AddComponent<CustomDialogueHolder>();
+				holder.playOnActivate = true;
+				holder.englishLine1 = "The gate opened!";
+				holder.Line1Timer = 1.5f;
+				holder.Line1DialogueNumber = 11;
+				holder.englishLine2 = "By itself.";
+				holder.Line2Timer = 1f;
+				holder.Line2DialogueNumber = 12;
+				holder.textDisplayBox = s.Subtitle.gameObject;
+				holder.dialogueHolder = s.Voice.gameObject;
+				holder.thingsToActivateAfter = new[] { afterTalk = new GameObject("GateHotSpot") };
+				afterTalk.SetActive(false);
+
+				var zone = LevelScene.Thing("GateTrigger", "Untagged", new Vector3(60f, 0f, -5f), new Vector3(10f, 200f, 40f));
+				zone.GetComponent<Collider>().isTrigger = true;
+				var trigger = zone.AddComponent<TriggerObjectStateChange>();
+				trigger.thingsToActivate = new[] { prop, talk };
+				trigger.thingsToDeActivate = new[] { oldProp };
+				trigger.SFX = sounds;
+				trigger.noiseNumber = 1;
+				trigger.noiseTimer = 0.5f;
+				trigger.removeColliderAfterTriggered = true;
+			});
+
+			level.ClickAt(new Vector3(150f, 0f, 0f));
+			Assert.True(level.RunUntil(() => prop.activeSelf));
+			Assert.False(oldProp.activeSelf);
+			Assert.Equal("GateOpen", prop.GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
+			Assert.True(sfx.GetComponent<AudioSource>().isPlaying);
+			Assert.False(later.activeSelf);
+			Assert.True(level.RunUntil(() => level.Subtitle.text == "The gate opened!", 1f));
+			Assert.Same(level.Voice.clips[11], level.Voice.talk.clip);
+
+			EngineHost.RunFor(1.5f);
+			Assert.True(later.activeSelf);
+			Assert.True(sfx.GetComponent<AudioSource>().isPlaying);
+			Assert.Equal("By itself.", level.Subtitle.text);
+			Assert.Same(level.Voice.clips[12], level.Voice.talk.clip);
+			Assert.True(level.RunUntil(() => level.Subtitle.text == string.Empty, 1.1f));
+			Assert.True(afterTalk.activeSelf);
+			Assert.InRange(level.Player.transform.position.x, 145f, 150f);
+			Assert.Empty(EngineHost.Exceptions);
+		}
 	}
 }
