@@ -75,6 +75,11 @@ namespace Game.Tests.Level
 			hints.DisplayNextHint();
 			Assert.Equal("Wir holten unser Wasser immer von der Pumpe im hinteren Garten.", Shown(hints.Hint));
 			Assert.Equal("Lösung?", button.text);
+
+			level.Inventory.ChangeToItems();
+			level.Inventory.ChangeToNotes();
+			Assert.Equal("Wir holten unser Wasser immer von der Pumpe im hinteren Garten.", Shown(hints.Hint));
+			Assert.Equal("Lösung?", button.text);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 

@@ -331,27 +331,27 @@ public partial class HintManager : MonoBehaviour
 
 				else if (_settings.CurrentLanguage == Language.French)
 				{
-					buttonText.text = "sSolution?";
+					buttonText.text = "Solution?";
 				}
 
 				else if (_settings.CurrentLanguage == Language.German)
 				{
-					buttonText.text = "sSolution?";
+					buttonText.text = "Lösung?";
 				}
 
 				else if (_settings.CurrentLanguage == Language.Spanish)
 				{
-					buttonText.text = "sSolution?";
+					buttonText.text = "¿Solución?";
 				}
 
 				else if (_settings.CurrentLanguage == Language.Russian)
 				{
-					buttonText.text = "sSolution?";
+					buttonText.text = "Решение?";
 				}
 
 				else if (_settings.CurrentLanguage == Language.Portuguese)
 				{
-					buttonText.text = "sSolution?";
+					buttonText.text = "Solução?";
 				}
 			}
 			else if (hintDisplayCount == 2)
