@@ -4,7 +4,6 @@ using System.Reflection;
 using Assets.Scripts;
 using Assets.Scripts.App;
 using Pewter.Core;
-using Pewter.Core.Messaging;
 using Pewter.Platform.Interfaces;
 using Pewter.Platform.Steam;
 using UnityEngine;
@@ -19,11 +18,14 @@ namespace Game.Tests.Level
 	/// What every level holds, as Unity loads it: the SceneContext with MainInstaller, GameData, the Main Camera
 	/// with CursorManager and CameraInputChecker, the player Synovo, the inventory with its slots, tabs and in-game
 	/// menu, the subtitle box, the voice lines and the ground. Load builds it as the named scene (plus what the
-	/// test adds), with the Steam platform set, and runs the first frames; Click, PointAt, Pad and RunUntil are
-	/// the player's hand.
+	/// test adds), with a new GameProgress, new GameSettings and the Steam platform set, and runs the first
+	/// frames; Click, PointAt, PadPress, Stick, RunUntil and FinishClip are the player's hand.
 	///
 	/// The world: the camera looks along +z from z = -100 (orthographicSize 100, so the screen shows about
-	/// 355 x 200 units around x = y = 0); the ground's face is at z = 0; things in front of it (Thing) are hit first.
+	/// 355 x 200 units around x = y = 0); the ground's face is at z = 0; things in front of it (Thing) are hit
+	/// first, the player (at z = -5) too; the inventory's slots lie along the bottom edge (y = -95, z = -50) and
+	/// stay there, in use, after the inventory is put away. The game reads walking directions in x and z, and the screen shows x
+	/// and y: a click to the left or right gives Walk_Left or Walk_Right.
 	/// </summary>
 	public sealed class LevelScene
 	{
@@ -41,7 +43,7 @@ namespace Game.Tests.Level
 		public tk2dSpriteAnimator Anim;
 		public InventoryManager Inventory;
 		public Slot[] Slots;
-		public GameObject ItemsTab, NotesTab, SettingsTab, Menu;
+		public GameObject NotesTab, Menu;
 		public Text Subtitle;
 		public DialogueAudio Voice;
 
@@ -207,14 +209,14 @@ namespace Game.Tests.Level
 
 			// Tabs and slots sit on the background, whose selectables the inventory switches on and off.
 			var tabs = Inventory.InventoryBackground;
-			ItemsTab = Inventory.itemsButton = MenuButton(tabs, "ItemsButton");
+			Inventory.itemsButton = MenuButton(tabs, "ItemsButton");
 			NotesTab = Inventory.notesButton = MenuButton(tabs, "NotesButton");
-			SettingsTab = Inventory.settingsButton = MenuButton(inventory, "SettingsButton");
+			Inventory.settingsButton = MenuButton(inventory, "SettingsButton");
 			Slots = new Slot[6];
 			Inventory.currentSlots = new GameObject[Slots.Length];
 			for (int i = 0; i < Slots.Length; i++)
 			{
-				var slot = Thing("Slot" + (i + 1), "Item", new Vector3(-150f + 40f * i, -80f, -50f), new Vector3(30f, 30f, 1f));
+				var slot = Thing("Slot" + (i + 1), "Item", new Vector3(-150f + 40f * i, -95f, -50f), new Vector3(30f, 30f, 1f));
 				slot.transform.SetParent(tabs.transform, true);
 				slot.AddComponent<Image>();
 				slot.AddComponent<Button>();
@@ -287,17 +289,6 @@ namespace Game.Tests.Level
 				info = type.GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
 			}
 			info.SetValue(target, value);
-		}
-
-		public static T Get<T>(object target, string field)
-		{
-			var type = target.GetType();
-			FieldInfo info = null;
-			for (; info == null && type != null; type = type.BaseType)
-			{
-				info = type.GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-			}
-			return (T)info.GetValue(target);
 		}
 
 		// ---- the player's hand -------------------------------------------------------------------------
