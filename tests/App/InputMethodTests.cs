@@ -46,7 +46,7 @@ namespace Game.Tests.App
 			EngineHost.SetAxis("Horizontal", 0.8f);
 			EngineHost.RunFrames(2);
 			Assert.Equal(InputMethod.Gamepad, switcher.CurrentInputMethod);
-			Assert.Equal(new object[] { InputMethod.MouseAndKeyboard, InputMethod.Gamepad, InputMethod.MouseAndKeyboard, InputMethod.Gamepad }, messages.Data);
+			Assert.Equal(new object[] { InputMethod.Gamepad, InputMethod.MouseAndKeyboard, InputMethod.Gamepad }, messages.Data);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 	}

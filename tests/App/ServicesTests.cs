@@ -37,13 +37,13 @@ namespace Game.Tests.App
 			SceneManager.LoadScene("Workshop");
 			EngineHost.RunFrames(2);
 			var messages = new Messages(MessageTypes.InputMethodChanged);
-			EngineHost.MousePosition = new Vector3(300, 200, 0);
+			EngineHost.SetKey(KeyCode.JoystickButton0, true);
 			EngineHost.RunFrame();
 
 			services = Find<SceneContext>().Container;
 			Assert.Same(switcher, services.Resolve<InputMethodSwitcher>());
 			Assert.Same(GameSettingsContainer.Settings, services.Resolve<GameSettings>());
-			Assert.Equal(new object[] { InputMethod.MouseAndKeyboard }, messages.Data);
+			Assert.Equal(new object[] { InputMethod.Gamepad }, messages.Data);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 	}

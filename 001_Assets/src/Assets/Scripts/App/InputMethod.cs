@@ -1,8 +1,9 @@
 namespace Assets.Scripts.App
 {
+	// The mouse first: InputMethodSwitcher.Start sets Gamepad itself only on consoles.
 	public enum InputMethod
 	{
-		Gamepad,
-		MouseAndKeyboard
+		MouseAndKeyboard,
+		Gamepad
 	}
 }
