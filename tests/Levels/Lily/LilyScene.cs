@@ -22,7 +22,6 @@ namespace Game.Tests.Levels.Lily
 				s.Player.name = "Lily";
 				s.Inventory.playingAsLily = true;
 				Stage(s);
-				CursorArt(s);
 				if (addObjects != null)
 				{
 					addObjects(s);
@@ -46,19 +45,6 @@ namespace Game.Tests.Levels.Lily
 		{
 			s.Camera.AddComponent<tk2dParallaxCamera>();
 			s.Camera.AddComponent<CameraFollow>();
-		}
-
-		/// <summary>The cursor's pictures, one for each of its texture fields, as the scene gives them: CursorManager tells
-		/// the empty hand from an item by them (SetToNormal forgets the item only when the cursor is not regCursor).</summary>
-		public static void CursorArt(LevelScene s)
-		{
-			foreach (var field in typeof(CursorManager).GetFields(BindingFlags.Public | BindingFlags.Instance))
-			{
-				if (field.FieldType == typeof(Texture2D))
-				{
-					field.SetValue(s.Cursor, new Texture2D(8, 8) { name = field.Name });
-				}
-			}
 		}
 
 		public static GameObject Inactive(string name)

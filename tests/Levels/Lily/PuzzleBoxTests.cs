@@ -20,7 +20,6 @@ namespace Game.Tests.Levels.Lily
 			return LevelScene.Load("House", s =>
 			{
 				LilyScene.Stage(s);
-				LilyScene.CursorArt(s);
 				GameProgress.current.hasPuzzleForLily = true;
 				GameProgress.current.LilyWaitingForPuzzle = true;
 				_sfx = LilyScene.Sounds(5);
@@ -152,7 +151,6 @@ namespace Game.Tests.Levels.Lily
 			GameObject sleeping = null;
 			var level = LevelScene.Load("House", s =>
 			{
-				LilyScene.CursorArt(s);
 				GameProgress.current.hasPuzzleForLily = true;
 				sleeping = LevelScene.Thing("SleepingLily", "SleepingLily", new Vector3(-100f, 20f, -5f), new Vector3(30f, 40f, 10f));
 				sleeping.AddComponent<Sentence>();
