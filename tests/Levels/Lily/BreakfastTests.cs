@@ -272,5 +272,73 @@ namespace Game.Tests.Levels.Lily
 			Assert.Equal("HouseLily", GameProgress.current.LevelToLoad);
 			Assert.Empty(EngineHost.Exceptions);
 		}
+
+		[Fact]
+		public void BeforeTheTableIsKickedTheCupboardTheOatsThePotAndTheDoorOnlyDrawLilysRemarks()
+		{
+			var level = Breakfast();
+			foreach (var remark in new[] { Tuple.Create(_cupboard, "Line 26", 13), Tuple.Create(_oats, "Line 17", 2), Tuple.Create(_pot, "Line 17", 2), Tuple.Create(_door, "Line 20", 1) })
+			{
+				Assert.True(Ready(level));
+				level.Click(remark.Item1);
+				Assert.Equal(remark.Item2, level.Subtitle.text);
+				Assert.Same(level.Voice.clips[remark.Item3], _talk.talk.clip);
+				Assert.True(remark.Item1.activeSelf);
+			}
+			Assert.True(Ready(level));
+			Assert.False(_b.tableKicked);
+			Assert.False(_b.cupboardFail.activeSelf);
+			Assert.False(_b.ClimbFail.activeSelf);
+			Assert.False(GameProgress.current.lilyGotPot);
+			Assert.False(GameProgress.current.lilyGotOats);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void AfterTheKickTheLockedCupboardTheWatchedOatsTheUnfinishedTableAndThePawFailAndASecondDistractionLosesTheAchievement()
+		{
+			var level = Breakfast();
+			KickAndLook(level);
+
+			Assert.True(Ready(level));
+			level.Click(_cupboard);
+			Assert.True(_b.cupboardFail.activeSelf);
+			EngineHost.RunFor(3.3f);
+			Assert.Equal("Line 8", level.Subtitle.text);
+			Assert.Same(level.Voice.clips[10], _talk.talk.clip);
+			Assert.True(level.RunUntil(() => !_b.cupboardFail.activeSelf));
+			Assert.False(_b.cupboardUnLocked);
+			Assert.False(GameProgress.current.lilyGotNewBowl);
+
+			Assert.True(Ready(level));
+			level.Click(_table);
+			Assert.Equal("Line 22", level.Subtitle.text);
+			Assert.Same(level.Voice.clips[16], _talk.talk.clip);
+			Assert.True(level.RunUntil(() => level.Subtitle.text == "Line 23"));
+
+			Assert.True(Ready(level));
+			level.Click(_oats);
+			Assert.True(_b.ClimbFail.activeSelf);
+			Assert.True(_oats.activeSelf);
+			Assert.False(GameProgress.current.lilyGotOats);
+			Assert.True(level.RunUntil(() => !_b.ClimbFail.activeSelf && level.Camera.transform.position == Kitchen, 30f));
+
+			Paw(level, _table);
+			Assert.Equal("Line 16", level.Subtitle.text);
+			Assert.Same(level.Voice.clips[15], _talk.talk.clip);
+			Assert.False(_b.Stir1.activeSelf);
+
+			Paw(level, _door);
+			Assert.True(_b.dougalDistracted);
+			Assert.True(level.RunUntil(() => level.Subtitle.text == "Line 15", 10f));
+			Assert.False(_b.dougalDistracted);
+			Paw(level, _door);
+			Assert.True(_b.dougalDistracted);
+			Assert.True(Ready(level));
+			level.Click(_oats);
+			Assert.True(GameProgress.current.lilyGotOats);
+			Assert.False(LevelScene.Unlocked("DistractDougalAchievement"));
+			Assert.Empty(EngineHost.Exceptions);
+		}
 	}
 }
