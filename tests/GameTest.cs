@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Assets.Scripts.App;
 using Pewter.Core;
 using Steamworks;
 using UnityEngine;
@@ -21,8 +22,10 @@ namespace Game.Tests
 			EngineHost.Reset();
 			EngineHost.PersistentDataPath = DataFolder;
 			SteamUserStats.ResetAllStats(true);
-			// The reset destroys objects without OnDestroy: earlier tests' subscribers go with the old message bus.
+			// A new run of the game: a new message bus, no settings or progress yet.
 			typeof(Hub).GetField("_messageBus", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			GameSettingsContainer.Settings = null;
+			GameProgress.current = null;
 		}
 
 		public void Dispose()
