@@ -116,7 +116,7 @@ namespace Game.Tests.Level
 					{
 						foreach (var field in type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
 						{
-							if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField))) || (field.Attributes & FieldAttributes.NotSerialized) != 0 || field.IsInitOnly || field.GetValue(behaviour) != null)
+							if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField))) || field.IsNotSerialized || field.IsInitOnly || field.GetValue(behaviour) != null)
 							{
 								continue;
 							}
