@@ -2,7 +2,7 @@
 // written for this project from its callers, not Unity's source.
 //
 // For other stand-ins in this assembly: a Component subclass may override the internal Engine* hooks
-// (EngineAwake, EngineEnable, EngineDisable, EngineStart, EngineUpdate, EngineLateUpdate, EngineOnGUI,
+// (EngineAwake, EngineEnable, EngineDisable, EngineStart, EngineFixedUpdate, EngineUpdate, EngineLateUpdate, EngineOnGUI,
 // EngineDestroy, EngineLevelLoaded, EngineDeactivated) to take part in the frame loop; see EngineHost.
 using System;
 
@@ -58,6 +58,7 @@ namespace UnityEngine
         internal virtual void EngineEnable() { }
         internal virtual void EngineDisable() { }
         internal virtual void EngineStart() { }
+        internal virtual void EngineFixedUpdate() { }
         internal virtual void EngineUpdate() { }
         internal virtual void EngineLateUpdate() { }
         internal virtual void EngineOnGUI() { }

@@ -10,7 +10,7 @@
 //   EngineHost.Log, Exceptions                       what was logged; exceptions thrown by the game's callbacks (logged, not rethrown)
 //
 // One frame: Time advances by FrameTime (scaled by Time.timeScale) -> input edges -> Start (components not started yet,
-// active and enabled) -> Update -> Ticked callbacks -> coroutines whose wait is over -> Invokes due -> LateUpdate -> OnGUI
+// active and enabled) -> FixedUpdate -> Update -> Ticked callbacks -> coroutines whose wait is over -> Invokes due -> LateUpdate -> OnGUI
 // -> WaitForEndOfFrame coroutines -> deferred Destroy -> a pending scene load -> deferred Destroy again.
 // Awake and OnEnable run when a component is added to an active object, or when its object becomes active.
 //
@@ -155,6 +155,9 @@ namespace UnityEngine
                 c._started = true;
                 c.EngineStart();
             }
+            // The fixed step is the frame: FixedUpdate runs once a frame, before Update, with the frame's deltaTime.
+            foreach (var c in AllComponents())
+                if (Runnable(c)) c.EngineFixedUpdate();
             foreach (var c in AllComponents())
                 if (Runnable(c)) c.EngineUpdate();
 

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.MonoBehaviour, written for this project from its callers, not Unity's source.
-// The message methods (Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable, OnDestroy, OnLevelWasLoaded)
+// The message methods (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnGUI, OnDisable, OnDestroy, OnLevelWasLoaded)
 // are found by reflection at any access level, in the class or its bases, and called by the frame loop (EngineHost).
 using System;
 using System.Collections;
@@ -14,7 +14,7 @@ namespace UnityEngine
 
         private sealed class Messages
         {
-            public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable, OnDestroy, OnLevelWasLoaded;
+            public MethodInfo Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnGUI, OnDisable, OnDestroy, OnLevelWasLoaded;
         }
 
         private static readonly Dictionary<Type, Messages> s_messages = new Dictionary<Type, Messages>();
@@ -36,6 +36,7 @@ namespace UnityEngine
                             Awake = FindMethod(type, "Awake", 0),
                             OnEnable = FindMethod(type, "OnEnable", 0),
                             Start = FindMethod(type, "Start", 0),
+                            FixedUpdate = FindMethod(type, "FixedUpdate", 0),
                             Update = FindMethod(type, "Update", 0),
                             LateUpdate = FindMethod(type, "LateUpdate", 0),
                             OnGUI = FindMethod(type, "OnGUI", 0),
@@ -80,6 +81,7 @@ namespace UnityEngine
         internal override void EngineAwake() { Call(Msg.Awake); }
         internal override void EngineEnable() { Call(Msg.OnEnable); }
         internal override void EngineDisable() { Call(Msg.OnDisable); }
+        internal override void EngineFixedUpdate() { Call(Msg.FixedUpdate); }
         internal override void EngineUpdate() { Call(Msg.Update); }
         internal override void EngineLateUpdate() { Call(Msg.LateUpdate); }
         internal override void EngineOnGUI() { Call(Msg.OnGUI); }
