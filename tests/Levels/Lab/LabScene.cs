@@ -11,11 +11,20 @@ namespace Game.Tests.Levels.Lab
 	/// </summary>
 	public static class LabScene
 	{
-		/// <summary>LevelScene.Load with the camera's Animator and parallax script, which these levels' cameras carry.</summary>
+		/// <summary>LevelScene.Load with the cursor's pictures, and the camera's Animator and parallax script, which these
+		/// levels' cameras carry.</summary>
 		public static LevelScene Load(string sceneName, Action<LevelScene> addObjects)
 		{
 			return LevelScene.Load(sceneName, s =>
 			{
+				// The cursor pictures, which the inventory turns into its item picture.
+				foreach (var field in typeof(CursorManager).GetFields(BindingFlags.Public | BindingFlags.Instance))
+				{
+					if (field.FieldType == typeof(Texture2D) && field.GetValue(s.Cursor) == null)
+					{
+						field.SetValue(s.Cursor, new Texture2D(8, 8) { name = field.Name });
+					}
+				}
 				s.Camera.AddComponent<Animator>();
 				s.Camera.AddComponent<tk2dParallaxCamera>();
 				addObjects(s);
@@ -73,7 +82,7 @@ namespace Game.Tests.Levels.Lab
 			go.AddComponent<Sentence>();
 			var walk = go.AddComponent<WalkOverAnimateAndSpeak>();
 			walk.myPlayer = s.Player;
-			walk.desiredPlayerLocation = new Vector3(position.x, position.y - 20f, -5f);
+			walk.desiredPlayerLocation = position + new Vector3(0f, -20f, 0f);
 			walk.textDisplayBox = s.Subtitle.gameObject;
 			walk.sceneManager = sceneManager;
 			walk.inventoryManager = s.Inventory.gameObject;
@@ -84,7 +93,7 @@ namespace Game.Tests.Levels.Lab
 		}
 
 		/// <summary>The player takes that item from the inventory (put there first if it is not yet): the wheel opens
-		/// the inventory and a click on the item's slot puts it in the hand.</summary>
+		/// the inventory and the item's slot is clicked (its button calls CursorManager.InventoryClick).</summary>
 		public static void Hold(LevelScene s, string item)
 		{
 			if (!Array.Exists(s.Slots, slot => slot.inUse && slot.currentItem == item))
@@ -95,7 +104,7 @@ namespace Game.Tests.Levels.Lab
 			EngineHost.RunFrame();
 			EngineHost.SetAxis("Mouse ScrollWheel", 0f);
 			EngineHost.RunFor(0.5f);
-			s.Click(Array.Find(s.Slots, slot => slot.inUse && slot.currentItem == item).gameObject);
+			s.Cursor.InventoryClick(Array.Find(s.Slots, slot => slot.inUse && slot.currentItem == item).gameObject);
 			EngineHost.RunFor(0.5f);
 		}
 

@@ -327,6 +327,7 @@ public class DamSceneManager :  MonoBehaviour, IMessageSubscriber
         else
         {
             sfx.PlayDesiredSound(9);
+            anim2.AnimationCompleted = HitCompleteDelegate;
             StartCoroutine(DoorOpenAnimation());  
         }
         ventOpenTriggered = true;
