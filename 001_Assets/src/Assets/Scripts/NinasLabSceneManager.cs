@@ -33,13 +33,14 @@ public class NinasLabSceneManager : MonoBehaviour
 		}
 	}
 
-	// Called after "PickUp_Left", which takes the magnetron but does not set gaveMagnetron as "UseNinaGlove" does.
+	// Called after "PickUp_Left", which takes the magnetron but does not set gaveMagnetron as "UseNinaGlove" does; its
+	// EmptyCurrentSlot rebuilt the inventory while hasMagnetron was still set, so the inventory is rebuilt (and saved) again.
 	public void GaveNinaPiece()
 	{
 		GameProgress.current.hasMagnetron = false;
 		GameProgress.current.gaveMagnetron = true;
 		ShowPieceGiven();
-		SaveLoad.Save(GameConstants.SaveGameName);
+		Camera.main.GetComponent<CursorManager>().Inventory.GetComponent<InventoryManager>().CheckState();
 		StartCoroutine(Talk(pieceGivenDialogue));
 	}
 
