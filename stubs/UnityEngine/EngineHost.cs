@@ -10,7 +10,7 @@
 //   EngineHost.Log, Exceptions                       what was logged; exceptions thrown by the game's callbacks (logged, not rethrown)
 //
 // One frame: Time advances by FrameTime (scaled by Time.timeScale) -> input edges -> Start (components not started yet,
-// active and enabled) -> FixedUpdate -> Update -> Ticked callbacks -> coroutines whose wait is over -> Invokes due -> LateUpdate -> OnGUI
+// active and enabled) -> FixedUpdate -> the physics step (trigger messages) -> Update -> Ticked callbacks -> coroutines whose wait is over -> Invokes due -> LateUpdate -> OnGUI
 // -> WaitForEndOfFrame coroutines -> deferred Destroy -> a pending scene load -> deferred Destroy again.
 // Awake and OnEnable run when a component is added to an active object, or when its object becomes active.
 //
@@ -58,6 +58,9 @@ namespace UnityEngine
 
         /// <summary>When true, an exception in a callback is rethrown to the host instead of only logged.</summary>
         public static bool RethrowExceptions;
+
+        /// <summary>The textures GUI.DrawTexture drew in the last frame's OnGUI, in order.</summary>
+        public static List<Texture> DrawnTextures = new List<Texture>();
 
         /// <summary>Called every frame after Update (e.g. Zenject's ITickable). Cleared by Reset.</summary>
         public static event Action Ticked;
@@ -137,6 +140,7 @@ namespace UnityEngine
             Exceptions = new List<Exception>();
             RethrowExceptions = false;
             Ticked = null;
+            DrawnTextures = new List<Texture>();
 
             var r = Resetting;
             if (r != null) r();
@@ -158,6 +162,7 @@ namespace UnityEngine
             // The fixed step is the frame: FixedUpdate runs once a frame, before Update, with the frame's deltaTime.
             foreach (var c in AllComponents())
                 if (Runnable(c)) c.EngineFixedUpdate();
+            Physics.FixedStep();
             foreach (var c in AllComponents())
                 if (Runnable(c)) c.EngineUpdate();
 
@@ -176,6 +181,7 @@ namespace UnityEngine
 
             foreach (var c in AllComponents())
                 if (Runnable(c)) c.EngineLateUpdate();
+            DrawnTextures.Clear();
             foreach (var c in AllComponents())
                 if (Runnable(c)) c.EngineOnGUI();
 
@@ -321,6 +327,8 @@ namespace UnityEngine
             Collect(go, subtree);
             if (go.activeInHierarchy) GameObject.Deactivate(go);
             else foreach (var o in subtree) foreach (var c in o._components.ToArray()) c.EngineDeactivated();
+            // As in Unity, an object is no longer active while its OnDestroy runs: Find and FindGameObjectsWithTag miss it.
+            foreach (var o in subtree) if (o._inScene) { o._inScene = false; s_objects.Remove(o); }
             foreach (var o in subtree)
                 foreach (var c in o._components.ToArray())
                     if (c._awoken && !c._destroyed)
