@@ -168,7 +168,7 @@ namespace Game.Tests.Levels.Lab
 			Assert.Equal("WindowLedge", GameProgress.current.LevelToLoad);
 			Assert.Empty(EngineHost.Exceptions);
 		}
-	
+
 		[Fact]
 		public void WithTheMagnetronSynovoIsBackAtOnceWithTheMicrowaveBrokenAndTheWindowOpen()
 		{

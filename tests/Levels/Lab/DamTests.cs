@@ -125,7 +125,7 @@ namespace Game.Tests.Levels.Lab
 			Assert.False(level.Cursor.HideCursor);
 			Assert.Empty(EngineHost.Exceptions);
 		}
-	
+
 		// At the door, as the flags leave it: Synovo climbed the ladder and the cat is off the wall. The camera looks at the
 		// door from z = 134, so the door's things stand beyond it.
 		private static LevelScene AtTheDoor(System.Action<LevelScene, DamSceneManager> add)
@@ -252,7 +252,7 @@ namespace Game.Tests.Levels.Lab
 			Assert.True(level.RunUntil(() => dam.ventOpenTriggered));
 			Assert.Empty(EngineHost.Exceptions);
 		}
-	
+
 		[Fact]
 		public void BackAtTheDoorAfterTheCatGotInTheVentIsShutTheDoorLockedAndTheWindowOpen()
 		{
@@ -278,6 +278,48 @@ namespace Game.Tests.Levels.Lab
 			Assert.Equal("WindowOpened", dam.windowAnimation.GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
 			Assert.Equal(new Vector3(56.8f, -27.7f, 153.9f), dam.window.transform.position);
 			Assert.False(dam.keyOnGround.activeSelf);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void TheMaskScaresTheCatOffTheWallToTheVentUncoveringTheKey()
+		{
+			DamSceneManager dam = null;
+			WalkOverAnimateAndSpeak cat = null;
+			var level = LabScene.Load("DamExterior", s =>
+			{
+				GameProgress.current.NinaLeftAtDam = true;
+				GameProgress.current.ArrivedAtDamDoor = true;
+				dam = Dam(s);
+				cat = LabScene.WalkOver(s, "CatOnPlant", "Cat", new Vector3(-60f, 40f, 140f), "ScareCat", dam.gameObject);
+				cat.transform.SetParent(dam.catOnPlant.transform, true);
+				// Synovo's remark after the scare hands him back.
+				var remark = new GameObject("ScaredCatRemark").AddComponent<CustomDialogueHolder>();
+				remark.textDisplayBox = s.Subtitle.gameObject;
+				remark.dialogueHolder = s.Voice.gameObject;
+				remark.englishLine1 = "Something dropped.";
+				remark.Line1Timer = 2f;
+				remark.playOnActivate = true;
+				remark.FreePlayerAfterwards = true;
+				remark.walkOverAnimateObjectToFree = cat.gameObject;
+				remark.gameObject.SetActive(false);
+				cat.objectsToActivateAfter = new[] { dam.catByVent, dam.keyOnGround, dam.keyOnGroundSprite, remark.gameObject };
+				cat.objectsToHideAfter = new[] { cat.transform.parent.gameObject };
+			});
+			Assert.True(level.RunUntil(() => level.Clicks.enabled));
+			Assert.True(dam.catOnPlant.activeSelf);
+
+			LabScene.Hold(level, "Mask");
+			level.Click(cat.gameObject);
+			Assert.True(level.RunUntil(() => GameProgress.current.catMovedOffWall));
+			Assert.False(dam.catOnPlant.activeSelf);
+			Assert.True(dam.catByVent.activeSelf);
+			Assert.True(dam.keyOnGround.activeSelf);
+			Assert.True(level.RunUntil(() => level.Subtitle.text == "Something dropped."));
+			Assert.False(level.Clicks.enabled);
+			Assert.True(level.RunUntil(() => level.Clicks.enabled));
+			Assert.True(level.Player.activeSelf);
+			Assert.False(level.Cursor.HideCursor);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 	}

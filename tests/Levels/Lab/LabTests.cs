@@ -106,7 +106,7 @@ namespace Game.Tests.Levels.Lab
 			Assert.False(level.Walker.frozen);
 			Assert.Empty(EngineHost.Exceptions);
 		}
-	
+
 		// The orb on Arthur's stuff: an empty-handed click says its lines and gives the PowerGlobe.
 		private static CheckHitOnRelease Orb(LevelScene s, LabSceneManager lab)
 		{
@@ -120,7 +120,7 @@ namespace Game.Tests.Levels.Lab
 			var list = go.AddComponent<ListHolder>();
 			list.objectsToActivate = new[] { lab.ArthursStuffAfterOrbTaken };
 			list.objectsToDeActivate = new[] { lab.ArthursStuff };
-			go.AddComponent<Sentence>().englishLine1 = "I've got it already.";
+			go.AddComponent<Sentence>();
 			return orb;
 		}
 
@@ -186,7 +186,7 @@ namespace Game.Tests.Levels.Lab
 			Assert.True(level.Clicks.enabled);
 			Assert.Empty(EngineHost.Exceptions);
 		}
-	
+
 		[Fact]
 		public void BackInTheLabTheOrbsSitInTheirSlotsTheLightsAreOnAndTheDoorIsOpenAsTheFlagsSay()
 		{

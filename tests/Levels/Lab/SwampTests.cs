@@ -217,7 +217,7 @@ namespace Game.Tests.Levels.Lab
 			Assert.False(tentacle.gameObject.activeSelf);
 			Assert.Empty(EngineHost.Exceptions);
 		}
-	
+
 		// A floater over the swamp, between -10 and 10 each way, with Synovo and Twiggy far off.
 		private static EnemyFloater Floater(string name, GameObject player, GameObject twiggy)
 		{
