@@ -200,7 +200,6 @@ namespace Game.Tests.Levels.Merr
 				GameProgress.current.gotLilyGlove = true;
 				merr.CameraFromShrineWithGlove = s.Camera.transform.position;
 				merr.lilyCursor = new Texture2D(32, 32);
-				s.Cursor.lilyGloveOnHover = new Texture2D(32, 32);
 				merr.thingsToEnableWhenLilyTakesControl = new[] { Inactive("LilyHotSpots") };
 				merr.portal = LevelScene.Thing("Portal", "PortalSpot", new Vector3(-120f, 20f, -5f), new Vector3(30f, 30f, 10f));
 				merr.portal.AddComponent<Sentence>();

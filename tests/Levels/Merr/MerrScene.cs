@@ -90,11 +90,19 @@ namespace Game.Tests.Levels.Merr
 			return Enumerable.Range(0, count).Select(i => "L" + i).ToArray();
 		}
 
-		/// <summary>The Main Camera's follow and parallax scripts, which the staging triggers and cut-scenes use.</summary>
+		/// <summary>The Main Camera's follow and parallax scripts, which the staging triggers and cut-scenes use, and
+		/// the cursor's art (an item taken from the inventory needs its hover texture).</summary>
 		public static void Staging(LevelScene s)
 		{
 			s.Camera.AddComponent<CameraFollow>();
 			s.Camera.AddComponent<tk2dParallaxCamera>();
+			foreach (var field in typeof(CursorManager).GetFields(BindingFlags.Public | BindingFlags.Instance))
+			{
+				if (field.FieldType == typeof(Texture2D) && field.GetValue(s.Cursor) == null)
+				{
+					field.SetValue(s.Cursor, new Texture2D(32, 32));
+				}
+			}
 		}
 
 		/// <summary>A second character walking as Synovo does (Lily): NavMeshAgent, both movements, an animation child.</summary>
@@ -128,6 +136,7 @@ namespace Game.Tests.Levels.Merr
 		/// only end the choice, so the target is clicked twice.</summary>
 		public static void Use(LevelScene level, string item, GameObject target)
 		{
+			EngineHost.RunFor(0.5f);
 			level.Cursor.InventoryClick(level.Slots.First(slot => slot.currentItem == item).gameObject);
 			EngineHost.RunFrame();
 			level.Click(target);
