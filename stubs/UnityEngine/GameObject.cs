@@ -244,7 +244,8 @@ namespace UnityEngine
             SendMessage(methodName, null);
         }
 
-        /// <summary>Calls the named method (any access level, no parameter or one) on every MonoBehaviour of this object.</summary>
+        /// <summary>Calls the named method (any access level, no parameter or one) on every MonoBehaviour of this object;
+        /// as in Unity, a method that returns an IEnumerator is started as a coroutine.</summary>
         public void SendMessage(string methodName, object value)
         {
             foreach (var c in _components.ToArray())
@@ -253,7 +254,8 @@ namespace UnityEngine
                 if (mb == null || mb._destroyed) continue;
                 var m = MonoBehaviour.FindMethod(mb.GetType(), methodName, value);
                 if (m == null) continue;
-                EngineHost.Call(mb, m, m.GetParameters().Length == 1 ? new[] { value } : null);
+                var routine = EngineHost.Call(mb, m, m.GetParameters().Length == 1 ? new[] { value } : null) as System.Collections.IEnumerator;
+                if (routine != null) mb.StartCoroutine(routine);
             }
         }
 

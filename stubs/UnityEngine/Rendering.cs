@@ -209,12 +209,18 @@ namespace UnityEngine
 
     /// <summary>
     /// Stand-in for UnityEngine.Video.VideoPlayer, put in UnityEngine because its callers do not import
-    /// UnityEngine.Video. Plays nothing: Play/Pause/Stop only set isPlaying and isPaused.
+    /// UnityEngine.Video. Plays nothing: Play/Pause/Stop only set isPlaying and isPaused. As Unity's with its default
+    /// playOnAwake, it starts playing when it is enabled (its object shown).
     /// </summary>
     public sealed class VideoPlayer : Behaviour
     {
         public bool isPlaying { get; private set; }
         public bool isPaused { get; private set; }
+
+        internal override void EngineEnable()
+        {
+            Play();
+        }
 
         public void Play()
         {

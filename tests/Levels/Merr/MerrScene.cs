@@ -62,11 +62,19 @@ namespace Game.Tests.Levels.Merr
 		public static GameObject Loader(string name, string level)
 		{
 			var go = new GameObject(name);
-			go.AddComponent<BigWorldLevelLoader>().level = level;
-			var fade = new GameObject(name + "Fade");
-			fade.AddComponent<MeshRenderer>();
-			go.GetComponent<BigWorldLevelLoader>().blackFade = fade;
+			var loader = go.AddComponent<BigWorldLevelLoader>();
+			loader.level = level;
+			loader.blackFade = Fade(name + "Fade");
 			return go;
+		}
+
+		/// <summary>The black screen a loader fades in.</summary>
+		public static GameObject Fade(string name)
+		{
+			var fade = new GameObject(name);
+			fade.AddComponent<MeshRenderer>();
+			fade.AddComponent<BlacknessFade>();
+			return fade;
 		}
 
 		/// <summary>True once the loading scene has been asked for with that level to load.</summary>
