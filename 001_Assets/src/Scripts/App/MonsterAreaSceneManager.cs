@@ -739,7 +739,7 @@ public class MonsterAreaSceneManager : MonoBehaviour, IMessageSubscriber
 
         invManager.itemsMouseWheel = mouseLilyInventoryBackground;
         invManager.notesMouseWheel = mouseLilyNotesBackground;
-        invManager.SettingsBackground = mouseLilySettingsBackground;
+        invManager.settingsMouseWheel = mouseLilySettingsBackground;
 
         invManager.psItemsBackground = psLilyInventoryBackground;
         invManager.psNotesBackground = psLilyNotesBackground;
