@@ -489,7 +489,7 @@ public class CameraInputChecker : MonoBehaviour
                 break;
             case "BugsyTrapped":
                 if (!cursor.holdingItem)
-                    HitWalkOverAndAnimate(hit.transform.gameObject);
+                    HitBugsyTrapped(hit.transform.gameObject);
                 break;
             case "Rope":
                 HitItemPickUp(hit.transform.gameObject);
@@ -699,6 +699,12 @@ public class CameraInputChecker : MonoBehaviour
         Birrel birrel = hit.GetComponent<Birrel>();
         SetPlayerDestination(birrel.desiredPlayerLocation);
         birrel.clickedOn = true;
+    }
+    void HitBugsyTrapped(GameObject hit)
+    {
+        BugsyTrapped trapped = hit.GetComponent<BugsyTrapped>();
+        SetPlayerDestination(trapped.desiredPlayerLocation);
+        trapped.clickedOn = true;
     }
     void HitJumpFlower(GameObject hit)
     {

@@ -21,6 +21,7 @@ namespace Game.Tests.Levels.Merr
 				monster = Inactive("SceneManager").AddComponent<MonsterAreaSceneManager>();
 				monster.Synovo = s.Player;
 				monster.Lily = lily;
+				s.Clicks.sceneManager = monster.gameObject;
 				monster.textDisplayBox = s.Subtitle.gameObject;
 				monster.dialogueHolder = s.Voice.gameObject;
 				monster.sfxHolder = Sounds();
@@ -205,6 +206,78 @@ namespace Game.Tests.Levels.Merr
 			Assert.True(level.RunUntil(() => GameProgress.current.goingAfterMerr));
 			Assert.True(LevelScene.Unlocked("MonsterDraggedOffCliff"));
 			Assert.True(level.RunUntil(() => Loading("MerrArea")));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		// While Synovo distracts the monster, Bugsy (taken as the cursor) climbs the wall and flips Lily onto the ledge.
+		[Fact]
+		public void WhileSynovoDistractsTheMonsterBugsyFlipsLilyOntoTheLedge()
+		{
+			BugsyClimbSpot climb = null;
+			GameObject bugsy = null;
+			var level = Load(s =>
+			{
+				GameProgress.current.SynovoTrappedByFogMonster = true;
+				GameProgress.current.LilyReadyToRescue = true;
+				lily.transform.position = new Vector3(300f, 0f, -40f);
+				lily.GetComponent<SynovoBigWorldMovement>().endDestination = lily.transform.position;
+				monster.SynovoTrappedLoopDistractClick = LevelScene.Thing("SynovoTrapped", "SynovoDistract", new Vector3(200f, 80f, -5f), new Vector3(30f, 30f, 10f));
+				monster.SynovoTrappedLoopDistractClick.SetActive(false);
+				monster.SynovoDistractingMonster = Anim("SynovoDistracting", "Distract", 5f);
+				monster.SynovoDistractingMonsterB = Anim("SynovoDistractingB", "DistractB", 5f);
+				monster.monsterReactToBugsy = Anim("MonsterReactToBugsy", "ReactToBugsy", 2f);
+
+				monster.climbSpot = LevelScene.Thing("ClimbSpot", "BugsyClimbSpot", new Vector3(250f, 80f, -5f), new Vector3(30f, 30f, 10f));
+				monster.climbSpot.AddComponent<Sentence>();
+				climb = monster.climbSpot.AddComponent<BugsyClimbSpot>();
+				climb.distractingMonster = true;
+				climb.lily = lily;
+				climb.desiredLilyPosition = new Vector3(260f, 0f, -40f);
+				climb.newLilyPosition = new Vector3(224.66f, -27.79f, -60.64f);
+				climb.bugsyIdle = new GameObject("BugsyIdle");
+				climb.bugsyClimbing = Anim("BugsyClimbing", "FlipLily", 2f);
+				climb.sceneManager = monster.gameObject;
+				climb.dialogueHolder = s.Voice.gameObject;
+				climb.textDisplayBox = s.Subtitle.gameObject;
+				climb.sfxManager = Sounds("ClimbSFX");
+				Fill(climb);
+				monster.climbSpot.SetActive(false);
+
+				bugsy = LevelScene.Thing("Bugsy", "BugsyUse", new Vector3(330f, 80f, -5f), new Vector3(30f, 30f, 10f));
+				bugsy.AddComponent<Sentence>();
+				bugsy.AddComponent<UnityEngine.AI.NavMeshAgent>();
+				bugsy.AddComponent<Bugsy>();
+				s.Clicks.Bugsy = bugsy;
+			});
+			Assert.True(monster.climbSpot.activeSelf);
+			Assert.True(monster.SynovoTrappedLoopDistractClick.activeSelf);
+			Assert.Same(lily, level.Clicks.Synovo);
+
+			level.Click(monster.SynovoTrappedLoopDistractClick);
+			Assert.False(climb.distractingMonster);
+			Assert.True(monster.SynovoDistractingMonster.activeSelf);
+			Assert.True(level.RunUntil(() => level.Subtitle.text == "L10"));
+			Assert.Same(level.Voice.clips[10], level.Voice.talk.clip);
+
+			level.Click(bugsy);
+			Assert.True(level.Cursor.usingBugsy);
+			EngineHost.RunFor(0.3f);
+			level.Click(monster.climbSpot);
+			Assert.False(level.Cursor.usingBugsy);
+			Assert.True(level.RunUntil(() => climb.bugsyClimbing.activeSelf));
+			Assert.Equal(climb.desiredLilyPosition, lily.transform.position);
+			Assert.False(climb.bugsyIdle.activeSelf);
+			Assert.False(level.Clicks.enabled);
+			Assert.True(level.RunUntil(() => !lily.activeSelf));
+
+			Assert.True(level.RunUntil(() => GameProgress.current.LilyOnLedge));
+			Assert.True(lily.activeSelf);
+			Assert.Equal(climb.newLilyPosition, lily.transform.position);
+			Assert.False(climb.bugsyClimbing.activeSelf);
+			Assert.False(climb.GetComponent<Collider>().enabled);
+			Assert.True(level.Clicks.enabled);
+			Assert.True(level.RunUntil(() => climb.distractingMonster));
+			Assert.True(monster.monsterReactToBugsy.activeSelf);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
