@@ -42,12 +42,16 @@ namespace Game.Tests.Levels.Merr
 			});
 		}
 
-		[Fact]
-		public void MeetingMerrAtTheZoomTriggerPlaysTheirTalkSetsMetMerrAndLoadsTheNextLevel()
+		// The demo ends after the talk: back to the menu, Merr not met.
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void MeetingMerrAtTheZoomTriggerPlaysTheirTalkSetsMetMerrAndLoadsTheNextLevel(bool demo)
 		{
 			GameObject react = null, merrTalking = null, synovoTalking = null;
 			var level = Load(s =>
 			{
+				merr.DEMO = demo;
 				merr.meetMerrPosition = new Vector3(120f, 0f, -5f);
 				merr.synovoReactMerr = react = Anim("SynovoReactMerr", "ReactMerr", 3f);
 				merr.merrFirstTalkingToSynovo = merrTalking = Anim("MerrFirstTalking", "SeeSynovo", 3f);
@@ -83,9 +87,20 @@ namespace Game.Tests.Levels.Merr
 			Assert.True(level.RunUntil(() => level.Subtitle.text == "L13", 20f));
 			Assert.False(GameProgress.current.metMerr);
 
-			Assert.True(level.RunUntil(() => Loading("Shrine"), 20f));
-			Assert.True(GameProgress.current.metMerr);
-			Assert.Equal("MerrArea", GameProgress.current.lastLevel);
+			if (demo)
+			{
+				Assert.True(level.RunUntil(() => level.Camera.transform.position == new Vector3(-629f, 57f, 16.8f), 10f));
+				Assert.True(level.Cursor.enabled);
+				Assert.False(level.Cursor.HideCursor);
+				Assert.True(level.RunUntil(() => Application.loadedLevelName == "Menu", 25f));
+				Assert.False(GameProgress.current.metMerr);
+			}
+			else
+			{
+				Assert.True(level.RunUntil(() => Loading("Shrine"), 20f));
+				Assert.True(GameProgress.current.metMerr);
+				Assert.Equal("MerrArea", GameProgress.current.lastLevel);
+			}
 			Assert.Empty(EngineHost.Exceptions);
 		}
 

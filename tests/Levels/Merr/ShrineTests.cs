@@ -40,6 +40,25 @@ namespace Game.Tests.Levels.Merr
 		}
 
 		[Fact]
+		public void BackInTheShrineWhatWasDoneThereIsStillDone()
+		{
+			Load(s =>
+			{
+				GameProgress.current.crystalInMerrMachine = true;
+				GameProgress.current.flowerStabbed = true;
+				GameProgress.current.hatOnStand = true;
+			});
+			Assert.True(GameProgress.current.hasEnteredShrine);
+			Assert.False(shrine.glyphs.activeSelf);
+			Assert.True(shrine.brokenGlyphs.activeSelf);
+			Assert.True(shrine.crystalInMachine.activeSelf);
+			Assert.False(shrine.flower.activeSelf);
+			Assert.True(shrine.stabbedFlower.activeSelf);
+			Assert.True(shrine.hatOnStand.activeSelf);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
 		public void TheGloveBreaksTheGlyphsForTheCrystalWhichGoesIntoMerrsMachineAndSynovoSaysSorry()
 		{
 			WalkOverAnimateAndSpeak glyphs = null, machine = null, crystal = null;
