@@ -134,7 +134,7 @@ namespace Game.Tests.Levels.Merr
 				progress.usedBirrelBit = stage == 6;
 			});
 			EngineHost.RunFor(0.5f);
-			Assert.True(LevelScene.Get<GameObject>(bugsyArea, shown).activeSelf);
+			Assert.True(Field(bugsyArea, shown).activeSelf);
 			Assert.Equal(stage == 1, bugsyArea.BugsyIdleTrapped.activeSelf);
 			Assert.Equal(stage >= 3, bugsyArea.pathToFlowerBarrier.activeSelf);
 			Assert.Equal(stage >= 4, bugsyArea.lilyAnimationsNoWing.activeSelf);

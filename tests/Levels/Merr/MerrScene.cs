@@ -98,19 +98,17 @@ namespace Game.Tests.Levels.Merr
 			return Enumerable.Range(0, count).Select(i => "L" + i).ToArray();
 		}
 
-		/// <summary>The Main Camera's follow and parallax scripts, which the staging triggers and cut-scenes use, and
-		/// the cursor's art (an item taken from the inventory needs its hover texture).</summary>
+		/// <summary>The Main Camera's follow and parallax scripts, which the staging triggers and cut-scenes use.</summary>
 		public static void Staging(LevelScene s)
 		{
 			s.Camera.AddComponent<CameraFollow>();
 			s.Camera.AddComponent<tk2dParallaxCamera>();
-			foreach (var field in typeof(CursorManager).GetFields(BindingFlags.Public | BindingFlags.Instance))
-			{
-				if (field.FieldType == typeof(Texture2D) && field.GetValue(s.Cursor) == null)
-				{
-					field.SetValue(s.Cursor, new Texture2D(32, 32));
-				}
-			}
+		}
+
+		/// <summary>The scene object a manager holds in the named field.</summary>
+		public static GameObject Field(MonoBehaviour manager, string name)
+		{
+			return (GameObject)manager.GetType().GetField(name).GetValue(manager);
 		}
 
 		/// <summary>A second character walking as Synovo does (Lily): NavMeshAgent, both movements, an animation child.</summary>

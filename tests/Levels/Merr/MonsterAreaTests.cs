@@ -155,7 +155,7 @@ namespace Game.Tests.Levels.Merr
 				progress.usedVine = stage >= 3;
 				progress.landedOnDad = stage >= 4;
 			});
-			Assert.True(LevelScene.Get<GameObject>(monster, hotSpot).activeSelf);
+			Assert.True(Field(monster, hotSpot).activeSelf);
 			Assert.Equal(stage == 1, monster.climbSpot.activeSelf);
 			Assert.Equal(stage >= 3, monster.ropeForBugsy.activeSelf);
 			Assert.False(level.Player.activeSelf);
