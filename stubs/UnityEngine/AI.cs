@@ -11,20 +11,7 @@ namespace UnityEngine.AI
         private Vector3 _velocity;
 
         public float speed { get; set; } = 3.5f;
-        public float stoppingDistance { get; set; }
         public bool updateRotation { get; set; } = true;
-        public bool updatePosition { get; set; } = true;
-        public bool isStopped { get; set; }
-
-        public bool pathPending
-        {
-            get { return false; }
-        }
-
-        public bool hasPath
-        {
-            get { return _hasPath; }
-        }
 
         /// <summary>Where the agent is going; its own position when it has no path.</summary>
         public Vector3 destination
@@ -39,22 +26,10 @@ namespace UnityEngine.AI
             get { return _hasPath ? _destination : transform.position; }
         }
 
-        /// <summary>The distance left to the destination (0 without a path).</summary>
-        public float remainingDistance
-        {
-            get { return _hasPath ? Vector3.Distance(transform.position, _destination) : 0f; }
-        }
-
-        /// <summary>The movement of the last frame per second; setting it lasts until the next step.</summary>
+        /// <summary>The movement of the last frame per second.</summary>
         public Vector3 velocity
         {
             get { return _velocity; }
-            set { _velocity = value; }
-        }
-
-        public Vector3 nextPosition
-        {
-            get { return transform.position; }
         }
 
         private bool Active
@@ -77,24 +52,6 @@ namespace UnityEngine.AI
             _velocity = Vector3.zero;
         }
 
-        public void Stop()
-        {
-            isStopped = true;
-        }
-
-        public void Resume()
-        {
-            isStopped = false;
-        }
-
-        public bool Warp(Vector3 newPosition)
-        {
-            if (!Active) return false;
-            transform.position = newPosition;
-            ResetPath();
-            return true;
-        }
-
         internal override void EngineDisable()
         {
             ResetPath();
@@ -109,10 +66,10 @@ namespace UnityEngine.AI
         internal void Step(float dt)
         {
             if (!Active || !_hasPath) { _velocity = Vector3.zero; return; }
-            if (isStopped || dt <= 0f) { _velocity = Vector3.zero; return; }
+            if (dt <= 0f) { _velocity = Vector3.zero; return; }
             Vector3 pos = transform.position;
             Vector3 to = _destination - pos;
-            float left = Vector3.Distance(pos, _destination) - stoppingDistance;
+            float left = Vector3.Distance(pos, _destination);
             if (left <= 0f)
             {
                 _velocity = Vector3.zero;
@@ -122,17 +79,13 @@ namespace UnityEngine.AI
             float dist = Vector3.Distance(pos, _destination);
             Vector3 move = new Vector3(to.x / dist * step, to.y / dist * step, to.z / dist * step);
             _velocity = new Vector3(move.x / dt, move.y / dt, move.z / dt);
-            if (updatePosition)
-            {
-                Vector3 next = new Vector3(pos.x + move.x, pos.y + move.y, pos.z + move.z);
-                if (step >= dist) next = _destination;
-                transform.position = next;
-            }
+            Vector3 next = new Vector3(pos.x + move.x, pos.y + move.y, pos.z + move.z);
+            if (step >= dist) next = _destination;
+            transform.position = next;
         }
     }
 
     public sealed class NavMeshObstacle : Behaviour
     {
-        public bool carving { get; set; }
     }
 }

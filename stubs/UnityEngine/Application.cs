@@ -32,11 +32,6 @@ namespace UnityEngine
             SceneManagement.SceneManager.LoadScene(name);
         }
 
-        public static void LoadLevel(int index)
-        {
-            SceneManagement.SceneManager.LoadScene(index);
-        }
-
         /// <summary>Records the request in EngineHost.QuitRequested; the host decides when to stop.</summary>
         public static void Quit()
         {

@@ -2,7 +2,7 @@
 // Nothing sounds. A source "plays" its clip for the clip's length (frame loop time, not slowed by
 // Time.timeScale, held while AudioListener.pause is on); a looping clip plays until stopped, a clip of
 // length 0 plays for 0 s. PlayOneShot sounds count towards isPlaying until their clip's length has run.
-// Volumes, mute and pitch are kept as numbers.
+// Volumes and mute are kept as numbers.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,8 +11,7 @@ namespace UnityEngine
     {
         private const int SamplesPerSecond = 44100;
 
-        private bool _playing;   // the main clip is playing (or paused with _paused)
-        private bool _paused;
+        private bool _playing;   // the main clip is playing
         private float _time;     // position in the main clip, seconds
         private List<float> _oneShots = new List<float>(); // seconds left for each one-shot
         private object _oneShotsOwner;
@@ -31,11 +30,8 @@ namespace UnityEngine
             }
         }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool mute { get; set; }
         public bool loop { get; set; }
-        public bool playOnAwake { get; set; }
-        public bool ignoreListenerPause { get; set; }
 
         private List<float> OneShots
         {
@@ -56,34 +52,25 @@ namespace UnityEngine
             return c == null ? 0f : c.length;
         }
 
-        /// <summary>True while the clip or a one-shot is playing (not when paused).</summary>
+        /// <summary>True while the clip or a one-shot is playing.</summary>
         public bool isPlaying
         {
-            get { return (_playing && !_paused) || OneShots.Count > 0; }
-        }
-
-        /// <summary>Position in the clip, seconds.</summary>
-        public float time
-        {
-            get { return _time; }
-            set { _time = Mathf.Clamp(value, 0f, Length(clip)); }
+            get { return _playing || OneShots.Count > 0; }
         }
 
         /// <summary>Position in the clip in samples (at 44 100 per second).</summary>
         public int timeSamples
         {
-            get { return (int)(_time * SamplesPerSecond); }
-            set { time = (float)value / SamplesPerSecond; }
+            set { _time = Mathf.Clamp((float)value / SamplesPerSecond, 0f, Length(clip)); }
         }
 
         public void Play()
         {
             if (!Live) return;
             if (clip == null) return;
-            // Playing again restarts; a paused clip resumes; a stopped one starts where `time` was set (0 after Stop).
-            if (_playing && !_paused) _time = 0f;
+            // Playing again restarts; a stopped clip starts where `timeSamples` was set (0 after Stop).
+            if (_playing) _time = 0f;
             _playing = true;
-            _paused = false;
             if (Length(clip) <= 0f || (!loop && _time >= Length(clip))) { _playing = false; _time = 0f; }
         }
 
@@ -103,19 +90,8 @@ namespace UnityEngine
         public void Stop()
         {
             _playing = false;
-            _paused = false;
             _time = 0f;
             OneShots.Clear();
-        }
-
-        public void Pause()
-        {
-            if (_playing) _paused = true;
-        }
-
-        public void UnPause()
-        {
-            if (_playing) _paused = false;
         }
 
         private bool Live
@@ -142,11 +118,11 @@ namespace UnityEngine
         internal void Advance(float dt)
         {
             if (dt <= 0f) return;
-            if (AudioListener.pause && !ignoreListenerPause) return;
-            if (_playing && !_paused)
+            if (AudioListener.pause) return;
+            if (_playing)
             {
                 float len = Length(clip);
-                _time += dt * Mathf.Abs(pitch);
+                _time += dt;
                 if (_time >= len - Time.Epsilon)
                 {
                     if (loop && len > 0f) _time %= len;
@@ -156,17 +132,16 @@ namespace UnityEngine
             var shots = OneShots;
             for (int i = shots.Count - 1; i >= 0; i--)
             {
-                shots[i] -= dt * Mathf.Abs(pitch);
+                shots[i] -= dt;
                 if (shots[i] <= Time.Epsilon) shots.RemoveAt(i);
             }
         }
     }
 
-    /// <summary>The listener: its static pause holds every source's playback; volume is kept.</summary>
+    /// <summary>The listener: its static pause holds every source's playback.</summary>
     public sealed class AudioListener : Behaviour
     {
         private static bool s_pause;
-        private static float s_volume = 1f;
         private static bool s_resetHooked;
 
         public static bool pause
@@ -175,18 +150,12 @@ namespace UnityEngine
             set { HookReset(); s_pause = value; }
         }
 
-        public static float volume
-        {
-            get { return s_volume; }
-            set { HookReset(); s_volume = value; }
-        }
-
-        // EngineHost.Reset puts both back to their defaults.
+        // EngineHost.Reset puts it back to its default.
         private static void HookReset()
         {
             if (s_resetHooked) return;
             s_resetHooked = true;
-            EngineHost.Resetting += () => { s_pause = false; s_volume = 1f; };
+            EngineHost.Resetting += () => { s_pause = false; };
         }
     }
 }

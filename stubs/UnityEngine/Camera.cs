@@ -10,9 +10,6 @@ namespace UnityEngine
         /// <summary>Half the height of the view in world units.</summary>
         public float orthographicSize { get; set; } = 5f;
 
-        /// <summary>Kept only; the conversions are always orthographic.</summary>
-        public bool orthographic { get; set; } = true;
-
         public float depth { get; set; }
 
         public int pixelWidth { get { return Screen.width; } }

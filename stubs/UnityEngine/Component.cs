@@ -4,8 +4,6 @@
 // For other stand-ins in this assembly: a Component subclass may override the internal Engine* hooks
 // (EngineAwake, EngineEnable, EngineDisable, EngineStart, EngineFixedUpdate, EngineUpdate, EngineLateUpdate, EngineOnGUI,
 // EngineDestroy, EngineLevelLoaded, EngineDeactivated) to take part in the frame loop; see EngineHost.
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -40,14 +38,8 @@ namespace UnityEngine
         internal override void SetName(string value) { if (_gameObject != null) _gameObject.name = value; }
 
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
         public Component GetComponent(string type) { return _gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
-
-        public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
 
         // ---- engine hooks (not Unity API) ----------------------------------
 
@@ -92,12 +84,6 @@ namespace UnityEngine
                     EngineDisable();
                 }
             }
-        }
-
-        /// <summary>Enabled, and its object active in the hierarchy.</summary>
-        public bool isActiveAndEnabled
-        {
-            get { return _enabled && !_destroyed && _gameObject != null && _gameObject.activeInHierarchy; }
         }
 
         internal override bool EngineEnabled { get { return _enabled; } }

@@ -1,9 +1,8 @@
-// Stand-in for Unity's coroutine types: YieldInstruction, WaitForSeconds, WaitForSecondsRealtime, WaitForEndOfFrame,
-// WaitForFixedUpdate, CustomYieldInstruction, WaitUntil, WaitWhile, AsyncOperation and Coroutine,
-// written for this project from its callers, not Unity's source. CoroutineRunner (internal) schedules them and Invokes.
+// Stand-in for Unity's coroutine types: YieldInstruction, WaitForSeconds, WaitForEndOfFrame, AsyncOperation and Coroutine,
+// written for this project from its callers, not Unity's source. CoroutineRunner (internal) schedules them.
 //
 // A coroutine runs at once up to its first yield, then is resumed by the frame loop:
-// null / WaitForFixedUpdate / anything else = next frame; WaitForSeconds = game time; WaitForSecondsRealtime = unscaled time;
+// null / anything else = next frame; WaitForSeconds = game time;
 // WaitForEndOfFrame = end of this frame; a Coroutine or an IEnumerator (started as a child) = when it finishes;
 // an AsyncOperation = when isDone.
 using System;
@@ -28,54 +27,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction
     {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
-    /// <summary>A yield value that keeps the coroutine waiting while keepWaiting is true (checked once a frame).</summary>
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private readonly float _seconds;
-        private double _until = -1;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            _seconds = time;
-        }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (_until < 0) _until = Time.s_realtime + _seconds;
-                if (Time.s_realtime >= _until - Time.Epsilon) { _until = -1; return false; }
-                return true;
-            }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-        public WaitUntil(Func<bool> predicate) { _predicate = predicate; }
-        public override bool keepWaiting { get { return !_predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-        public WaitWhile(Func<bool> predicate) { _predicate = predicate; }
-        public override bool keepWaiting { get { return _predicate(); } }
     }
 
     /// <summary>A scene load in progress (SceneManager.LoadSceneAsync). It reaches progress 0.9 at the end of the frame
@@ -116,26 +67,13 @@ namespace UnityEngine
     {
         internal enum Wait { NextFrame, GameTime, EndOfFrame, Child, Async }
 
-        private sealed class InvokeEntry
-        {
-            public MonoBehaviour Owner;
-            public string Method;
-            public double Due;
-            public float Rate;
-            public bool Cancelled;
-        }
-
         private static readonly List<Coroutine> s_running = new List<Coroutine>();
-        private static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
 
         internal static void Clear()
         {
             foreach (var c in s_running) c._finished = true;
             s_running.Clear();
-            s_invokes.Clear();
         }
-
-        internal static int RunningCount { get { return s_running.Count; } }
 
         internal static bool CanStart(MonoBehaviour owner)
         {
@@ -292,49 +230,6 @@ namespace UnityEngine
                 case Wait.Async: return ((AsyncOperation)c._waitObject).isDone;
                 default: return false;
             }
-        }
-
-        // ---- invokes -------------------------------------------------------
-
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate)
-        {
-            s_invokes.Add(new InvokeEntry { Owner = owner, Method = method, Due = Time.s_time + time, Rate = rate });
-        }
-
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
-        {
-            foreach (var e in s_invokes)
-                if (ReferenceEquals(e.Owner, owner) && (method == null || e.Method == method)) e.Cancelled = true;
-            s_invokes.RemoveAll(e => e.Cancelled);
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            foreach (var e in s_invokes)
-                if (!e.Cancelled && ReferenceEquals(e.Owner, owner) && (method == null || e.Method == method)) return true;
-            return false;
-        }
-
-        /// <summary>Calls the invokes that are due (a repeating one at most once a frame).</summary>
-        internal static void RunInvokes()
-        {
-            foreach (var e in s_invokes.ToArray())
-            {
-                if (e.Cancelled) continue;
-                if (Object.IsNull(e.Owner)) { e.Cancelled = true; continue; }
-                if (Time.s_time < e.Due - Time.Epsilon) continue;
-                if (e.Rate > 0f) e.Due += e.Rate;
-                else e.Cancelled = true;
-                var m = MonoBehaviour.FindMethod(e.Owner.GetType(), e.Method, 0);
-                if (m == null)
-                {
-                    Debug.LogError("Trying to Invoke method: " + e.Owner.GetType().Name + "." + e.Method + " couldn't be called.");
-                    e.Cancelled = true;
-                    continue;
-                }
-                EngineHost.Call(e.Owner, m, null);
-            }
-            s_invokes.RemoveAll(e => e.Cancelled);
         }
     }
 }

@@ -10,7 +10,7 @@
 //   EngineHost.Log, Exceptions                       what was logged; exceptions thrown by the game's callbacks (logged, not rethrown)
 //
 // One frame: Time advances by FrameTime (scaled by Time.timeScale) -> input edges -> Start (components not started yet,
-// active and enabled) -> FixedUpdate -> the physics step (trigger messages) -> Update -> Ticked callbacks -> coroutines whose wait is over -> Invokes due -> LateUpdate -> OnGUI
+// active and enabled) -> FixedUpdate -> the physics step (trigger messages) -> Update -> Ticked callbacks -> coroutines whose wait is over -> LateUpdate -> OnGUI
 // -> WaitForEndOfFrame coroutines -> deferred Destroy -> a pending scene load -> deferred Destroy again.
 // Awake and OnEnable run when a component is added to an active object, or when its object becomes active.
 //
@@ -177,7 +177,6 @@ namespace UnityEngine
             }
 
             CoroutineRunner.Resume(false);
-            CoroutineRunner.RunInvokes();
 
             foreach (var c in AllComponents())
                 if (Runnable(c)) c.EngineLateUpdate();
@@ -313,8 +312,6 @@ namespace UnityEngine
                 if (c._awoken) c.EngineDestroy();
                 c._gameObject._components.Remove(c);
                 c._destroyed = true;
-                var mb = c as MonoBehaviour;
-                if (mb != null) CoroutineRunner.CancelInvokes(mb, null);
                 return;
             }
             target._destroyed = true;
@@ -346,12 +343,7 @@ namespace UnityEngine
                     s_objects.Remove(o);
                 }
                 o._destroyed = true;
-                foreach (var c in o._components)
-                {
-                    c._destroyed = true;
-                    var mb = c as MonoBehaviour;
-                    if (mb != null) CoroutineRunner.CancelInvokes(mb, null);
-                }
+                foreach (var c in o._components) c._destroyed = true;
             }
         }
 
@@ -381,11 +373,6 @@ namespace UnityEngine
             for (int i = 0; i < s_scenes.Count; i++)
                 if (s_scenes[i].Key == name) return i;
             return -1;
-        }
-
-        internal static string SceneName(int index)
-        {
-            return index >= 0 && index < s_scenes.Count ? s_scenes[index].Key : null;
         }
 
         /// <summary>Makes the named scene the active one and builds it now, as a player opens its first scene

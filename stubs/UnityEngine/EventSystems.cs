@@ -27,36 +27,15 @@ namespace UnityEngine.EventSystems
     {
         PointerEnter = 0,
         PointerExit = 1,
-        PointerDown = 2,
-        PointerUp = 3,
         PointerClick = 4,
-        Drag = 5,
-        Drop = 6,
-        Scroll = 7,
-        UpdateSelected = 8,
         Select = 9,
-        Deselect = 10,
-        Move = 11,
-        InitializePotentialDrag = 12,
-        BeginDrag = 13,
-        EndDrag = 14,
-        Submit = 15,
-        Cancel = 16
+        Deselect = 10
     }
 
     public class BaseEventData
     {
-        private readonly EventSystem _eventSystem;
-
         public BaseEventData(EventSystem eventSystem)
         {
-            _eventSystem = eventSystem;
-        }
-
-        public GameObject selectedObject
-        {
-            get { return _eventSystem != null ? _eventSystem.currentSelectedGameObject : null; }
-            set { if (_eventSystem != null) _eventSystem.SetSelectedGameObject(value); }
         }
     }
 
@@ -77,7 +56,6 @@ namespace UnityEngine.EventSystems
         public List<Entry> triggers
         {
             get { return _triggers ?? (_triggers = new List<Entry>()); }
-            set { _triggers = value; }
         }
 
         /// <summary>Invokes every entry of that type (what the event system does when the event happens).</summary>
@@ -113,12 +91,6 @@ namespace UnityEngine.EventSystems
                     return s_enabled[i];
                 }
                 return null;
-            }
-            set
-            {
-                if (value == null) return;
-                s_enabled.Remove(value);
-                s_enabled.Add(value);
             }
         }
 
@@ -180,11 +152,7 @@ namespace UnityEngine.EventSystems
 
     public class StandaloneInputModule : PointerInputModule
     {
-        public string horizontalAxis { get; set; } = "Horizontal";
         public string verticalAxis { get; set; } = "Vertical";
-        public string submitButton { get; set; } = "Submit";
-        public string cancelButton { get; set; } = "Cancel";
-        public float inputActionsPerSecond { get; set; } = 10f;
         public float repeatDelay { get; set; } = 0.5f;
     }
 

@@ -42,16 +42,6 @@ namespace UnityEngine.Events
             if (call != null) _listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            _listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            _listeners.Clear();
-        }
-
         internal override void CopyListeners()
         {
             _listeners = new List<UnityAction>(_listeners);
@@ -70,16 +60,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             if (call != null) _listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            _listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            _listeners.Clear();
         }
 
         internal override void CopyListeners()

@@ -181,13 +181,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in _components)
-                if (!c._destroyed && type.IsInstanceOfType(c)) return c;
-            return null;
-        }
-
         /// <summary>The first component whose class name (or full name) is that string.</summary>
         public Component GetComponent(string type)
         {

@@ -8,20 +8,16 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
         B = 98,
         D = 100,
         I = 105,
         Escape = 27,
-        Mouse0 = 323, Mouse1, Mouse2,
+        Mouse0 = 323, Mouse1,
         JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
         JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9, JoystickButton10, JoystickButton11,
         JoystickButton12, JoystickButton13, JoystickButton14, JoystickButton15, JoystickButton16, JoystickButton17,
         JoystickButton18, JoystickButton19,
-        Joystick1Button0 = 350, Joystick1Button1, Joystick1Button2, Joystick1Button3, Joystick1Button4, Joystick1Button5,
-        Joystick1Button6, Joystick1Button7, Joystick1Button8, Joystick1Button9, Joystick1Button10, Joystick1Button11,
-        Joystick1Button12, Joystick1Button13, Joystick1Button14, Joystick1Button15, Joystick1Button16, Joystick1Button17,
-        Joystick1Button18, Joystick1Button19,
+        Joystick1Button0 = 350, Joystick1Button14 = 364, Joystick1Button15,
     }
 
     public static class Input
@@ -42,8 +38,6 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) { return s_keysUp.Contains(key); }
 
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
         public static bool GetButton(string buttonName) { return s_buttons.Contains(buttonName); }
         public static bool GetButtonDown(string buttonName) { return s_buttonsDown.Contains(buttonName); }

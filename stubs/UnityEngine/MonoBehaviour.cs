@@ -136,16 +136,6 @@ namespace UnityEngine
             return CoroutineRunner.Start(this, routine, methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            CoroutineRunner.Stop(this, c => ReferenceEquals(c._routine, routine));
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            CoroutineRunner.Stop(this, c => ReferenceEquals(c, routine));
-        }
-
         /// <summary>Stops the coroutines of this behaviour started with that method name.</summary>
         public void StopCoroutine(string methodName)
         {
@@ -155,38 +145,6 @@ namespace UnityEngine
         public void StopAllCoroutines()
         {
             CoroutineRunner.Stop(this, c => true);
-        }
-
-        // ---- invokes -------------------------------------------------------
-
-        public void Invoke(string methodName, float time)
-        {
-            CoroutineRunner.AddInvoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            CoroutineRunner.AddInvoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            CoroutineRunner.CancelInvokes(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            CoroutineRunner.CancelInvokes(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return CoroutineRunner.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return CoroutineRunner.IsInvoking(this, methodName);
         }
     }
 }

@@ -25,13 +25,11 @@ namespace UnityEngine
         public Vector3 origin
         {
             get { return _origin; }
-            set { _origin = value; }
         }
 
         public Vector3 direction
         {
             get { return _direction; }
-            set { _direction = Normalized(value); }
         }
 
         public Vector3 GetPoint(float distance)
@@ -57,10 +55,8 @@ namespace UnityEngine
         internal Vector3 _point;
         internal float _distance;
 
-        public Collider collider { get { return _collider; } }
         public Transform transform { get { return _collider == null ? null : _collider.transform; } }
-        public Vector3 point { get { return _point; } set { _point = value; } }
-        public float distance { get { return _distance; } set { _distance = value; } }
+        public Vector3 point { get { return _point; } }
     }
 
     /// <summary>An axis-aligned box.</summary>
@@ -75,42 +71,16 @@ namespace UnityEngine
             _extents = new Vector3(Math.Abs(size.x) * 0.5f, Math.Abs(size.y) * 0.5f, Math.Abs(size.z) * 0.5f);
         }
 
-        public Vector3 center { get { return _center; } set { _center = value; } }
-        public Vector3 extents { get { return _extents; } set { _extents = value; } }
-
-        public Vector3 size
-        {
-            get { return new Vector3(_extents.x * 2f, _extents.y * 2f, _extents.z * 2f); }
-            set { _extents = new Vector3(value.x * 0.5f, value.y * 0.5f, value.z * 0.5f); }
-        }
+        public Vector3 center { get { return _center; } }
 
         public Vector3 min { get { return new Vector3(_center.x - _extents.x, _center.y - _extents.y, _center.z - _extents.z); } }
         public Vector3 max { get { return new Vector3(_center.x + _extents.x, _center.y + _extents.y, _center.z + _extents.z); } }
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 a = min, b = max;
-            return point.x >= a.x && point.x <= b.x && point.y >= a.y && point.y <= b.y && point.z >= a.z && point.z <= b.z;
-        }
-
-        /// <summary>Whether the boxes touch or overlap.</summary>
-        public bool Intersects(Bounds other)
-        {
-            Vector3 a = min, b = max, c = other.min, d = other.max;
-            return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
-        }
 
         /// <summary>Whether the boxes share some volume (touching faces are not enough).</summary>
         internal bool Overlaps(Bounds other)
         {
             Vector3 a = min, b = max, c = other.min, d = other.max;
             return a.x < d.x && b.x > c.x && a.y < d.y && b.y > c.y && a.z < d.z && b.z > c.z;
-        }
-
-        public bool IntersectRay(Ray ray)
-        {
-            float d;
-            return IntersectRay(ray, out d);
         }
 
         /// <summary>Whether the ray meets the box; distance is where it enters (negative when it starts inside).</summary>
@@ -209,9 +179,6 @@ namespace UnityEngine
 
     public static class Physics
     {
-        /// <summary>Whether raycasts also hit trigger colliders (they do, as in Unity by default).</summary>
-        public static bool queriesHitTriggers { get; set; } = true;
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             return Raycast(ray, out hitInfo, float.PositiveInfinity);
@@ -223,7 +190,6 @@ namespace UnityEngine
             bool found = false;
             foreach (var c in AllColliders())
             {
-                if (!queriesHitTriggers && c.isTrigger) continue;
                 RaycastHit h;
                 if (!c.Raycast(ray, out h, maxDistance)) continue;
                 if (!found || h._distance < hitInfo._distance)
@@ -238,23 +204,6 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
             return Raycast(new Ray(origin, direction), out hitInfo, maxDistance);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, float.PositiveInfinity);
-        }
-
-        public static bool Raycast(Ray ray, float maxDistance)
-        {
-            RaycastHit h;
-            return Raycast(ray, out h, maxDistance);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
-        {
-            RaycastHit h;
-            return Raycast(new Ray(origin, direction), out h, maxDistance);
         }
 
         /// <summary>Every live collider of the scene, in scene order.</summary>

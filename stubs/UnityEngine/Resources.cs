@@ -15,11 +15,6 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        public static Object Load(string path)
-        {
-            return EngineHost.FindResource(path);
-        }
-
         public static T Load<T>(string path) where T : Object
         {
             var found = EngineHost.FindResource(path);
@@ -56,16 +51,6 @@ namespace UnityEngine
         public static void SetString(string key, string value)
         {
             s_values[key] = value;
-        }
-
-        public static bool HasKey(string key)
-        {
-            return s_values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            s_values.Remove(key);
         }
 
         public static void Save()

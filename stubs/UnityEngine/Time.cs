@@ -4,11 +4,10 @@ namespace UnityEngine
 {
     public static class Time
     {
-        /// <summary>Slack for comparing accumulated times (WaitForSeconds, Invoke, Destroy(obj, t)).</summary>
+        /// <summary>Slack for comparing accumulated times (WaitForSeconds, Destroy(obj, t)).</summary>
         internal const double Epsilon = 1e-5;
 
         internal static double s_time;
-        internal static double s_realtime;
         private static int s_frameCount;
         private static float s_timeScale = 1f;
         private static float s_deltaTime;
@@ -21,9 +20,6 @@ namespace UnityEngine
 
         /// <summary>Game seconds since the start (scaled).</summary>
         public static float time { get { return (float)s_time; } }
-
-        /// <summary>Unscaled seconds since the start, counted in frames.</summary>
-        public static float realtimeSinceStartup { get { return (float)s_realtime; } }
 
         public static int frameCount { get { return s_frameCount; } }
 
@@ -38,14 +34,12 @@ namespace UnityEngine
             s_unscaledDeltaTime = frameTime;
             s_deltaTime = frameTime * s_timeScale;
             s_time += (double)frameTime * s_timeScale;
-            s_realtime += frameTime;
             s_frameCount++;
         }
 
         internal static void Reset()
         {
             s_time = 0;
-            s_realtime = 0;
             s_frameCount = 0;
             s_timeScale = 1f;
             s_deltaTime = 0f;

@@ -70,11 +70,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
-        }
-
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             if (ReferenceEquals(parent, null) || parent._destroyed) parent = null;
@@ -111,16 +106,6 @@ namespace UnityEngine
                 while (t._parent != null) t = t._parent;
                 return t;
             }
-        }
-
-        public int childCount
-        {
-            get { return _children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return _children[index];
         }
 
         /// <summary>A direct child by name (inactive ones too); "a/b" walks down a path.</summary>

@@ -9,7 +9,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         private Color _color = Color.white;
-        private float _alpha = 1f;
 
         public virtual Color color
         {
@@ -36,16 +35,9 @@ namespace UnityEngine.UI
             base.EngineAwake();
         }
 
-        /// <summary>Sets the extra alpha the graphic is drawn with; the fade is immediate, as nothing is drawn.</summary>
+        /// <summary>Nothing is drawn, so there is nothing to fade.</summary>
         public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
-            _alpha = alpha;
-        }
-
-        /// <summary>The alpha left by the last CrossFadeAlpha (1 at first).</summary>
-        public float crossFadeAlpha
-        {
-            get { return _alpha; }
         }
     }
 
@@ -64,15 +56,11 @@ namespace UnityEngine.UI
         }
 
         public Font font { get; set; }
-
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : MaskableGraphic
     {
         public Sprite sprite { get; set; }
-
-        public float fillAmount { get; set; } = 1f;
     }
 
     /// <summary>Outline-style effect on a Graphic; only enabled is used.</summary>
@@ -82,19 +70,13 @@ namespace UnityEngine.UI
 
     public class Shadow : BaseMeshEffect
     {
-        public Color effectColor { get; set; } = new Color(0f, 0f, 0f, 0.5f);
-        public Vector2 effectDistance { get; set; } = new Vector2(1f, -1f);
     }
 
     public struct Navigation
     {
         public enum Mode
         {
-            None = 0,
-            Horizontal = 1,
-            Vertical = 2,
-            Automatic = 3,
-            Explicit = 4
+            Automatic = 3
         }
 
         public Mode mode { get; set; }
@@ -151,7 +133,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return UnityEventBase.For(ref _onClick, this); }
-            set { _onClick = value; }
         }
 
         /// <summary>What a click does: invokes onClick if the button is active and interactable.</summary>
@@ -169,20 +150,12 @@ namespace UnityEngine.UI
         }
 
         private float _value;
-        private float _minValue;
         private float _maxValue = 1f;
         private SliderEvent _onValueChanged = new SliderEvent();
 
         public SliderEvent onValueChanged
         {
             get { return UnityEventBase.For(ref _onValueChanged, this); }
-            set { _onValueChanged = value; }
-        }
-
-        public float minValue
-        {
-            get { return _minValue; }
-            set { _minValue = value; Set(_value, false); }
         }
 
         public float maxValue
@@ -190,8 +163,6 @@ namespace UnityEngine.UI
             get { return _maxValue; }
             set { _maxValue = value; Set(_value, false); }
         }
-
-        public bool wholeNumbers { get; set; }
 
         /// <summary>Setting a different value (kept within min..max) invokes onValueChanged.</summary>
         public virtual float value
@@ -202,8 +173,7 @@ namespace UnityEngine.UI
 
         private void Set(float input, bool sendCallback)
         {
-            float v = Mathf.Clamp(input, Mathf.Min(_minValue, _maxValue), Mathf.Max(_minValue, _maxValue));
-            if (wholeNumbers) v = Mathf.Round(v);
+            float v = Mathf.Clamp(input, Mathf.Min(0f, _maxValue), Mathf.Max(0f, _maxValue));
             if (v == _value) return;
             _value = v;
             if (sendCallback) onValueChanged.Invoke(v);
@@ -222,7 +192,6 @@ namespace UnityEngine.UI
         public ToggleEvent onValueChanged
         {
             get { return UnityEventBase.For(ref _onValueChanged, this); }
-            set { _onValueChanged = value; }
         }
 
         /// <summary>Setting a different value invokes onValueChanged.</summary>
