@@ -16,11 +16,6 @@ namespace UnityEngine.EventSystems
         protected virtual void Start() { }
         protected virtual void OnDisable() { }
         protected virtual void OnDestroy() { }
-
-        public virtual bool IsActive()
-        {
-            return enabled && gameObject != null && gameObject.activeInHierarchy;
-        }
     }
 
     public enum EventTriggerType

@@ -108,11 +108,6 @@ namespace UnityEngine.UI
             set { _navigation = value; }
         }
 
-        public virtual bool IsInteractable()
-        {
-            return _interactable;
-        }
-
         /// <summary>Makes this object the EventSystem's selected object (nothing without an EventSystem).</summary>
         public virtual void Select()
         {
@@ -133,13 +128,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return UnityEventBase.For(ref _onClick, this); }
-        }
-
-        /// <summary>What a click does: invokes onClick if the button is active and interactable.</summary>
-        public void Click()
-        {
-            if (!IsActive() || !IsInteractable()) return;
-            onClick.Invoke();
         }
     }
 
