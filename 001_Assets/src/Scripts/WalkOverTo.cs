@@ -98,17 +98,8 @@ public abstract class WalkOverTo : MonoBehaviour
 
 	private void CheckPlayerClicks()
 	{
-		Ray ray;
-		if (cursor.FindIfControllerIsBeingUsed())
-		{
-			ray = Camera.main.ScreenPointToRay(Camera.main.WorldToScreenPoint(cursor.joystickInput.position));
-		}
-		else
-		{
-			ray = Camera.main.ScreenPointToRay(_inputWrapper.GetMousePosition());
-		}
 		RaycastHit hit;
-		if (Physics.Raycast(ray, out hit, 1000f) && _inputWrapper.GetKey(KeyCode.Mouse0)
+		if (Physics.Raycast(_inputWrapper.GetPointerRay(cursor), out hit, 1000f) && _inputWrapper.GetKey(KeyCode.Mouse0)
 			&& hit.transform.gameObject != gameObject && !tooLateToCancel)
 		{
 			clickedOn = false;

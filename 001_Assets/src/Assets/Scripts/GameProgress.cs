@@ -166,19 +166,7 @@ public class GameProgress : ISaveable<GameProgress>
 
 	public ISaveable<GameProgress> Load(Stream stream)
 	{
-		string json;
-		using (var reader = new StreamReader(stream, Encoding.UTF8, true, 1024, true))
-		{
-			json = reader.ReadToEnd();
-		}
-
-		GameProgress progress = JsonUtility.FromJson<GameProgress>(json);
-		if (progress == null)
-		{
-			throw new InvalidDataException("The saved game holds no progress.");
-		}
-
-		return progress;
+		return JsonUtility.FromJson<GameProgress>(new StreamReader(stream, Encoding.UTF8).ReadToEnd());
 	}
 
 	public void Save(Stream stream)

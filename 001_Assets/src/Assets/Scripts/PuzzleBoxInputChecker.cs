@@ -17,7 +17,6 @@ public class PuzzleBoxInputChecker : MonoBehaviour
 	public int[] correctOrder;
 
 	private int enteredCount;
-	private RaycastHit hit;
 
 	[Inject]
 	private InputWrapper _inputWrapper;
@@ -44,18 +43,8 @@ public class PuzzleBoxInputChecker : MonoBehaviour
 
 		if (_inputWrapper.GetKeyDown(KeyCode.Mouse0) || Input.GetButtonDown("A"))
 		{
-			Ray ray;
-			if (cursor.FindIfControllerIsBeingUsed())
-			{
-				Vector2 screenPosition = Camera.main.WorldToScreenPoint(cursor.joystickInput.position);
-				ray = Camera.main.ScreenPointToRay(screenPosition);
-			}
-			else
-			{
-				ray = Camera.main.ScreenPointToRay(_inputWrapper.GetMousePosition());
-			}
-
-			if (Physics.Raycast(ray, out hit, 1000.0f))
+			RaycastHit hit;
+			if (Physics.Raycast(_inputWrapper.GetPointerRay(cursor), out hit, 1000.0f))
 			{
 				if (hit.transform.tag == "BackButton")
 				{

@@ -21,31 +21,13 @@ namespace Assets.Scripts.App
 		public Language CurrentLanguage
 		{
 			get { return _currentLanguage; }
-			set
-			{
-				if (_currentLanguage == value)
-				{
-					return;
-				}
-
-				_currentLanguage = value;
-				Hub.MessageBus.BroadcastMessage((int)MessageTypes.LanguageChanged, value);
-			}
+			set { Set(ref _currentLanguage, value, MessageTypes.LanguageChanged); }
 		}
 
 		public bool SubtitlesOn
 		{
 			get { return _subtitlesOn; }
-			set
-			{
-				if (_subtitlesOn == value)
-				{
-					return;
-				}
-
-				_subtitlesOn = value;
-				Hub.MessageBus.BroadcastMessage((int)MessageTypes.SubtitleSettingChanged, value);
-			}
+			set { Set(ref _subtitlesOn, value, MessageTypes.SubtitleSettingChanged); }
 		}
 
 		public bool UseSystemLanguage
@@ -56,69 +38,42 @@ namespace Assets.Scripts.App
 		public float DialogueVolume
 		{
 			get { return _dialogueVolume; }
-			set
-			{
-				if (_dialogueVolume == value)
-				{
-					return;
-				}
-
-				_dialogueVolume = value;
-				Hub.MessageBus.BroadcastMessage((int)MessageTypes.DialogueVolumeChanged, value);
-			}
+			set { Set(ref _dialogueVolume, value, MessageTypes.DialogueVolumeChanged); }
 		}
 
 		public float MusicVolume
 		{
 			get { return _musicVolume; }
-			set
-			{
-				if (_musicVolume == value)
-				{
-					return;
-				}
-
-				_musicVolume = value;
-				Hub.MessageBus.BroadcastMessage((int)MessageTypes.MusicVolumeChanged, value);
-			}
+			set { Set(ref _musicVolume, value, MessageTypes.MusicVolumeChanged); }
 		}
 
 		public float SfxVolume
 		{
 			get { return _sfxVolume; }
-			set
-			{
-				if (_sfxVolume == value)
-				{
-					return;
-				}
-
-				_sfxVolume = value;
-				Hub.MessageBus.BroadcastMessage((int)MessageTypes.SfxVolumeChanged, value);
-			}
+			set { Set(ref _sfxVolume, value, MessageTypes.SfxVolumeChanged); }
 		}
 
 		public ISaveable<GameSettings> Load(Stream stream)
 		{
-			string json;
-			using (var reader = new StreamReader(stream, Encoding.UTF8, true, 1024, true))
-			{
-				json = reader.ReadToEnd();
-			}
-
-			GameSettings settings = JsonUtility.FromJson<GameSettings>(json);
-			if (settings == null)
-			{
-				throw new InvalidDataException("The saved settings hold nothing.");
-			}
-
-			return settings;
+			return JsonUtility.FromJson<GameSettings>(new StreamReader(stream, Encoding.UTF8).ReadToEnd());
 		}
 
 		public void Save(Stream stream)
 		{
 			byte[] bytes = Encoding.UTF8.GetBytes(JsonUtility.ToJson(this));
 			stream.Write(bytes, 0, bytes.Length);
+		}
+
+		// A setter tells the subscribers waiting for its message, only when the value changes.
+		private static void Set<T>(ref T field, T value, int messageType) where T : struct
+		{
+			if (field.Equals(value))
+			{
+				return;
+			}
+
+			field = value;
+			Hub.MessageBus.BroadcastMessage(messageType, value);
 		}
 	}
 }

@@ -48,5 +48,14 @@ namespace Assets.Scripts.Utils
 		{
 			return Input.GetAxis(LeftThumbstickYAxis);
 		}
+
+		// The ray under the pointer: the pad's cursor while a pad is used, the mouse otherwise.
+		public Ray GetPointerRay(CursorManager cursor)
+		{
+			Vector3 screenPosition = cursor.FindIfControllerIsBeingUsed()
+				? Camera.main.WorldToScreenPoint(cursor.joystickInput.position)
+				: GetMousePosition();
+			return Camera.main.ScreenPointToRay(screenPosition);
+		}
 	}
 }

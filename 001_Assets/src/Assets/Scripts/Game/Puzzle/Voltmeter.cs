@@ -12,7 +12,6 @@ public class Voltmeter : MonoBehaviour
 
 	private bool waitingForRelease;
 	private CursorManager cursor;
-	private RaycastHit hit;
 
 	[Inject]
 	private InputWrapper _inputWrapper;
@@ -44,18 +43,8 @@ public class Voltmeter : MonoBehaviour
 
 		if (_inputWrapper.GetKeyDown(KeyCode.Mouse0) || Input.GetButtonDown("A"))
 		{
-			Ray ray;
-			if (cursor.FindIfControllerIsBeingUsed())
-			{
-				Vector2 screenPosition = Camera.main.WorldToScreenPoint(cursor.joystickInput.position);
-				ray = Camera.main.ScreenPointToRay(screenPosition);
-			}
-			else
-			{
-				ray = Camera.main.ScreenPointToRay(_inputWrapper.GetMousePosition());
-			}
-
-			if (Physics.Raycast(ray, out hit, 1000.0f) && hit.transform.gameObject == voltSpot)
+			RaycastHit hit;
+			if (Physics.Raycast(_inputWrapper.GetPointerRay(cursor), out hit, 1000.0f) && hit.transform.gameObject == voltSpot)
 			{
 				PlaceOnVoltSpot();
 			}
