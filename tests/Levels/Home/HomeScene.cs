@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Game.Tests.Level;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,15 +12,10 @@ namespace Game.Tests.Levels.Home
 	/// </summary>
 	public static class HomeScene
 	{
-		/// <summary>What the home levels set beyond LevelScene: every picture of the cursor, each its own texture
-		/// (CursorManager tells the held item from the empty hand by the picture), and the pad movement's animator,
-		/// which its Awake takes from myAnimation when the scene has set that first.</summary>
+		/// <summary>What the home levels set beyond LevelScene: the pad movement's animator, which its Awake takes
+		/// from myAnimation when the scene has set that first.</summary>
 		public static void Prepare(LevelScene level)
 		{
-			foreach (var field in typeof(CursorManager).GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.FieldType == typeof(Texture2D)))
-			{
-				field.SetValue(level.Cursor, new Texture2D(8, 8) { name = field.Name });
-			}
 			level.Pad.anim = level.Anim;
 		}
 

@@ -11,20 +11,11 @@ namespace Game.Tests.Levels.Lab
 	/// </summary>
 	public static class LabScene
 	{
-		/// <summary>LevelScene.Load with the cursor's pictures, and the camera's Animator and parallax script, which these
-		/// levels' cameras carry.</summary>
+		/// <summary>LevelScene.Load with the camera's Animator and parallax script, which these levels' cameras carry.</summary>
 		public static LevelScene Load(string sceneName, Action<LevelScene> addObjects)
 		{
 			return LevelScene.Load(sceneName, s =>
 			{
-				// The cursor pictures, which the inventory turns into its item picture.
-				foreach (var field in typeof(CursorManager).GetFields(BindingFlags.Public | BindingFlags.Instance))
-				{
-					if (field.FieldType == typeof(Texture2D) && field.GetValue(s.Cursor) == null)
-					{
-						field.SetValue(s.Cursor, new Texture2D(8, 8) { name = field.Name });
-					}
-				}
 				s.Camera.AddComponent<Animator>();
 				s.Camera.AddComponent<tk2dParallaxCamera>();
 				addObjects(s);
