@@ -56,6 +56,8 @@ namespace UnityEngine
         internal virtual void EngineOnGUI() { }
         internal virtual void EngineDestroy() { }
         internal virtual void EngineLevelLoaded(int level) { }
+        /// <summary>Its scene's builder has made every object of the scene (a scene's objects wake together in Unity).</summary>
+        internal virtual void EngineSceneBuilt() { }
         /// <summary>Its GameObject left the active hierarchy (or is being destroyed).</summary>
         internal virtual void EngineDeactivated() { }
     }

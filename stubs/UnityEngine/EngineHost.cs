@@ -427,6 +427,8 @@ namespace UnityEngine
             if (build == null) return;
             try { build(); }
             catch (Exception e) { ReportException(e, null); }
+            foreach (var c in AllComponents())
+                if (!c._destroyed && c._gameObject.activeInHierarchy && !c._gameObject.transform.root.gameObject._dontDestroyOnLoad) c.EngineSceneBuilt();
         }
 
         // ---- resources -------------------------------------------------------

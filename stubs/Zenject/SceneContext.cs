@@ -6,8 +6,8 @@
 // With the stand-in engine, Awake runs when the component is added, before the scene builder has set
 // Installers or made the other objects. So: Awake installs only if Installers are already set; Start (which
 // runs before every other Start of the scene when the SceneContext's object is created first) installs if
-// that has not happened, then injects every scene MonoBehaviour not injected yet; after a scene load, OnLevelWasLoaded
-// (which the context, made first, hears first) does the same before the others hear it. Objects kept from an
+// that has not happened, then injects every scene MonoBehaviour not injected yet; a scene built by the engine is
+// installed and injected as soon as its builder is done, before anyone hears OnLevelWasLoaded. Objects kept from an
 // earlier scene by DontDestroyOnLoad are not the scene's and are left alone, as in Unity.
 using System;
 using System.Collections.Generic;
@@ -47,9 +47,9 @@ namespace Zenject
 			InjectScene();
 		}
 
-		// Unity sends OnLevelWasLoaded after the new scene's Awake, where Zenject's SceneContext has already installed and
-		// injected; as the scene's first object, this context does both before the other objects hear of the load.
-		private void OnLevelWasLoaded()
+		// Zenject's SceneContext installs and injects in its Awake, when the whole scene wakes: here, once the scene's
+		// builder has made every object, before any Start or OnLevelWasLoaded.
+		internal override void EngineSceneBuilt()
 		{
 			Start();
 		}

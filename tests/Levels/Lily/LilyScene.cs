@@ -1,8 +1,6 @@
 using System;
-using System.Reflection;
 using Game.Tests.Level;
 using UnityEngine;
-using Zenject;
 
 namespace Game.Tests.Levels.Lily
 {
@@ -26,18 +24,7 @@ namespace Game.Tests.Levels.Lily
 				{
 					addObjects(s);
 				}
-				InjectNow();
 			});
-		}
-
-		// Zenject's SceneContext injects the scene in its Awake, before OnLevelWasLoaded reaches anyone; the stand-in's
-		// context waits for its Start or its own OnLevelWasLoaded, which GameData, kept from the last level and older,
-		// hears first (its SetUpInventory then meets an inventory not yet injected). So a scene reloaded here is
-		// injected as soon as it is built.
-		private static void InjectNow()
-		{
-			var context = GameObject.Find("SceneContext").GetComponent<SceneContext>();
-			typeof(SceneContext).GetMethod("InjectScene", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(context, null);
 		}
 
 		/// <summary>The parallax camera and camera follower on the main camera.</summary>
