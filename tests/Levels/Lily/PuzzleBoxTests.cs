@@ -1,3 +1,4 @@
+using System.Linq;
 using Game.Tests.Level;
 using UnityEngine;
 using UnityEngine.UI;
@@ -142,6 +143,25 @@ namespace Game.Tests.Levels.Lily
 			Assert.False(_secondDance.activeSelf);
 			Assert.True(level.Player.activeSelf);
 			Assert.True(level.Clicks.enabled);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void TheSymbolsPressedInTheOrderOfHerDanceAfterAWrongOneGiveTheMachineKeyAndSaveIt()
+		{
+			var level = House();
+			_box.symbols = new[] { 0, 1, 2 }.Select(i => LevelScene.Thing("Symbol" + i, "Untagged", new Vector3(260f + 30f * i, 100f, 380f), new Vector3(20f, 20f, 1f))).ToArray();
+			_box.correctOrder = new[] { 2, 0, 1 };
+			GiveThePuzzleBox(level);
+			Assert.True(level.RunUntil(() => _box.enabled, 20f));
+
+			foreach (int symbol in new[] { 2, 1, 2, 0, 1 })
+			{
+				level.Click(_box.symbols[symbol]);
+			}
+			Assert.False(_box.enabled);
+			Assert.Contains(level.Slots, slot => slot.currentItem == "MachineKey");
+			Assert.True(level.Saved().hasValveKeyForMachine);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 

@@ -387,8 +387,8 @@ public class LilyPuzzleReceiver : MonoBehaviour, IMessageSubscriber
     void GotTheKey()
     {
         inventory.FindAFreeSlot("MachineKey");
-        inventory.SaveProgress();
         GameProgress.current.hasValveKeyForMachine = true;
+        inventory.SaveProgress();
         CursorManager cursor = Camera.main.GetComponent<CursorManager>();
         cursor.ShowInventoryY(true);
         inventory.DisplayInventory();
