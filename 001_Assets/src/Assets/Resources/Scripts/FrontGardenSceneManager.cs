@@ -150,7 +150,7 @@ public class FrontGardenSceneManager : MonoBehaviour, IMessageSubscriber
 			StartCoroutine(DelayTalk());
 		}
 		
-		if(GameProgress.current.arthurMachineHasCell || GameProgress.current.hasArthurPiece)
+		if(GameProgress.current != null && (GameProgress.current.arthurMachineHasCell || GameProgress.current.hasArthurPiece))
 		{
 			inputPopUpLetter.SetActive(false);
 			pathBeforeCrystal.SetActive(false);
