@@ -1664,7 +1664,7 @@ public class InventoryManager : MonoBehaviour, IMessageSubscriber
         }else
         {
             saveButton.gameObject.GetComponent<Text>().color =new Color(0,0,0,1);
-            SetUpDownNavigation(loadButton,loadButton,null);
+            SetUpDownNavigation(loadButton,saveButton,null);
             SetUpDownNavigation(continueButton, homeButton,saveButton);
         }
     }
