@@ -66,11 +66,13 @@ namespace Game.Tests.App
 		}
 
 		[Fact]
-		public void ThePadsStartPausesASceneWithoutACursorManagerAndContinueResumesIt()
+		public void ThePadsStartOrEscapePausesASceneWithoutACursorManagerOrAMainCameraAndContinueResumesIt()
 		{
-			EngineHost.RegisterScene("Cellar", () => BuildLevel(false));
+			Camera camera = null;
+			EngineHost.RegisterScene("Cellar", () => camera = BuildLevel(false));
 			EngineHost.LoadFirstScene("Cellar");
 			EngineHost.RunFrame();
+			PauseWithEscapeAndContinue();
 			EngineHost.SetKey(KeyCode.JoystickButton7, true);
 			EngineHost.SetButton("Start", true);
 			EngineHost.RunFrame();
@@ -86,7 +88,20 @@ namespace Game.Tests.App
 			EngineHost.RunFrame();
 			Assert.Equal(1f, Time.timeScale);
 			Assert.False(AudioListener.pause);
+
+			camera.enabled = false;
+			PauseWithEscapeAndContinue();
 			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		private static void PauseWithEscapeAndContinue()
+		{
+			Press(KeyCode.Escape);
+			EngineHost.RunFrame();
+			Assert.Equal(0f, Time.timeScale);
+			Find<PauseMenuUI>().OnContinueClicked();
+			EngineHost.RunFrame();
+			Assert.Equal(1f, Time.timeScale);
 		}
 	}
 }

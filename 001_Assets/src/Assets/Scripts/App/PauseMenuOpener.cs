@@ -105,7 +105,7 @@ namespace Assets.Scripts.App
 				Hub.MessageBus.BroadcastMessage(MessageTypes.ModalDialogueClosed);
             };
 
-            CursorManager cursorManager = Camera.main.GetComponent<CursorManager>();
+            CursorManager cursorManager = Camera.main != null ? Camera.main.GetComponent<CursorManager>() : null;
             if (cursorManager != null)
             {
                 cursorManager.enabled = true;
@@ -118,7 +118,7 @@ namespace Assets.Scripts.App
 
         static void HideHotSpots()
         {
-            CursorManager cursorManager = Camera.main.GetComponent<CursorManager>();
+            CursorManager cursorManager = Camera.main != null ? Camera.main.GetComponent<CursorManager>() : null;
 
             if (cursorManager == null)
             {
