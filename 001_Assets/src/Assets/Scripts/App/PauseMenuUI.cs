@@ -79,7 +79,7 @@ namespace Assets.Scripts.App
             {
                 EventSystem.current.SetSelectedGameObject(_continueButton.gameObject);
             }
-            else
+            else if (Camera.main != null && Camera.main.GetComponent<CursorManager>() != null)
             {
                 bool cursorShouldBeActiveAfterPause = debugFlag == false || Camera.main.GetComponent<CursorManager>().HideCursor == debugFlag;
                 Camera.main.GetComponent<CursorManager>().enabled = cursorShouldBeActiveAfterPause;
