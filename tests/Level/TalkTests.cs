@@ -144,6 +144,7 @@ namespace Game.Tests.Level
 				trigger.noiseNumber = 1;
 				trigger.noiseTimer = 0.5f;
 				trigger.removeColliderAfterTriggered = true;
+				trigger.removeAfterTriggered = true;
 			});
 
 			level.ClickAt(new Vector3(150f, 0f, 0f));

@@ -17,7 +17,7 @@ public class TriggerObjectStateChange : MonoBehaviour {
   void OnTriggerEnter( Collider other ) {
     if ( other.gameObject.tag == "Player" ) {
       if ( SFX ) {
-        StartCoroutine(PlayNoise());
+        SFX.GetComponent<SFXManager>().StartCoroutine(PlayNoise());
       }
       foreach ( GameObject thingToBeTurnedOn in thingsToActivate ) {
         thingToBeTurnedOn.SetActive( true );
