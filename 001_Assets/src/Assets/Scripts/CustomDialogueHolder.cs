@@ -118,6 +118,7 @@ public class CustomDialogueHolder : MonoBehaviour, IMessageSubscriber {
 	public GameObject dialogueHolder;
 
 	DialogueAudio dialogue;
+	bool playerFreed;
 	public bool playOnActivate;
 
 	public GameObject sceneManager;
@@ -243,6 +244,8 @@ public class CustomDialogueHolder : MonoBehaviour, IMessageSubscriber {
     }
 
 	public IEnumerator StartTalking () {
+
+		playerFreed = false;
 
 		dialogue = dialogueHolder.GetComponent <DialogueAudio>();
 
@@ -401,6 +404,10 @@ public class CustomDialogueHolder : MonoBehaviour, IMessageSubscriber {
 	}
 
 	void FreePlayer () {
+		if (playerFreed) {
+			return;
+		}
+		playerFreed = true;
 		foreach (GameObject obj in thingsToActivateAfter) {
 			obj.SetActive (true);
 		}
