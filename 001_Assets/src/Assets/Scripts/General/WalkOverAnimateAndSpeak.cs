@@ -634,6 +634,10 @@ public class WalkOverAnimateAndSpeak : MonoBehaviour, IMessageSubscriber
 		yield return new WaitForSeconds(zoomOutDelayTimer);
 		while(Camera.main.orthographicSize <= startZoom)
 		{
+			foreach(GameObject cam in cams)
+			{
+				cam.GetComponent<Camera>().orthographicSize += (Time.deltaTime * zoomOutSpeed);
+			}
 			Camera.main.orthographicSize += (Time.deltaTime * zoomOutSpeed); 
 			yield return null;
 		}
@@ -1490,7 +1494,7 @@ public class WalkOverAnimateAndSpeak : MonoBehaviour, IMessageSubscriber
 		xboxController.nav.enabled = false;
 		xboxController.nav.enabled = true;
 
-		if(Case != string.Empty)
+		if(Case != string.Empty && !checkCaseOnArrival)
 		{
 			CheckCases(Case);
 		}
