@@ -209,6 +209,7 @@ public class HangingBelt: MonoBehaviour, Pewter.Core.Messaging.IMessageSubscribe
         }
         else
         {
+            waitingForDougalOrExitClick = false;
             FreePlayer();
         }
     }
