@@ -72,9 +72,9 @@ public class BackGardenTransition : MonoBehaviour
 	{
         var ray = Camera.main.ScreenPointToRay(_inputWrapper.GetMousePosition());
 		if (Physics.Raycast(ray, out hit, 1000.0f) &&
-            _inputWrapper.GetKey(KeyCode.Mouse0)
+            (_inputWrapper.GetKey(KeyCode.Mouse0)
             && !cursor.InputBlocked
-            || cursor.inventoryOnDisplay)
+            || cursor.inventoryOnDisplay))
 		{
 			if (hit.transform.gameObject != gameObject && !tooLateToCancel)
 			{
