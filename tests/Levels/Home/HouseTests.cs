@@ -224,6 +224,7 @@ namespace Game.Tests.Levels.Home
 			Assert.True(level.RunUntil(() => dougal.LilyWakingUp.activeSelf));
 			Assert.True(dougal.washingLine.activeSelf);
 			Assert.False(dougal.ziplineAnimation.activeSelf);
+			Assert.False(dougal.lilySleepingLoop.activeSelf);
 			Assert.True(dougal.ladderAfterLilyWake.activeSelf);
 			Assert.False(dougal.ladder.activeSelf);
 			Assert.True(LevelScene.Unlocked("WokeLily"));

@@ -334,7 +334,7 @@ public class Dougal : MonoBehaviour
                 ladderAfterLilyWake.SetActive(true);
                 ladderWithBoxBeforeLilyWake.SetActive(false);
                 FreePlayer();
-                lilySleepingLoop.SetActive(true);          
+                lilySleepingLoop.SetActive(false);          
                 break;
             
 
