@@ -319,7 +319,7 @@ public class ChangeCameraPlayer : MonoBehaviour {
 			if (changeOffSets) {
 				tk2dParallaxCamera camera = Camera.main.GetComponent<tk2dParallaxCamera> ();
 				camera.rootPosition = newOffSets;
-				StartCoroutine (DelayCameraMove());
+				camera.StartCoroutine (DelayCameraMove());
 			}
 			if (resetOffSets) {
 				tk2dParallaxCamera camera = Camera.main.GetComponent<tk2dParallaxCamera> ();
@@ -329,7 +329,7 @@ public class ChangeCameraPlayer : MonoBehaviour {
 		if (changeOffSets) {
 			tk2dParallaxCamera camera = Camera.main.GetComponent<tk2dParallaxCamera> ();
 			camera.rootPosition = newOffSets;
-			StartCoroutine (DelayCameraMove());
+			camera.StartCoroutine (DelayCameraMove());
 		}
 		if (resetOffSets) {
 			tk2dParallaxCamera camera = Camera.main.GetComponent<tk2dParallaxCamera> ();
