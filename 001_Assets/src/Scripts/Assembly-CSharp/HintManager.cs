@@ -508,7 +508,7 @@ public partial class HintManager : MonoBehaviour, IMessageSubscriber
                 SetHints("A água era cristalina, mas qual seria o propósito dela?", "O suporte deve ter algo a ver com isso.", "Use o chapéu no suporte.");
             }
         }
-        else if (GameProgress.current.flowerStabbed && GameProgress.current.hatOnStand)
+        else if (GameProgress.current.flowerStabbed && GameProgress.current.hatOnStand && !GameProgress.current.merrAttacked)
         {
             if (_settings.CurrentLanguage == Language.English)
             {
