@@ -5,10 +5,12 @@ using UnityEngine;
 public class CameraBobbing : MonoBehaviour
 {
     public float bobSpeed, bobDistance = 1;
+    private Vector3 bobOrigin;
 
     // Start is called before the first frame update
     void Start()
     {
+        bobOrigin = Camera.main.transform.localPosition;
         StartCoroutine(Bobbing());
     }
 
@@ -16,7 +18,7 @@ public class CameraBobbing : MonoBehaviour
     {
         float xMoveAmount = Random.Range(-bobDistance, bobDistance);
         float zMoveAmount = Random.Range(-bobDistance, bobDistance);
-        Vector3 desiredBobPos = new Vector3(Camera.main.transform.localPosition.x + xMoveAmount,Camera.main.transform.localPosition.y, Camera.main.transform.localPosition.z + zMoveAmount);
+        Vector3 desiredBobPos = new Vector3(bobOrigin.x + xMoveAmount,Camera.main.transform.localPosition.y, bobOrigin.z + zMoveAmount);
 
         while(Camera.main.transform.localPosition != desiredBobPos)
         {
