@@ -80,6 +80,10 @@ namespace Game.Tests.Level
 			level.Inventory.ChangeToNotes();
 			Assert.Equal("Wir holten unser Wasser immer von der Pumpe im hinteren Garten.", Shown(hints.Hint));
 			Assert.Equal("Lösung?", button.text);
+
+			level.Settings.CurrentLanguage = Language.French;
+			hints.DisplayNextHint();
+			Assert.Equal("Nous prenons toujours notre eau à la pompe dans le jardin.", Shown(hints.Hint));
 			Assert.Empty(EngineHost.Exceptions);
 		}
 

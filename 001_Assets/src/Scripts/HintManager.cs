@@ -32,7 +32,7 @@ public partial class HintManager : MonoBehaviour, IMessageSubscriber {
 				SetHints("I needed to fill the jug with water.", "We always got our water from the pump in the back garden.", "Place the jug under the pump.");
 			}
 			else if (_settings.CurrentLanguage == Assets.Scripts.App.Language.French) {
-				SetHints("Je dois remplir la cruche d'eau.\u00A0", "\u00A0Si je trouvais de l'eau, j'aurais besoin d'une cruche pour la transporter.", "Je devrais prendre la cruche posée sur la table.");
+				SetHints("Je dois remplir la cruche d'eau.\u00A0", "Nous prenons toujours notre eau à la pompe dans le jardin.", "\u00A0Posez la cruche sous la pompe.");
 			}
 			else if (_settings.CurrentLanguage == Assets.Scripts.App.Language.German) {
 				SetHints("Ich musste den Krug mit Wasser füllen.", "Wir holten unser Wasser immer von der Pumpe im hinteren Garten.", "Platziere den Krug unter der Pumpe.");
@@ -336,7 +336,7 @@ public partial class HintManager : MonoBehaviour, IMessageSubscriber {
 					SetHints("The shed was full of interesting things. Getting higher shouldn't be a problem.", "Was there a way to get up higher in the shed?", "Use the stool on the shelves.");
 				}
 				else if (_settings.CurrentLanguage == Assets.Scripts.App.Language.French) {
-					SetHints("Le cabanon contient des choses intéressantes.Cela ne devrait pas poser problème d'atteindre celles qui sont en hauteur.", "Y a-t-il une façon d'atteindre les choses en hauteur dans le cabanon ?", "Prenez l'escabeau dans la maison.");
+					SetHints("Le cabanon contient des choses intéressantes.Cela ne devrait pas poser problème d'atteindre celles qui sont en hauteur.", "Y a-t-il une façon d'atteindre les choses en hauteur dans le cabanon ?", "Utilisez l'escabeau sur les étagères.");
 				}
 				else if (_settings.CurrentLanguage == Assets.Scripts.App.Language.German) {
 					SetHints("Der Schuppen war voller interessanter Dinge.", "An manches kam ich problemlos heran. Aber wie erreichte man die oberen Regalbretter?", "Benutze die Trittleiter bei den Regalbrettern.");
