@@ -17,7 +17,7 @@ namespace UnityEngine
         JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9, JoystickButton10, JoystickButton11,
         JoystickButton12, JoystickButton13, JoystickButton14, JoystickButton15, JoystickButton16, JoystickButton17,
         JoystickButton18, JoystickButton19,
-        Joystick1Button0 = 350, Joystick1Button14 = 364, Joystick1Button15,
+        Joystick1Button0 = 350, Joystick1Button1, Joystick1Button14 = 364, Joystick1Button15,
     }
 
     public static class Input

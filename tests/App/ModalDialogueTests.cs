@@ -43,6 +43,12 @@ namespace Game.Tests.App
 			EngineHost.RunFrame();
 			var dialogue = Find<ModalDialogue>();
 
+			// The gamepad's A is its submit button: it does not cancel.
+			EngineHost.SetKey(KeyCode.Joystick1Button0, true);
+			EngineHost.RunFrame();
+			EngineHost.SetKey(KeyCode.Joystick1Button0, false);
+			Assert.NotEqual(ModalDialogueResult.Cancel, dialogue.Result);
+
 			dialogue.OnCancelPressed();
 			EngineHost.RunFrames(2);
 			Assert.True(dialogue == null);

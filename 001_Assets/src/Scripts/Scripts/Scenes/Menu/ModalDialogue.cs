@@ -57,7 +57,7 @@ namespace Assets.Scripts.Scenes
 
 		void Update()
 		{
-			if (Input.GetKeyDown(KeyCode.Joystick1Button0))
+			if (Input.GetKeyDown(KeyCode.Joystick1Button1))
 			{
 				OnCancelPressed();
 			}
