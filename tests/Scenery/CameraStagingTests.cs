@@ -1,5 +1,6 @@
 using System;
 using Assets.Scripts.App;
+using Game.Tests.Level;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.SceneManagement;
@@ -10,6 +11,36 @@ namespace Game.Tests.Scenery
 {
 	public class CameraStagingTests : GameTest
 	{
+		[Fact]
+		public void AGradualZoomTakesControlUntilItHasZoomedEachTimeSynovoWalksIntoIt()
+		{
+			var level = LevelScene.Load("FrontGarden", s =>
+			{
+				s.Camera.AddComponent<CameraFollow>();
+				var trigger = LevelScene.Thing("CloseIn", "Untagged", new Vector3(60f, 0f, 0f), new Vector3(10f, 200f, 200f));
+				trigger.GetComponent<BoxCollider>().isTrigger = true;
+				var zoom = trigger.AddComponent<CameraZoomChangeTrigger>();
+				zoom.takeControlAway = true;
+				zoom.gradualZoomIn = true;
+				zoom.desiredCameraSize = 30;
+				zoom.zoomSpeed = 20f;
+				zoom.Case = "";
+			});
+			var camera = level.Camera.GetComponent<Camera>();
+
+			for (int entry = 0; entry < 2; entry++)
+			{
+				camera.orthographicSize = 40f;
+				level.Walker.SetDistinationWithoutRay(new Vector3(60f, 0f, 0f));
+				Assert.True(level.RunUntil(() => level.Walker.inputFrozen));
+				Assert.True(level.RunUntil(() => !level.Walker.inputFrozen, 2f));
+				Assert.Equal(30f, camera.orthographicSize);
+				level.Walker.SetDistinationWithoutRay(new Vector3(-60f, 0f, 0f));
+				Assert.True(level.RunUntil(() => level.Player.transform.position.x < -50f));
+			}
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
 		[Fact]
 		public void TheCameraFollowsZoomsBumpsAndChangesAreaAsSynovoWalksThroughTheLevel()
 		{

@@ -162,6 +162,13 @@ public class CameraZoomChangeTrigger : MonoBehaviour {
 
                             input.UnFreezePlayerInput();
                         }
+                        else
+                        {
+                            ControllerMovement controller = player.GetComponent<ControllerMovement>();
+                            controller.inputFrozen = false;
+                            controller.autoAnimate = false;
+                            controller.enabled = true;
+                        }
                         cursor.ShowHotSpots();
                         cursor.ShowInventoryY(true);
                     }
@@ -588,6 +595,7 @@ public class CameraZoomChangeTrigger : MonoBehaviour {
             if (requiresClick == true && clickedOn == true)
             {
                 MoveIt(other.gameObject);
+                clickedOn = false;
             }
             if (requiresClick == false)
             {
@@ -603,7 +611,7 @@ public class CameraZoomChangeTrigger : MonoBehaviour {
             if(cameraF.currentZoomChanger!=null)
             {
                 CameraZoomChangeTrigger cTrigger = cameraF.currentZoomChanger.GetComponent<CameraZoomChangeTrigger>();
-                if(cTrigger)
+                if(cTrigger && cTrigger != this)
                 cTrigger.StopControl();
             }
 
