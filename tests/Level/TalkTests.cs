@@ -67,6 +67,10 @@ namespace Game.Tests.Level
 				trigger.Line1Timer = 2f;
 				trigger.englishLine2 = "I'd better go back.";
 				trigger.Line2Timer = 1f;
+				trigger.englishLine3 = "It's getting dark.";
+				trigger.Line3Timer = 1f;
+				trigger.englishLine4 = "Home, then.";
+				trigger.Line4Timer = 1f;
 				trigger.dialogeHolder = s.Voice.gameObject;
 				trigger.lineNumber = 3;
 				trigger.sendPlayerHere = new Vector3(40f, 0f, -5f);
@@ -84,6 +88,7 @@ namespace Game.Tests.Level
 			Assert.Equal(stoppedAt, level.Player.transform.position.x);
 
 			Assert.True(level.RunUntil(() => level.Subtitle.text == "I'd better go back."));
+			Assert.True(level.RunUntil(() => level.Subtitle.text == "Home, then."));
 			Assert.True(level.RunUntil(() => level.Clicks.enabled));
 			Assert.Equal(string.Empty, level.Subtitle.text);
 			Assert.InRange(level.Player.transform.position.x, 40f, 45f);

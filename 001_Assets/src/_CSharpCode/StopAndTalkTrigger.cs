@@ -304,7 +304,16 @@ public class StopAndTalkTrigger : MonoBehaviour, IMessageSubscriber
             {
                 text.text = Line3;
                 yield return new WaitForSeconds(Line3Timer);
-                StartCoroutine(EmptyTextAndSendPlayerAway(Line3Timer));
+                if (Line4 != string.Empty)
+                {
+                    text.text = Line4;
+                    yield return new WaitForSeconds(Line4Timer);
+                    StartCoroutine(EmptyTextAndSendPlayerAway(Line4Timer));
+                }
+                else
+                {
+                    StartCoroutine(EmptyTextAndSendPlayerAway(Line3Timer));
+                }
             }
             else
             {
