@@ -43,7 +43,7 @@ public partial class HintManager : MonoBehaviour, IMessageSubscriber {
             }
             else if (_settings.CurrentLanguage == Language.French)
             {
-                SetHints("Je dois remplir la cruche d'eau.\u00A0", "\u00A0Si je trouvais de l'eau, j'aurais besoin d'une cruche pour la transporter.", "Je devrais prendre la cruche posée sur la table.");
+                SetHints("Je dois remplir la cruche d'eau.\u00A0", "Nous prenons toujours notre eau à la pompe dans le jardin.", "\u00A0Posez la cruche sous la pompe.");
             }
             else if (_settings.CurrentLanguage == Language.German)
             {
@@ -448,7 +448,7 @@ public partial class HintManager : MonoBehaviour, IMessageSubscriber {
             }
             else if (_settings.CurrentLanguage == Language.French)
             {
-                SetHints("Le cabanon contient des choses intéressantes.Cela ne devrait pas poser problème d'atteindre celles qui sont en hauteur.", "Y a-t-il une façon d'atteindre les choses en hauteur dans le cabanon ?", "Prenez l'escabeau dans la maison.");
+                SetHints("Le cabanon contient des choses intéressantes.Cela ne devrait pas poser problème d'atteindre celles qui sont en hauteur.", "Y a-t-il une façon d'atteindre les choses en hauteur dans le cabanon ?", "Utilisez l'escabeau sur les étagères.");
             }
             else if (_settings.CurrentLanguage == Language.German)
             {
