@@ -11,10 +11,12 @@ namespace Game.Tests.Core
 		private class Listener : IMessageSubscriber
 		{
 			public readonly List<object> Received = new List<object>();
+			public Action OnMessage;
 
 			public void HandleMessage<T>(int messageType, T data) where T : struct
 			{
 				Received.Add(data);
+				if (OnMessage != null) OnMessage();
 			}
 		}
 
@@ -31,6 +33,14 @@ namespace Game.Tests.Core
 			bus.BroadcastMessage(7, 2f);
 
 			Assert.Equal(new object[] { 0.5f }, listener.Received);
+
+			// One that leaves while it hears a message keeps it from no one after it.
+			var leaving = new Listener();
+			leaving.OnMessage = () => bus.Unsubscribe(9, leaving);
+			bus.Subscribe(9, leaving);
+			bus.Subscribe(9, listener);
+			bus.BroadcastMessage(9, 3f);
+			Assert.Equal(new object[] { 0.5f, 3f }, listener.Received);
 		}
 
 		[Fact]

@@ -39,7 +39,7 @@ namespace Pewter.Core.Messaging
                 return;
             }
 
-            foreach (IMessageSubscriber sub in list)
+            foreach (IMessageSubscriber sub in list.ToArray())
             {
                 sub.HandleMessage(messageType, arg0);
             }
