@@ -1,634 +1,603 @@
-using Assets.Scripts;
-using Pewter;
-using Pewter.Core.Messaging;
 using UnityEngine;
 using UnityEngine.UI;
-using Language = Assets.Scripts.App.Language;
+using Assets.Scripts.App;
+using Pewter.Core.Messaging;
+using Pewter.Core;
+using System;
+using Zenject;
 
-public partial class HintManager : MonoBehaviour, IMessageSubscriber
-{
-    private void InBackGarden()
-    {
-        if (GameProgress.current.hasEmptyJug == false && GameProgress.current.pumpHasWaterJug == false && GameProgress.current.hasWater == false && GameProgress.current.arthurMachineHasWater == false)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("I needed to get water for Lily's breakfast.", "If I was getting water, I'd need a jug.", "I should pick up the jug on the table in the house.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("Je dois trouver de l'eau pour le petit-déjeuner de Lily.", "\u00A0Si je trouvais de l'eau, j'aurais besoin d'une cruche pour la transporter.", "Je devrais prendre la cruche posée sur la table.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Ich brauchte Wasser, um für Lily das Frühstück zu machen.", "Wenn ich Wasser holen wollte, brauchte ich einen Krug.", "Ich sollte mir den Krug vom Tisch im Haus holen.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("Tenía que conseguir agua para el desayuno de Lily.", "Si iba a por agua, necesitaría una jarra.", "Debería coger la jarra que hay en la casa sobre la mesa.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("Мне нужна вода, чтобы приготовить завтрак для Лили", "Чтобы принести воду, мне нужен кувшин", "Я должен взять кувшин на столе в доме");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("Eu tinha que pegar água para fazer o café da manhã da Lily.", "Eu precisava de um jarro para pegar água.", "Vou pegar o jarro que está na mesa dentro de casa.");
-            }
-        }
-        else if (GameProgress.current.hasEmptyJug == true && GameProgress.current.pumpHasWaterJug == false)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("I needed to fill the jug with water.", "We always got our water from the pump in the back garden.", "Place the jug under the pump.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("Je dois remplir la cruche d'eau.\u00A0", "Nous prenons toujours notre eau à la pompe dans le jardin.", "\u00A0Posez la cruche sous la pompe.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Ich musste den Krug mit Wasser füllen.", "Wir holten unser Wasser immer von der Pumpe im hinteren Garten.", "Platziere den Krug unter der Pumpe.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("Tenía que llenar la jarra con agua.", "Siempre cogíamos el agua de la bomba del jardín trasero.", "Coloca la jara bajo la bomba.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("Мне нужно набрать в кувшин воды", "Мы всегда набирали воду из насоса в саду за домом", "Поставьте кувшин под насос");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("Eu tinha que encher o jarro com água.", "Sempre pegávamos nossa água na bomba do quintal dos fundos.", "Coloque o jarro embaixo da bomba.");
-            }
-        }
-        else if (GameProgress.current.pumpHasWaterJug == true && GameProgress.current.pumpBroken == false && GameProgress.current.pumpFixed == false)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("The jug was ready.", "Now to use the Pump.", "Use the pump.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("La cruche est prête.", "Je dois maintenant utiliser la pompe.", "Utilisez la pompe.\u00A0");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Der Krug war bereit.", "Jetzt muss ich die Pumpe betätigen.", "Betätige die Pumpe.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("La bomba estaba lista.", "¿Y si uso la bomba ahora?", "Usa la bomba.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("Кувшин на месте", "Теперь дело за насосом", "Воспользуйтесь насосом");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("O jarro estava posicionado.", "Agora é só usar a bomba.", "Use a bomba.");
-            }
-        }
-        else if (GameProgress.current.pumpBroken == true && GameProgress.current.shedDoorUnLocked == false)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("I needed something to fix the pump.", "Maybe something in the shed could help?", "Use the pump handle to unlock the shed door.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("Je dois trouver de quoi réparer la pompe.", "Peut-être que le cabanon contient quelque chose d'utile\u00A0?", "\u00A0Utilisez la poignée de la pompe pour ouvrir la porte du cabanon.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Ich brauchte etwas, um die Pumpe zu reparieren.", "Vielleicht finde ich im Schuppen etwas Nützliches?", "Benutze den Pumpenschwengel, um die Tür zum Schuppen zu öffnen.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("Necesitaba algo para arreglar la bomba.", "¿Puede que hubiera algo útil en el cobertizo?", "Usa la palanca de la bomba para abrir la puerta del cobertizo.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("Мне нужно что - нибудь, чтобы починить насос", "Может, в сарае что-нибудь найдется?", "Используйте ручку насоса, чтобы открыть дверь сарая");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("Eu precisava de algo para consertar a bomba.", "Talvez tenha algo no galpão que seja útil.", "Use a haste da bomba para destrancar a porta do galpão.");
-            }
-        }
-        else if (GameProgress.current.shedDoorUnLocked == true && GameProgress.current.hasPoker == false && GameProgress.current.usedPoker == false)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("There must be something useful in the shed.", "It's dark. But there was something on the floor.", "Pick the pitchfork up off the floor.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("\u00A0Il doit y avoir quelque chose d'utile dans le cabanon.", "\u00A0Il fait sombre, mais il y a quelque chose par terre.", "Prenez la fourche sur le sol.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Im Schuppen muss es etwas Nützliches geben.", "Es ist dunkel. Aber da war etwas auf dem Boden.", "Heb die Heugabel vom Boden auf.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("Debería haber algo útil en el cobertizo.", "Está oscuro.Pero había algo en el suelo.", "Recoge la horca del suelo.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("В сарае должно найтись что-то полезное", "Внутри темно.Но на полу что - то есть", "Поднимите с пола вилы");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("Deve ter algo que eu possa usar no galpão.", "Está escuro.Mas tinha algo no chão.", "Pegue a forquilha no chão.");
-            }
-        }
-        else if (GameProgress.current.hasPoker == true && GameProgress.current.pumpFixed == false)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("I needed to hit that pump hard with something.", "The pithfork wasn't enough. But maybe I could upgrade it.", "Use the pitchfork on the stump, and then hit the pump.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("Je dois taper fort sur la pompe avec un objet.", "\u00A0La fourche ne suffit pas, mais je pourrais peut-être l'améliorer.", "Utilisez la fourche avec la souche, puis tapez sur la pompe.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Ich musste mit etwas Hartem auf die Pumpe schlagen.", "Die Heugabel reichte nicht. Vielleicht kann ich sie mit etwas anderem kombinieren.", "Stich die Heugabel in den Baumstumpf, dann schlage auf die Pumpe.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("Tenía que darle un buen golpe a la bomba con algo.", "La horca no era suficiente.Pero quizá podría mejorarla.", "Usa la horca en el tocón, y después golpea la bomba.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("Мне нужно хорошенько ударить чем-нибудь по насосу", "Вил недостаточно.Но я, наверное, смогу их усовершенствовать", "Примените вилы к чурбану, а затем ударьте по насосу");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("Eu tinha que bater na bomba com alguma coisa.", "A forquilha não foi o suficiente.Talvez eu pudesse melhorá - la.", "Use a forquilha no toco, depois bata na bomba.");
-            }
-        }
-        else if (GameProgress.current.pumpFixed == true && GameProgress.current.hasWater == false && GameProgress.current.arthurMachineHasWater == false)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("The jug was full of water.", "All that hard work was for nothing if I didn't pick up the jug.", "Pick up the jug!");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("\u00A0La cruche est remplie d'eau.", "J'aurai fait tout ça pour rien si je ne ramasse pas la cruche.", "Prenez la cruche.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Der Krug war mit Wasser gefüllt.", "All die Mühe wäre umsonst gewesen, wenn ich den Krug jetzt nicht aufhob.", "Heb den Krug auf!");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("La jarra estaba llena de agua.", "Todo ese duro trabajo no tendría sentido si no cogía la jarra.", "¡Recoge la jarra!");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("Кувшин полон воды", "Весь этот тяжкий труд окажется бессмысленным, если я не заберу кувшин", "Возьмите кувшин!");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("O jarro estava cheio de água.", "Todo esse trabalho seria em vão se eu não pegasse o jarro.", "Pegue o jarro!");
-            }
-        }
-        else if ((GameProgress.current.hasWater == true || GameProgress.current.arthurMachineHasWater == true) && GameProgress.current.hasArthurPiece == false && GameProgress.current.arthurMachineHasCell == false)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("I should check for letters.", "The letterbox is in the front garden.", "Open the letterbox.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("Je devrais regarder si j'ai du courrier.", "\u00A0La boîte aux lettres se trouve devant la maison.", "Ouvrez la boîte aux lettres.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Ich sollte nach der Post sehen.", "Der Briefkasten ist im Vorgarten.", "Öffne den Briefkasten.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("Debería comprobar las cartas.", "El buzón está en el jardín delantero.", "Abre el buzón.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("Я должен проверить почту", "Почтовый ящик в палисаднике", "Откройте почтовый ящик");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("Eu tinha que ver se chegou carta.", "A caixa de correio fica no quintal da frente.", "Abra a caixa de correio.");
-            }
-        }
-        else if (GameProgress.current.hasWater == true && GameProgress.current.arthurMachineHasCell == true)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("The machine was on and felt hot to touch.", "The notepad on the machine must be important.", "Place the water in the funnel.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("La machine est chaude.", "\u00A0Le carnet posé sur la machine doit être important.", "\u00A0Versez l'eau dans l'entonnoir.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Die Maschine lief und fühlte sich heiß an.", "Der Notizblock auf der Maschine muss wichtig sein.", "Gieß das Wasser in den Trichter.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("La máquina estaba encendida y caliente al tacto.", "El cuaderno que hay sobre la máquina debe ser importante.", "Echa el agua en el embudo.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("Машину я запустил, но она очень горячая", "Эта записная книжка тут неспроста", "Залейте воду в воронку");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("A máquina era quente ao toque.", "O bloco de notas na máquina parece importante.", "Coloque água no funil.");
-            }
-        }
-        else if (GameProgress.current.hasArthurPiece == true && GameProgress.current.arthurMachineHasWater == false)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("The machine in Arthur's Room had a strange funnel on top.", "That notebook on the machine was interesting...", "Place the water in the funnel.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("Il y a un drôle d'entonnoir sur la machine dans la chambre d'Arthur.", "Le carnet posé sur la machine est intéressant.", "\u00A0Versez l'eau dans l'entonnoir.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Die Maschine in Arthurs Zimmer hatte oben einen seltsamen Trichter.", "Der Notizblock auf der Maschine war interessant ...", "Gieß das Wasser in den Trichter.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("La máquina de la habitación de Arthur tenía un curioso embudo encima.", "Ese cuaderno en la máquina era interesante...", "Echa el agua en el embudo.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("В верхней части машины в комнате Артура есть странная воронка", "Записная книжка на машине вызывает интерес…", "Залейте воду в воронку");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("A máquina no quarto do Arthur tinha um funil estranho em cima.", "Aquele bloco de notas na máquina parecia interessante...", "Coloque água no funil.");
-            }
-        }
-        else if (GameProgress.current.arthurMachineHasWater == true && GameProgress.current.arthurMachineHasCell == false && GameProgress.current.hasArthurPiece == true)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("The machine had a strange slot in the middle.", "Maybe something important goes in the slot?", "Place the crystal in the slot.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("Il y a une encoche étrange au centre de la machine.\u00A0", "Peut-être que quelque chose d'important va dans l'encoche\u00A0?", "Placez le cristal dans l'encoche.\u00A0");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Die Maschine hatte einen seltsamen Steckplatz in der Mitte.", "Vielleicht muss etwas Wichtiges in diesen Steckplatz?", "Platziere den Kristall im Steckplatz.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("La máquina tenía una extraña ranura en el centro.", "¿Quizá haya algo importante que encaje en la ranura?", "Coloca el cristal en la ranura.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("В центральной части машины – непонятное гнездо", "Может, в это гнездо нужно поместить что-то важное?", "Поместите в гнездо кристалл");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("A máquina tinha um encaixe estranho no meio.", "Talvez tenha algo importante que deva ser encaixado ali.", "Coloque o cristal no encaixe.");
-            }
-        }
-        else if (GameProgress.current.arthurMachineHasCell == true && GameProgress.current.arthurHeightCorrect == false)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("The machine needed the correct resistance dialed in.", "Was there a way to tell the resistance?", "Dial the resistance to 4.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("La résistance doit être correctement paramétrée sur la machine.", "Comment connaître la résistance\u00A0?", "Mettez la résistance sur 4.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Man musste in die Maschine den korrekten Widerstand eingeben.", "Wie finde ich den Widerstand heraus?", "Stelle den Widerstand bei 4 ein.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("La máquina tenía que marcar la resistencia correcta.", "¿Había alguna forma de saber la resistencia?", "Pon la resistencia en 4.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("Для машины нужно установить правильное сопротивление", "И как же указать сопротивление ? ", "Установите сопротивление на отметке 4");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("Eu tinha que indicar a resistência correta na máquina.", "Será que havia alguma forma de saber a resistência ? ", "Insira 4 no indicador de resistência.");
-            }
-        }
-        else if (GameProgress.current.arthurMachineHasCell == true && GameProgress.current.arthurHeightCorrect == true && GameProgress.current.arthurWeightCorrect == false)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("The machine needed the correct weight dialed in.", "Was there a way to tell the weight?", "Dial the weight to 3.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("\u00A0Le poids doit être correctement paramétré sur la machine.\u00A0", "Comment connaître le poids\u00A0?", "\u00A0Mettez le poids sur 3.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Man musste in die Maschine das korrekte Gewicht eingeben.", "Wie finde ich das korrekte Gewicht heraus?", "Stelle das Gewicht bei 3 ein.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("La máquina tenía que marcar el peso correcto.", "¿Había alguna forma de saber el peso?", "Pon el peso en 3.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("Для машины нужно установить правильный вес", "И как же установить вес?", "Установите вес на отметке 3");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("Eu tinha que indicar o peso correto na máquina", "Será que havia alguma forma de saber o peso?", "Insira 3 no indicador de peso.");
-            }
-        }
-        else if (GameProgress.current.arthurMachineHasCell == true && GameProgress.current.arthurHeightCorrect == true && GameProgress.current.arthurWeightCorrect == true && GameProgress.current.arthurRoomLightsOn == true && GameProgress.current.shedPowered == false)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("The machine was on, but something was missing.", "The symbols on the wall were clearer with the blind down.", "Close the blind and enter the pattern on the wall onto the panel of the machine.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("\u00A0La machine est alimentée, mais il manque quelque chose.\u00A0", "Les symboles sur le mur seront mieux visibles si je ferme le store.", "\u00A0\u00A0Fermez le store et saisissez le code du mur sur la machine.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Die Maschine lief, aber etwas fehlte.", "Die Symbole an der Wand waren besser zu sehen, wenn der Rollladen unten war.", "Schließe den Rollladen und gib das Muster an der Wand beim Schaltfeld der Maschine ein.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("La máquina estaba encendida, pero faltaba algo.", "Los símbolos de la pared eran más nítidos con la persiana bajada.", "Cierra la persiana e introduce el patrón de la pared en el panel de la máquina.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("Машина работает, но чего-то не хватает", "С опущенными жалюзи знаки на стене были заметнее", "Закройте жалюзи и введите последовательность со стены с помощью кнопок на панели машины");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("A máquina estava ligada, mas faltava algo.", "Os símbolos na parede eram mais visíveis com a persiana fechada.", "Feche a persiana e insira no painel da máquina o padrão que está na parede.");
-            }
-        }
-        else if (GameProgress.current.shedPowered == true && GameProgress.current.shedLightOn == false)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("That machine was powering something in the shed...", "It is dark in there.", "Turn the shed lights on.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("\u00A0La machine alimente quelque chose dans le cabanon...", "Il fait sombre ici.", "Allumez la lumière du cabanon.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Diese Maschine trieb etwas im Schuppen an ...", "Da drinnen ist es dunkel.", "Schalte das Licht im Schuppen an.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("Esa máquina estaba proporcionando electricidad en el interior del cobertizo...", "Aquí dentro está oscuro.", "Enciende las luces del cobertizo.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("Эта машина питает энергией что-то в сарае…", "Там темно", "Включите в сарае свет");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("Aquela máquina estava enviando energia para algo no galpão...", "Está escuro aqui.", "Acenda as luzes.");
-            }
-        }
-        else if (GameProgress.current.shedLightOn == true && GameProgress.current.hasStool == false && GameProgress.current.stoolUsedOnShelves == false)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("The shed was full of interesting things. But some were high up.", "Was there a way to get up higher in the shed?", "Pick up the stool in the house.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("Le cabanon contient des choses intéressantes, mais certaines sont en hauteur.", "\u00A0Y a-t-il une façon d'atteindre les choses en hauteur dans le cabanon\u00A0?", "Prenez l'escabeau dans la maison.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Der Schuppen war voller interessanter Dinge, aber manche lagen zu weit oben.", "Wie kam man da heran?", "Hol dir die Trittleiter aus dem Haus.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("El cobertizo estaba lleno de cosas interesantes. Pero algunas estaban muy arriba.", "¿Había alguna forma de alcanzar las partes más altas del cobertizo?", "Coge la escalera de mano de la casa.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("В сарае полно интересных вещей. Но некоторые из них находятся слишком высоко", "Нельзя ли как-то забраться повыше?", "Возьмите в доме стремянку");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("O galpão estava cheio de coisas interessantes. Mas algumas estavam no alto.", "Será que havia alguma forma de alcançar até o alto?", "Pegue o banquinho dentro da casa.");
-            }
-        }
-        else if (GameProgress.current.hasStool == true && GameProgress.current.stoolUsedOnShelves == false)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("The shed was full of interesting things. Getting higher shouldn't be a problem.", "Was there a way to get up higher in the shed?", "Use the stool on the shelves.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("Le cabanon contient des choses intéressantes.Cela ne devrait pas poser problème d'atteindre celles qui sont en hauteur.", "Y a-t-il une façon d'atteindre les choses en hauteur dans le cabanon ?", "Utilisez l'escabeau sur les étagères.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Der Schuppen war voller interessanter Dinge.", "An manches kam ich problemlos heran. Aber wie erreichte man die oberen Regalbretter?", "Benutze die Trittleiter bei den Regalbrettern.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("El cobertizo estaba lleno de cosas interesantes.Subir no debería ser un problema.", "¿Había alguna forma de alcanzar las partes más altas del cobertizo?", "Usa la escalera de mano en la estantería.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("В сарае полно интересных вещей. Взобраться повыше не должно быть проблемой", "И как же залезть повыше ? ", "Примените стремянку к полкам");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("O galpão estava cheio de coisas interessantes. Não seria difícil alcançar mais alto.", "Será que havia alguma forma de alcançar até o alto ? ", "Use o banquinho nas prateleiras.");
-            }
-        }
-        else if (GameProgress.current.stoolUsedOnShelves == true && GameProgress.current.hasPuzzleForLily == false && GameProgress.current.givenPuzzleForLily == false)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("That hurt. But did something fall down with me?", "That box on the floor looked interesting.", "Pick up that puzzle box on the shed floor.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("Ça m'a fait mal, mais je crois que quelque chose est tombé avec moi.", "\u00A0La boîte à énigme sur le sol a l'air intéressante.", "Prenez\u00A0la boîte à énigme sur le sol du cabanon.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Das hat wehgetan. Ist vielleicht noch was runtergefallen?", "Die Kiste auf dem Boden sah interessant aus.", "Heb die Rätselbox vom Boden des Schuppens auf.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("Eso ha dolido. ¿Pero había caído algo más al suelo conmigo?", "Esa cajita del suelo parecía interesante.", "Recoge el rompecabezas del suelo del cobertizo.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("А это больно. Но вместе со мной, кажется, что-то упало?", "Коробочка на полу вызывает интерес", "Возьмите головоломку на полу в сарае");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("Isso doeu. Teve alguma coisa que caiu comigo?", "Aquela caixa no chão parecia interessante.", "Pegue a caixa de enigmas no chão do galpão.");
-            }
-        }
-        else if (GameProgress.current.hasPuzzleForLily == true && GameProgress.current.LilyWaitingForPuzzle == false && GameProgress.current.hasMask == false)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("I needed to wake Lily up to show her this box.", "I needed something to scare Dougal with...", "Pick up the mask in Arthur's room.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("Je dois réveiller Lily pour lui montrer la boîte.", "Je dois faire peur à Dougal avec quelque chose.", "\u00A0Prenez le masque dans la chambre d'Arthur.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Ich musste Lily wecken und ihr diese Box zeigen.", "Ich brauchte etwas, um Dougal zu erschrecken ...", "Hol dir die Maske aus Arthurs Zimmer.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("Tenía que despertar a Lily para enseñarle esta cajita.", "Necesitaba algo con lo que asustar a Dougal...", "Coge la máscara del dormitorio de Arthur.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("Мне нужно разбудить Лили и показать ей коробочку", "Я должен чем-то напугать Дугала…", "Возьмите маску в комнате Артура");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("Eu tinha que acordar a Lily para mostrar a ela esta caixa.", "Eu precisava de algo para assustar Dougal...", "Pegue a máscara no quarto do Arthur.");
-            }
-        }
-        else if (GameProgress.current.hasPuzzleForLily == true && GameProgress.current.LilyWaitingForPuzzle == false && GameProgress.current.hasMask == true)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("I had to wake Lily up but I didn't want to take the blame for it.", "I needed something to scare Dougal with...", "Use the mask on Dougal");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("Je dois réveiller Lily, mais je ne veux pas m'en faire accuser.\u00A0", "\u00A0Je dois faire peur à Dougal avec quelque chose.\u00A0", "Utilisez le masque pour effrayer Dougal.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Ich musste Lily aufwecken, aber ich wollte dafür nicht verantwortlich sein.", "Ich brauchte etwas, um Dougal zu erschrecken ...", "Verwende die Maske, um Dougal zu erschrecken!");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("Tenía que despertar a Lily pero no quería asumir la culpa.", "Necesitaba algo con lo que asustar a Dougal...", "Usa la máscara en Dougal");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("Я должен разбудить Лили, но так, чтобы остаться не при чем", "Я должен чем-то напугать Дугала", "Примените маску к Дугалу");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("Eu tinha que acordar a Lily, mas não queria levar a culpa disso.", "Eu precisava de algo para poder assustar Dougal...", "Use a máscara no Dougal.");
-            }
-        }
-        else if (GameProgress.current.hasPuzzleForLily == true && GameProgress.current.LilyWaitingForPuzzle == true && GameProgress.current.givenPuzzleForLily == false)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("Lily will be excited to see this puzzle box.", "Lily wouldn't mind being woken up now.", "Show the puzzle box to Lily.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("Lily sera contente de voir la boîte à énigme.", "Cela n'embêtera pas Lily si je la réveille maintenant.", "Montrez la boîte à énigme à Lily.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Lily wird sich über die Rätselbox freuen.", "Lily hätte nichts dagegen, jetzt geweckt zu werden.", "Zeig Lily die Rätselbox.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("Lily se emocionará al ver este rompecabezas.", "A Lily no le importaría que la despertaran ahora.", "Enséñale el rompecabezas a Lily.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("Лили будет в восторге от этой головоломки", "Теперь-то уж Лили не рассердится, что ее разбудили", "Покажите Лили головоломку");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("Lily gostará de ver essa caixa de enigmas.", "Lily não se importaria de ser acordada agora.", "Mostre a caixa de enigmas a Lily.");
-            }
-        }
-        else if (GameProgress.current.givenPuzzleForLily == true && GameProgress.current.hasValveKeyForMachine == false)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("Lily's dance must have meant something.", "Keep a close eye on the shapes Lily makes.", "Enter the correct symbols in order based on Lily's dance moves.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("Les mouvements de danse de Lily doivent signifier quelque chose.\u00A0", "\u00A0Examinez bien les mouvements que fait Lily.", "\u00A0Saisissez les bons symboles selon les mouvements de la danse de Lily.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Lilys Tanz muss eine Bedeutung gehabt haben.", "Beobachte genau, welche Figuren Lily zeigt.", "Trag die korrekten Symbole in der Reihenfolge von Lilys Tanzbewegungen ein.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("El baile de Lily debía significar algo.", "Fíjate en las posturas que Lily hace.", "Introduce los símbolos correctos en orden según los movimientos del baile de Lily.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("Танец Лили должен что-то значить", "Внимательно присмотритесь к движениям Лили", "Введите правильные символы в порядке, соответствующем движениям, которые Лили делает в танце");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("A dança da Lily deve ter algum significado.", "Preste atenção nas formas que Lily faz.", "Insira os símbolos correto na ordem da dança que a Lily faz.");
-            }
-        }
-        else if (GameProgress.current.hasValveKeyForMachine == true && GameProgress.current.arrivedInLab == false)
-        {
-            if (_settings.CurrentLanguage == Language.English)
-            {
-                SetHints("The key must go somewhere...", "The key came from the box in the shed...", "Use the key on the keyhole in the shed machine.");
-            }
-            else if (_settings.CurrentLanguage == Language.French)
-            {
-                SetHints("\u00A0La clé doit bien aller quelque part...", "La clé venait d'une boîte dans le cabanon...", "\u00A0Insérez la clé dans la serrure de la machine du cabanon.");
-            }
-            else if (_settings.CurrentLanguage == Language.German)
-            {
-                SetHints("Der Schlüssel muss irgendwo passen ...", "Der Schlüssel war in der Box im Schuppen ...", "Schiebe den Schlüssel in das Schlüsselloch der Maschine im Schuppen.");
-            }
-            else if (_settings.CurrentLanguage == Language.Spanish)
-            {
-                SetHints("La llave debe encajar en algún sitio...", "La llave estaba en la cajita del cobertizo...", "Usa la llave en la cerradura de la máquina del cobertizo.");
-            }
-            else if (_settings.CurrentLanguage == Language.Russian)
-            {
-                SetHints("Ключ должен к чему-нибудь подходить…", "Это ключ из коробочки, найденной в сарае…", "Вставьте ключ в замочную скважину в машине");
-            }
-            else if (_settings.CurrentLanguage == Language.Portuguese)
-            {
-                SetHints("A chave deve abrir alguma coisa...", "A chave veio da caixa no galpão...", "Use a chave na fechadura da máquina que está no galpão.");
-            }
-        }
-    }
+public partial class HintManager : MonoBehaviour, IMessageSubscriber {
+	public GameObject currentProblem;
+
+	public GameObject Hint;
+
+	public GameObject Solution;
+
+	public int hintDisplayCount;
+
+	public GameObject hintButton;
+
+	public GameObject hintButtonText;
+
+	public GameObject notesButton;
+
+	[Inject]
+	GameSettings _settings; 
+
+	bool languageChanged = false;
+
+	public Font poetson;
+
+	public Font bitter;
+
+	void Start ()
+	{
+		if (GameProgress.current == null) {
+			GameProgress.current = new GameProgress ();
+		}
+
+		Hub.MessageBus.Subscribe((int)MessageTypes.LanguageChanged, this);
+	}
+
+	public void HandleMessage<T>(int messageType, T data)
+		where T : struct
+	{
+		if (messageType == MessageTypes.LanguageChanged) {
+
+			TranslateTextOnShow ();
+		}
+	}
+
+	static void __Compile ()
+	{
+		new HintManager ().HandleMessage<Language> (-1, Language.English);
+	}
+
+	void TranslateTextOnShow ()
+	{
+
+		if (_settings.CurrentLanguage == Language.English) {
+			SetFontToNotRussian ();
+			if (hintDisplayCount == 1) {
+				hintButtonText.GetComponent<Text>().text = "Solution?";
+			} else {
+				hintButtonText.GetComponent<Text>().text = "Hint?";
+			}
+				
+		}
+		else if (_settings.CurrentLanguage == Language.French) {
+			SetFontToNotRussian ();
+			if (hintDisplayCount == 1) {
+
+				
+				hintButtonText.GetComponent<Text>().text = "Solution?";
+			} else {
+
+				hintButtonText.GetComponent<Text>().text = "Indice?";
+			}
+		}
+		else if (_settings.CurrentLanguage == Language.German) {
+			SetFontToNotRussian ();
+			if (hintDisplayCount == 1) {
+				hintButtonText.GetComponent<Text>().text = "L\u00F6sung?";
+				
+			} else {
+				hintButtonText.GetComponent<Text>().text = "Hinweis?";
+			}
+		}
+
+		else if (_settings.CurrentLanguage == Language.Spanish) {
+			SetFontToNotRussian ();
+			if (hintDisplayCount == 1) {
+				hintButtonText.GetComponent<Text>().text = "\u00BFSoluci\u00F3n?";
+			} else {
+				hintButtonText.GetComponent<Text>().text = "\u00BFPista?";
+			}
+		}
+
+		else if (_settings.CurrentLanguage == Language.Russian) {
+			SetFontToRussian ();
+			
+			if (hintDisplayCount == 1) {
+				hintButtonText.GetComponent<Text>().text = "\u0420\u0435\u0448\u0435\u043D\u0438\u0435?";
+			} else {
+				hintButtonText.GetComponent<Text>().text = "\u0421\u043E\u0432\u0435\u0442?";
+			}
+		}
+		else if (_settings.CurrentLanguage == Language.Portuguese) {
+			SetFontToNotRussian ();
+			
+			if (hintDisplayCount == 1) {
+				hintButtonText.GetComponent<Text>().text = "Solu\u00E7\u00E3o?";
+			} else {
+				hintButtonText.GetComponent<Text>().text = "Dica?";
+			}
+		}
+		languageChanged = true;
+		CheckCurrentLevel ();
+	}
+
+	void SetFontToRussian(){
+		hintButtonText.GetComponent<Text> ().font = bitter;
+		Hint.GetComponent<Text> ().font = bitter;
+		Solution.GetComponent<Text> ().font = bitter;
+		currentProblem.GetComponent<Text> ().font = bitter;
+	}
+
+	void SetFontToNotRussian(){
+		hintButtonText.GetComponent<Text> ().font = poetson;
+		Hint.GetComponent<Text> ().font = poetson;
+		Solution.GetComponent<Text> ().font = poetson;
+		currentProblem.GetComponent<Text> ().font = poetson;
+	}
+
+	void OnDestroy(){
+		
+		Hub.MessageBus.Unsubscribe((int)MessageTypes.LanguageChanged, this);
+	}
+
+	void OnEnable ()
+	{
+		TranslateTextOnShow ();
+
+		hintDisplayCount = GameProgress.current.hintDisplayCount;
+		
+		if (hintDisplayCount == 2) {
+			hintButton.SetActive (false);
+		} else {
+			hintButton.SetActive (true);
+		}
+	}
+
+	public void HoverHintButton ()
+	{
+		Text hoverText = hintButtonText.GetComponent<Text> ();
+		hoverText.color = Color.white;
+
+		Shadow hoverTextShadow = hintButtonText.GetComponent<Shadow> ();
+		hoverTextShadow.enabled = true;
+
+	}
+
+	public void HoverHintButtonExit ()
+	{
+		Text hoverText = hintButtonText.GetComponent<Text> ();
+		hoverText.color = Color.black;
+
+		Shadow hoverTextShadow = hintButtonText.GetComponent<Shadow> ();
+		hoverTextShadow.enabled = false;
+
+	}
+
+	public void DisplayCurrentProblem(){
+		currentProblem.SetActive (true);
+
+		//based on number of hints used, display current state
+		switch (hintDisplayCount) {
+			case 1:
+				Hint.SetActive(true);
+				hintButton.SetActive(true);
+				break;
+			case 2:
+				Hint.SetActive (true);
+				Solution.SetActive (true);
+				hintButton.SetActive (false);
+				break;
+		}
+
+	}
+
+	public void HideHints(){
+		Hint.SetActive (false);
+		Solution.SetActive (false);
+	}
+
+	public void DisplayNextHint ()
+	{
+		Text hintButtonTextElement = hintButtonText.GetComponent<Text> ();
+		Text hint = Hint.GetComponent<Text> ();
+		Text solution = Solution.GetComponent<Text> ();
+
+		if (hintDisplayCount == 0 && hint.text != string.Empty) {
+			hintDisplayCount = 1;
+			GameProgress.current.hintDisplayCount = 1;
+			GameProgress.current.usedAtLeastOneHint = true;
+			Hint.SetActive (true);
+			if (_settings.CurrentLanguage == Language.English) {
+				hintButtonTextElement.text = "Solution?";
+			} else if (_settings.CurrentLanguage == Language.French) {
+				hintButtonTextElement.text = "Solution?";
+			}
+			else if (_settings.CurrentLanguage == Language.German) {
+				hintButtonTextElement.text = "L\u00F6sung?";
+			}
+
+			else if (_settings.CurrentLanguage == Language.Spanish) {
+				hintButtonTextElement.text = "\u00BFSoluci\u00F3n?";
+			}
+
+			else if (_settings.CurrentLanguage == Language.Russian) {
+				hintButtonTextElement.text = "\u0420\u0435\u0448\u0435\u043D\u0438\u0435?";
+			}
+			
+			else if (_settings.CurrentLanguage == Language.Portuguese) {
+				hintButtonTextElement.text = "Solu\u00E7\u00E3o?";
+			}
+
+		} else if (hintDisplayCount == 1 && solution.text != string.Empty) {
+			hintDisplayCount = 2;
+			GameProgress.current.hintDisplayCount = 2;
+			GameProgress.current.usedAtLeastOneSolution = true;
+			Solution.SetActive (true);
+			hintButton.SetActive (false);
+			//check to see if controller is connected, and fire selected event if controller is on
+			if (Camera.main.GetComponent<CursorManager> ().FindIfControllerIsBeingUsed ()) {
+				notesButton.GetComponent<Selectable> ().Select ();
+			}
+			Hub.Platform.UnlockAchievement(12, null);
+		}
+	}
+
+	public void CheckCurrentLevel ()
+	{
+		if (GameProgress.current == null) {
+			GameProgress.current = new GameProgress ();
+		}
+		switch (Application.loadedLevelName) {
+		case "Bedroom":
+			InBedroom ();
+			break;
+		case "House":
+			InHouse ();
+			break;
+		case "FrontGarden":
+			InFrontGarden ();
+			break;
+		case "BackGarden":
+			InBackGarden ();
+			break;
+		case "ArthursRoom":
+			InArthursRoom ();
+			break;
+		case "ShedInterior":
+			InShed ();
+			break;
+		case "Lab":
+			InLab ();
+			break;
+		case "SwampOutsideLab":
+			InOutsideLab ();
+			break;
+		case "SwampBridgePuzzle":
+			InSwampBridgePuzzle ();
+			break;
+		case "MerrArea":
+			InMerrArea ();
+			break;
+		case "Shrine":
+			InShrine ();
+			break;
+		case "DamExterior":
+			InDamExterior ();
+			break;
+		case "Canteen":
+			InCanteen ();
+			break;
+		case "WindowLedge":
+			InWindowLedge ();
+			break;
+		case "DamInterior":
+			InDamInterior ();
+			break;
+		case "NinasLab":
+			InNinasLab ();
+			break;
+		case "MonsterArea":
+			InMonsterArea ();
+			break;
+		case "HouseBreakfast":
+			InBreakfast ();
+			break;
+		case "FrontGardenLily":
+			InFrontGardenLily ();
+			break;
+		case "HouseLily":
+			InHouseLily ();
+			break;
+		case "ArthursRoomLily":
+			InArthursRoomLily ();
+			break;
+		case "BackGardenLily":
+			InBackGardenLily ();
+			break;
+		case "ShedInteriorLily":
+			InShedLily ();
+			break;
+		case "LabLily":
+			InLabLily ();
+			break;
+		case "SwampOutsideLabLily":
+			InSwampOutsideLabLily ();
+			break;
+		case "BugsyArea":
+			InBugsyArea ();
+			break;
+		case "OutsiderArea":
+			InOutsiderArea ();
+			break;
+		case "ShrineLily":
+			InShrineLily ();
+			break;
+		}
+	}
+
+	void InBedroom ()
+	{
+		if (!GameProgress.current.hasShirt && !GameProgress.current.pumpHasWaterJug) {
+			if (_settings.CurrentLanguage == Language.English) {
+				SetHints ("I need to get dressed without waking Lily.", "A shirt is a good place to start.", 
+					"Click on the shirt on the ground.");
+			}
+
+			else if (_settings.CurrentLanguage == Language.French) {
+				SetHints ("Je dois m'habiller sans réveiller Lily." ,"Une chemise serait un bon début\u00A0" ,
+					"Cliquez sur la chemise sur le sol.");
+			}
+			else if (_settings.CurrentLanguage == Language.German) {
+				SetHints ("Ich muss mich anziehen, ohne Lily zu wecken." ,"Ein Hemd ist ein guter Anfang." ,
+					"Klicke auf das Hemd am Boden.");
+			}
+
+			else if (_settings.CurrentLanguage == Language.Spanish) {
+				SetHints ("Tengo que vestirme sin despertar a Lily." ,"Empezar con la camiseta es una buena idea." ,
+					"Haz clic en la camiseta que hay en el suelo.");
+			}
+
+			
+			else if (_settings.CurrentLanguage == Language.Russian) {
+				SetHints ("Мне нужно одеться, не разбудив Лили","Лучше начать с рубашки" ,"Нажмите на рубашку на полу");
+			}
+			else if (_settings.CurrentLanguage == Language.Portuguese) {
+				SetHints ("Preciso me vestir sem acordar a Lily." ,"Seria bom começar já com a camisa." ,
+					"Clique na camisa no chão.");
+			}
+
+		} else if (GameProgress.current.hasShirt && !GameProgress.current.hasStick) {
+			if (_settings.CurrentLanguage == Language.English) {
+				SetHints ("I need to get my trousers without waking Lily." ,"Dougal was chewing on something." ,
+					"Click on the stick when Dougal is yawning.");
+			}
+
+			else if (_settings.CurrentLanguage == Language.French) {
+				SetHints ("Je dois mettre mon pantalon sans réveiller Lily." ,"Dougal mâchouille quelque chose." ,
+					"Cliquez sur le bâton quand Dougal baille.");
+			}
+			else if (_settings.CurrentLanguage == Language.German) {
+				SetHints ("Ich muss mir meine Hose holen, ohne Lily zu wecken." ,"Dougal hat auf etwas herumgekaut." ,
+					"Klicke das Stöckchen an, wenn Dougal gähnt.");
+			}
+
+			else if (_settings.CurrentLanguage == Language.Spanish) {
+				SetHints ("Tengo que conseguir mis pantalones sin despertar a Lily." ,"Dougal estaba masticando algo." ,
+					"Haz clic en el palo cuando Dougal bostece.");
+			}
+
+			
+			else if (_settings.CurrentLanguage == Language.Russian) {
+				SetHints ("Мне нужно достать брюки, не разбудив Лили","Дугал что-то грызет" , "Нажмите на палку, когда Дугал зевнет");
+			}
+
+			else if (_settings.CurrentLanguage == Language.Portuguese) {
+				
+				
+				SetHints ("Preciso pegar minhas calças sem acordar a Lily." ,"Dougal está mastigando alguma coisa." ,
+					"Clique no graveto quando Dougal bocejar.");
+			}
+	
+			
+		} else if (GameProgress.current.hasStick && !GameProgress.current.hasTrousers) {
+			if (_settings.CurrentLanguage == Language.English) {
+				SetHints ("I had the stick. Now what?" ,"The stick provided extra reach." ,
+					"Use the stick to reach the trousers.");
+			}
+
+			else if (_settings.CurrentLanguage == Language.French) {
+				SetHints ("J'ai le bâton. Et maintenant\u00A0?" ,"Le bâton me permet d'attraper des choses éloignées." ,
+					"Utilisez le bâton pour attraper le pantalon.");
+			}
+			else if (_settings.CurrentLanguage == Language.German) {
+				SetHints ("Ich hatte den Stock. Was nun?" ,"Der Stock erhöhte meine Reichweite." ,
+					"Benutze den Stock, um an die Hose zu kommen.");
+			}
+
+			else if (_settings.CurrentLanguage == Language.Spanish) {
+				SetHints ("Conseguí el palo. ¿Ahora qué?" ,"El palo ofrecía más alcance." ,
+					"Usa el palo para alcanzar los pantalones.");
+			}
+			
+			else if (_settings.CurrentLanguage == Language.Russian) {
+				SetHints ("У меня есть палка. И что теперь?","Палка позволяет дотянуться дальше" ,
+					"Используйте палку, чтобы достать брюки");
+			}
+			
+			else if (_settings.CurrentLanguage == Language.Portuguese) {
+				SetHints ("Peguei o graveto. E agora?" ,"O graveto permite alcançar mais longe." ,
+					"Use o graveto para pegar as calças.");
+			}
+		} else if (GameProgress.current.hasTrousers && !GameProgress.current.hasBoots) {
+			if (_settings.CurrentLanguage == Language.English) {
+				SetHints ("Now I had my trousers, I could get my boots!" ,"I'm sure my boots are around here somewhere." ,
+					"Click on the boots beside the bed.");
+
+			}
+
+			else if (_settings.CurrentLanguage == Language.French) {
+				SetHints ("J'ai mon pantalon, je peux mettre mes bottes\u00A0!\u00A0" ,"Mes bottes ne doivent pas être loin.\u00A0" ,
+					"\u00A0Cliquez sur les bottes au pied du lit.");
+
+			}
+			else if (_settings.CurrentLanguage == Language.German) {
+				SetHints ("Ich hatte mein Hose, jetzt konnte ich mir meine Stiefel holen!","Meine Stiefel müssen hier irgendwo sein." ,
+					" Klicke auf die Stiefel neben dem Bett.");
+
+			}
+
+			else if (_settings.CurrentLanguage == Language.Spanish) {
+				SetHints ("¡Ahora que tenía mis pantalones podía coger las botas!" ,"Estoy seguro de que mis botas están por aquí, en algún sitio." ,
+					"Haz clic en las botas, junto a la cama.");
+			}
+
+			
+			else if (_settings.CurrentLanguage == Language.Russian) {
+				SetHints ("Теперь брюки у меня, и я могу надеть сапоги!","Уверен, что сапоги где-то тут неподалеку" ,
+					"Нажмите на сапоги возле кровати");
+			}
+
+			else if (_settings.CurrentLanguage == Language.Portuguese) {
+				SetHints ("Agora que estou de calças, posso vestir as minhas botas!" ,"Tenho certeza que estão aqui em algum lugar." ,
+					"Clique nas botas ao lado da cama.");
+			}
+		} else if (GameProgress.current.hasBoots && !GameProgress.current.dougalHasBadBreath) {
+			if (_settings.CurrentLanguage == Language.English) {
+				SetHints ("I need my jumper but Lily is on it!", "Maybe Dougal could help...", 
+					"Give the sandwich to Dougal.");
+			}
+			else if (_settings.CurrentLanguage == Language.French) {
+				SetHints ("Il me faut mon pull, mais Lily dort dessus\u00A0!\u00A0", "Dougal pourra peut-être m'aider...", 
+					"Donnez le sandwich à Dougal.");
+			}
+			else if (_settings.CurrentLanguage == Language.German) {
+				SetHints ("Ich brauche meinen Pullover, aber Lily liegt darauf!","Vielleicht kann Dougal mir helfen ... " , 
+					"Gib Dougal das Sandwich.");
+			}
+
+			else if (_settings.CurrentLanguage == Language.Spanish) {
+				SetHints ("Necesito mi jersey, ¡pero Lily está encima!","Quizás Dougal podría ser de ayuda...", 
+					"Dale el bocadillo a Dougal.");
+			}
+
+			else if (_settings.CurrentLanguage == Language.Russian) {
+				SetHints ("Мне нужен мой свитер, но на нем лежит Лили!","Может, Дугал поможет…", "Дайте Дугалу бутерброд");
+				
+			} else if (_settings.CurrentLanguage == Language.Portuguese) {
+				SetHints ("Preciso do meu moletom, mas Lily está em cima dele!", "Talvez Dougal possa ajudar...", 
+					"Dê o sanduíche para Dougal.");
+			}
+	
+		} else if (GameProgress.current.dougalHasBadBreath && !GameProgress.current.jumperIsFree) {
+			if (_settings.CurrentLanguage == Language.English) {
+				SetHints ("I need to move Lily!", "Dougal's breath sure does stink.", "Use the stick to roll Dougal.");
+			} else if (_settings.CurrentLanguage == Language.French) {
+				SetHints ("Je dois déplacer Lily!", "\u00A0Dougal a vraiment mauvaise haleine.", 
+					"Utilisez le bâton pour faire se retourner Dougal.");
+			}
+			else if (_settings.CurrentLanguage == Language.German) {
+				SetHints ("Lily muss sich wegrollen!", " Dougals Atem stinkt bestimmt.", 
+					"Benutze den Stock, um Dougal sich wälzen zu lassen.");
+			}
+
+			else if (_settings.CurrentLanguage == Language.Spanish) {
+				SetHints ("¡Tengo que mover a Lily!", "El aliento de Dougal apesta muchísimo.", 
+					"Usa el palo para hacer rodar a Dougal.");
+			}
+
+			
+			else if (_settings.CurrentLanguage == Language.Russian) {
+				SetHints ("Мне нужно подвинуть Лили!","У Дугала воняет из пасти", "Используйте палку, чтобы отогнать Дугала");
+			}
+
+			else if (_settings.CurrentLanguage == Language.Portuguese) {
+				SetHints ("Preciso fazer Lily se mexer!" ,"O bafo do Dougal é bem fedido.", 
+					"Use o graveto para fazer Dougal rolar.");
+			
+			}
+			
+
+		} else if (GameProgress.current.jumperIsFree && !GameProgress.current.dougalChewingJumper) {
+			if (_settings.CurrentLanguage == Language.English) {
+				SetHints ("The jumper is free! But now what?","Maybe Dougal could help again.", "Use the sandwich on the jumper.");
+			}
+			else if (_settings.CurrentLanguage == Language.French) {
+				SetHints ("Le pull est libre\u00A0! Et maintenant?\u00A0", "\u00A0Dougal pourra peut-être encore m'aider.", 
+					"Utilisez le sandwich sur le pull.");
+			}
+			else if (_settings.CurrentLanguage == Language.German) {
+				SetHints ("Der Pullover ist befreit! Aber was jetzt?" ,"Vielleicht kann Dougal mir noch einmal helfen.",
+					"Benutze das Sandwich für den Pullover.");
+			}
+
+			else if (_settings.CurrentLanguage == Language.Spanish) {
+				SetHints ("¡Ya no está sobre el jersey! ¿Pero ahora qué?","Puede que Dougal me sea útil de nuevo." ,
+					"Usa el bocadillo en el jersey.");
+			}
+
+			
+			else if (_settings.CurrentLanguage == Language.Russian) {
+				SetHints ("Свитер свободен! Но что теперь?" ,"Может, снова Дугал поможет",
+					"Примените бутерброд к свитеру");
+			}
+
+			else if (_settings.CurrentLanguage == Language.Portuguese) {
+				SetHints ("O moletom está solto! Mas e agora?" ,"Talvez Dougal possa ajudar novamente.",
+					"Use o sanduíche no moletom.");
+			}
+		} else if (GameProgress.current.dougalChewingJumper && !GameProgress.current.fullyDressed) {
+			if (_settings.CurrentLanguage == Language.English) {
+				SetHints ("I needed the jumper off Dougal!", "Maybe he was interested in a trade?", 
+					"Trade the stick for the sweater when he yawns.");
+			}
+
+			else if (_settings.CurrentLanguage == Language.French) {
+				SetHints ("Je dois prendre le pull à Dougal!" ,"Un échange l'intéressera peut-être.", 
+					"Échangez le pull contre le bâton quand il baille.");
+			}
+
+			else if (_settings.CurrentLanguage == Language.German) {
+				SetHints ("Ich musste mir den Pullover von Dougal holen!" ,"Vielleicht will er ja tauschen?", 
+					"Tausche den Pullover gegen den Stock aus, wenn er gähnt.");
+			}
+
+			else if (_settings.CurrentLanguage == Language.Spanish) {
+				SetHints ("¡Tenía que quitarle el jersey a Dougal!" ,"¿Puede que le interesara un intercambio?", 
+					"Cambia el palo por el jersey cuando bostece.");
+			}
+
+			
+			else if (_settings.CurrentLanguage == Language.Russian) {
+				SetHints ("Мне нужно отнять свитер у Дугала!" ,"Быть может, он заинтересован в обмене?", 
+					"Замените свитер на палку, когда он зевнет");
+			}
+
+			else if (_settings.CurrentLanguage == Language.Portuguese) {
+				SetHints ("Eu tinha que tirar meu moletom do Dougal!", "Talvez ele aceite fazer uma troca?", 
+					"Troque o graveto pelo suéter quando ele bocejar.");
+			}
+
+
+		} else if (GameProgress.current.fullyDressed) {
+			if (_settings.CurrentLanguage == Language.English) {
+				SetHints ("I'm dressed!", "I can get out of here now.", "Click on the ladder to exit.");
+			}
+
+			else if (_settings.CurrentLanguage == Language.French) {
+				SetHints ("Je suis habillé\u00A0!" ,"Je peux maintenant sortir d'ici." , "\u00A0Cliquez sur l'échelle pour descendre.");
+			}
+
+			else if (_settings.CurrentLanguage == Language.German) {
+				SetHints ("Ich bin angezogen!" ,"Jetzt kann es losgehen." , 
+					"Klicke auf die Leiter, um den Schlafboden zu verlassen.");
+			}
+
+			else if (_settings.CurrentLanguage == Language.Spanish) {
+				SetHints ("¡Estoy vestido!" ,"Ahora puedo salir de aquí." , 
+					"Haz clic en la escalera para salir.");
+			}
+			else if (_settings.CurrentLanguage == Language.Russian) {
+				SetHints ("Я одет!","Теперь я могу отсюда выйти", "Нажмите на лестницу, чтобы выйти");
+			}
+			else if (_settings.CurrentLanguage == Language.Portuguese) {
+				SetHints ("Me vesti!" ,"Agora posso sair daqui.", "Clique na escada para sair.");
+			}
+		}
+	}
 }
