@@ -48,9 +48,9 @@ namespace Game.Tests.Level
 		}
 
 		[Fact]
-		public void TheSwordUsedOnTheGnomeWalksOverAndSmashesItThroughElteRa()
+		public void TheSwordUsedOnTheGnomeWalksOverAndSmashesItThroughExitGnome()
 		{
-			ElteRa gnome = null;
+			ExitGnome gnome = null;
 			GameObject smash = null, headless = null, exit = null, hotspot = null;
 			InputPopUp exitPopUp = null;
 			SFXManager sfx = null;
@@ -60,7 +60,7 @@ namespace Game.Tests.Level
 				var go = LevelScene.Thing("Gnome", "Gnome", new Vector3(-120f, 30f, -5f), new Vector3(30f, 30f, 10f));
 				var says = go.AddComponent<Sentence>();
 				says.englishCursorString = "Gnome";
-				gnome = go.AddComponent<ElteRa>();
+				gnome = go.AddComponent<ExitGnome>();
 				gnome.myPlayer = s.Player;
 				gnome.desiredPlayerLocation = new Vector3(-90f, 0f, -5f);
 				gnome.newPlayerPosition = new Vector3(-95f, 0f, -5f);

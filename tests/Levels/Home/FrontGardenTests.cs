@@ -17,7 +17,7 @@ namespace Game.Tests.Levels.Home
 			public FrontGardenSceneManager Manager;
 			public Letterbox Letterbox;
 			public LetterBoxManager Letters;
-			public ElteRa Gnome;
+			public ExitGnome Gnome;
 		}
 
 		private static Garden Load(string scene, Action setFlags = null)
@@ -100,7 +100,7 @@ namespace Game.Tests.Levels.Home
 
 				// The gnome by the path, and the way out it guards.
 				var gnome = HomeScene.Thing("Gnome", "Gnome", new Vector3(-100f, 40f, -10f), true, "Gnome");
-				var g = garden.Gnome = gnome.AddComponent<ElteRa>();
+				var g = garden.Gnome = gnome.AddComponent<ExitGnome>();
 				g.myPlayer = s.Player;
 				g.desiredPlayerLocation = new Vector3(-100f, 10f, -5f);
 				g.newPlayerPosition = new Vector3(-80f, 10f, -5f);

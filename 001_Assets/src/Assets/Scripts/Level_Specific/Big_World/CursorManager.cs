@@ -1037,7 +1037,7 @@ public class CursorManager : MonoBehaviour, Pewter.Core.Messaging.IMessageSubscr
 						case "Gnome":
 							if(currentItem == "Sword")
 							{
-								ElteRa eg = hit.transform.gameObject.GetComponent<ElteRa>();
+								ExitGnome eg = hit.transform.gameObject.GetComponent<ExitGnome>();
 								Sentence sent = hit.transform.gameObject.GetComponent<Sentence>();
 								sent.notAvailable = true;
 								CameraInputChecker cic = Camera.main.GetComponent<CameraInputChecker>();

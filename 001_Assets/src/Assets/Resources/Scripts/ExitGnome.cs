@@ -8,7 +8,7 @@ using Pewter.Core;
 using Zenject;
 using Assets.Scripts.Utils;
 
-public class ElteRa : MonoBehaviour, IMessageSubscriber
+public class ExitGnome : MonoBehaviour, IMessageSubscriber
 {
 	public bool clickedOn;
 	public bool interactedWith;
