@@ -151,8 +151,8 @@ public class HouseSceneManager : MonoBehaviour
     private IEnumerator DelaySetOffSets()
     {
         yield return new WaitForSeconds(0.01f);
-        tk2dParallaxCamera component = Camera.main.GetComponent<tk2dParallaxCamera>();
-        component.rootPosition = new Vector3(154.95f, 100f, -43.24f);
+        tk2dParallaxCamera parallaxCamera = Camera.main.GetComponent<tk2dParallaxCamera>();
+        parallaxCamera.rootPosition = new Vector3(154.95f, 100f, -43.24f);
     }
 
     private void SetUpSceneBasedOnProgress()
@@ -163,8 +163,8 @@ public class HouseSceneManager : MonoBehaviour
         }
         if (GameProgress.current.brokeShelves)
         {
-            ItemPickUp component = stool.GetComponent<ItemPickUp>();
-            component.enabled = true;
+            ItemPickUp stoolPickUp = stool.GetComponent<ItemPickUp>();
+            stoolPickUp.enabled = true;
         }
         if (GameProgress.current.hasEmptyJug || GameProgress.current.hasWater || GameProgress.current.arthurMachineHasWater || GameProgress.current.pumpHasWaterJug)
         {
@@ -177,8 +177,8 @@ public class HouseSceneManager : MonoBehaviour
         if (GameProgress.current.hasPuzzleForLily && !GameProgress.current.givenPuzzleForLily)
         {
             musicHolder.SetActive(false);
-            Dougal component2 = dougal.GetComponent<Dougal>();
-            component2.WakeUp();
+            Dougal sleepingDougal = dougal.GetComponent<Dougal>();
+            sleepingDougal.WakeUp();
             dougalClickDescribe.SetActive(false);
             dougalMaskWaiter.SetActive(true);
         }
@@ -208,23 +208,23 @@ public class HouseSceneManager : MonoBehaviour
             dougal.GetComponent<Dougal>().washingLineChange();
             LilyWaitingOnPuzzle.SetActive(true);
             dougalMaskWaiter.SetActive(true);
-            Dougal component3 = dougalMaskWaiter.GetComponent<Dougal>();
-            component3.myAnimation.GetComponent<Renderer>().enabled = false;
+            Dougal maskWaiter = dougalMaskWaiter.GetComponent<Dougal>();
+            maskWaiter.myAnimation.GetComponent<Renderer>().enabled = false;
             dougalClickDescribe.SetActive(false);
-            Sentence component4 = LilyWaitingOnPuzzle.GetComponent<Sentence>();
-            component4.notAvailable = false;
-            component4.line1 = "Lily wasn’t quite awake yet, which meant there was still time to do a little more snooping around.";
-            component4.englishLine1 = "Lily wasn’t quite awake yet, which meant there was still time to do a little more snooping around.";
-            component4.spanishLine1 = "Lily todavía no estaba del todo despierta, lo que significaba que todavía había tiempo para fisgonear un poco más.";
-            component4.frenchLine1 = "Lily n'était pas encore complètement réveillée. J'avais donc encore le temps de fureter un peu.";
-            component4.germanLine1 = "Lily war noch nicht wach, es war also noch Zeit, ein bisschen herumzuschnüffeln.";
-            component4.russianLine1 = "Лили еще не до конца проснулась, а значит, у меня было немного времени, чтобы осмотреться.";
-            component4.portugueseLine1 = "Lily ainda não estava bem acordada, o que significava que ainda havia tempo para dar uma vasculhadinha.";
-            component4.line1Timer = 4.6f;
-            component4.line2 = string.Empty;
-            component4.line2Timer = 0f;
-            component4.normalLineNumber = 10;
-            component4.TranslateText();
+            Sentence lilySentence = LilyWaitingOnPuzzle.GetComponent<Sentence>();
+            lilySentence.notAvailable = false;
+            lilySentence.line1 = "Lily wasn’t quite awake yet, which meant there was still time to do a little more snooping around.";
+            lilySentence.englishLine1 = "Lily wasn’t quite awake yet, which meant there was still time to do a little more snooping around.";
+            lilySentence.spanishLine1 = "Lily todavía no estaba del todo despierta, lo que significaba que todavía había tiempo para fisgonear un poco más.";
+            lilySentence.frenchLine1 = "Lily n'était pas encore complètement réveillée. J'avais donc encore le temps de fureter un peu.";
+            lilySentence.germanLine1 = "Lily war noch nicht wach, es war also noch Zeit, ein bisschen herumzuschnüffeln.";
+            lilySentence.russianLine1 = "Лили еще не до конца проснулась, а значит, у меня было немного времени, чтобы осмотреться.";
+            lilySentence.portugueseLine1 = "Lily ainda não estava bem acordada, o que significava que ainda havia tempo para dar uma vasculhadinha.";
+            lilySentence.line1Timer = 4.6f;
+            lilySentence.line2 = string.Empty;
+            lilySentence.line2Timer = 0f;
+            lilySentence.normalLineNumber = 10;
+            lilySentence.TranslateText();
         }
     }
 
@@ -326,10 +326,10 @@ public class HouseSceneManager : MonoBehaviour
         cursor.cursorTextOffsetx = 35;
         cursor.cursorTextOffsety = 15;
         myPlayer.transform.position = fromBackGardenPlayerPosition;
-        GameObject gameObject = GameObject.FindGameObjectWithTag("GameData");
-        GameData component = gameObject.GetComponent<GameData>();
-        InventoryManager component2 = inventoryManager.GetComponent<InventoryManager>();
-        component2.ClickSpot = clickCheckerBig;
+        GameObject gameDataObject = GameObject.FindGameObjectWithTag("GameData");
+        GameData gameData = gameDataObject.GetComponent<GameData>();
+        InventoryManager inventory = inventoryManager.GetComponent<InventoryManager>();
+        inventory.ClickSpot = clickCheckerBig;
         cameraZoomOut.SetActive(false);
         cameraZoomIn.SetActive(true);
     }
@@ -345,20 +345,19 @@ public class HouseSceneManager : MonoBehaviour
 
     private void FromBedroom()
     {
-        GameObject[] array = controllerInputSpots;
-        foreach (GameObject gameObject in array)
+        foreach (GameObject spot in controllerInputSpots)
         {
-            gameObject.SetActive(false);
+            spot.SetActive(false);
         }
         myPlayer.SetActive(false);
         climbDownAnimation.SetActive(true);
         StartCoroutine(DelaySetOffSets());
         myPlayer.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
-        CameraInputChecker component = Camera.main.GetComponent<CameraInputChecker>();
-        component.enabled = false;
-        ControllerMovement component2 = component.Synovo.GetComponent<ControllerMovement>();
-        component2.enabled = false;
-        component2.inputFrozen = true;
+        CameraInputChecker cameraInputChecker = Camera.main.GetComponent<CameraInputChecker>();
+        cameraInputChecker.enabled = false;
+        ControllerMovement controllerMovement = cameraInputChecker.Synovo.GetComponent<ControllerMovement>();
+        controllerMovement.enabled = false;
+        controllerMovement.inputFrozen = true;
         cursor.HideInventoryY(true);
         cursor.talking = true;
         cursor.HideCursor = true;
@@ -401,13 +400,12 @@ public class HouseSceneManager : MonoBehaviour
         speakAudio = dialogueAudio.GetComponent<DialogueAudio>();
         speakAudio.FindAndPlay(4);
         StartCoroutine(OpeningLines());
-        GameObject[] array2 = cameraBumpers;
-        foreach (GameObject gameObject2 in array2)
+        foreach (GameObject bumper in cameraBumpers)
         {
-            gameObject2.SetActive(false);
+            bumper.SetActive(false);
         }
-        InventoryManager component3 = inventoryManager.GetComponent<InventoryManager>();
-        component3.ClickSpot = clickCheckerSmall;
+        InventoryManager inventory = inventoryManager.GetComponent<InventoryManager>();
+        inventory.ClickSpot = clickCheckerSmall;
     }
 
     private IEnumerator OpeningLines()
@@ -419,7 +417,7 @@ public class HouseSceneManager : MonoBehaviour
         text.text = checkLanguage.lines[3];
         yield return new WaitForSeconds(3f);
         text.text = string.Empty;
-        CameraInputChecker component = Camera.main.GetComponent<CameraInputChecker>();
+        CameraInputChecker cameraInputChecker = Camera.main.GetComponent<CameraInputChecker>();
         cursor.talking = false;
         myPlayer.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = true;
         ReturnControl();
@@ -429,17 +427,16 @@ public class HouseSceneManager : MonoBehaviour
     {
         StartCoroutine(DelaySetOffSets());
         myPlayer.transform.position = fromArthursRoomPlayerPosition;
-        GameObject gameObject = GameObject.FindGameObjectWithTag("GameData");
-        GameData component = gameObject.GetComponent<GameData>();
+        GameObject gameDataObject = GameObject.FindGameObjectWithTag("GameData");
+        GameData gameData = gameDataObject.GetComponent<GameData>();
         SetCameraToZoomedIn();
         SetCameraNotToFollow();
-        GameObject[] array = cameraBumpers;
-        foreach (GameObject gameObject2 in array)
+        foreach (GameObject bumper in cameraBumpers)
         {
-            gameObject2.SetActive(false);
+            bumper.SetActive(false);
         }
-        InventoryManager component2 = inventoryManager.GetComponent<InventoryManager>();
-        component2.ClickSpot = clickCheckerSmall;
+        InventoryManager inventory = inventoryManager.GetComponent<InventoryManager>();
+        inventory.ClickSpot = clickCheckerSmall;
         if (GameProgress.current.arthurMachineHasWater & !GameProgress.current.jugBackOnTable)
         {
             myPlayer.GetComponent<ControllerMovement>().inputFrozen = true;
@@ -484,15 +481,15 @@ public class HouseSceneManager : MonoBehaviour
         pCamera2.GetComponent<Camera>().orthographicSize = 168f;
         cameraText.GetComponent<Camera>().orthographicSize = 168f;
         myPlayer.transform.position = fromBackGardenPlayerPosition;
-        GameObject gameObject = GameObject.FindGameObjectWithTag("GameData");
-        GameData component = gameObject.GetComponent<GameData>();
+        GameObject gameDataObject = GameObject.FindGameObjectWithTag("GameData");
+        GameData gameData = gameDataObject.GetComponent<GameData>();
         myPlayer.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
         myPlayer.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = true;
         if (cursor.FindIfControllerIsBeingUsed())
         {
-            ControllerMovement component2 = myPlayer.GetComponent<ControllerMovement>();
-            component2.enabled = true;
-            component2.destination = myPlayer.transform.position;
+            ControllerMovement controllerMovement = myPlayer.GetComponent<ControllerMovement>();
+            controllerMovement.enabled = true;
+            controllerMovement.destination = myPlayer.transform.position;
             myPlayer.GetComponent<SynovoBigWorldMovement>().enabled = false;
         }
         else
@@ -505,8 +502,8 @@ public class HouseSceneManager : MonoBehaviour
         cursor.cursorOffSety = 42;
         cursor.cursorTextOffsetx = 35;
         cursor.cursorTextOffsety = 15;
-        InventoryManager component3 = inventoryManager.GetComponent<InventoryManager>();
-        component3.ClickSpot = clickCheckerBig;
+        InventoryManager inventory = inventoryManager.GetComponent<InventoryManager>();
+        inventory.ClickSpot = clickCheckerBig;
         cameraZoomOut.SetActive(false);
         cameraZoomIn.SetActive(true);
     }
@@ -516,41 +513,39 @@ public class HouseSceneManager : MonoBehaviour
         StartCoroutine(DelaySetOffSets());
         myPlayer.transform.position = fromFrontGardenPlayerPosition;
         cursor.enabled = true;
-        GameObject gameObject = GameObject.FindGameObjectWithTag("GameData");
-        GameData component = gameObject.GetComponent<GameData>();
-        bool controllerInputs = component.GetControllerInputs();
+        GameObject gameDataObject = GameObject.FindGameObjectWithTag("GameData");
+        GameData gameData = gameDataObject.GetComponent<GameData>();
+        bool controllerInputs = gameData.GetControllerInputs();
         myPlayer.GetComponent<SynovoBigWorldMovement>().endDestination = fromFrontGardenPlayerPosition;
         SetCameraToZoomedIn();
         SetCameraNotToFollow();
-        GameObject[] array = cameraBumpers;
-        foreach (GameObject gameObject2 in array)
+        foreach (GameObject bumper in cameraBumpers)
         {
-            gameObject2.SetActive(false);
+            bumper.SetActive(false);
         }
-        InventoryManager component2 = inventoryManager.GetComponent<InventoryManager>();
-        component2.ClickSpot = clickCheckerSmall;
+        InventoryManager inventory = inventoryManager.GetComponent<InventoryManager>();
+        inventory.ClickSpot = clickCheckerSmall;
     }
 
     private void SetCameraToZoomedIn()
     {
         Camera.main.transform.position = new Vector3(72f, 100f, -27.6f);
-        GameObject[] array = cameras;
-        foreach (GameObject gameObject in array)
+        foreach (GameObject cameraObject in cameras)
         {
-            gameObject.GetComponent<Camera>().orthographicSize = 72f;
+            cameraObject.GetComponent<Camera>().orthographicSize = 72f;
         }
     }
 
     private void SetCameraToFollow()
     {
-        CameraFollow component = Camera.main.GetComponent<CameraFollow>();
-        component.followTarget = true;
+        CameraFollow cameraFollow = Camera.main.GetComponent<CameraFollow>();
+        cameraFollow.followTarget = true;
     }
 
     private void SetCameraNotToFollow()
     {
-        CameraFollow component = Camera.main.GetComponent<CameraFollow>();
-        component.followTarget = false;
+        CameraFollow cameraFollow = Camera.main.GetComponent<CameraFollow>();
+        cameraFollow.followTarget = false;
     }
 
     private void SetObjectiveList()
@@ -589,11 +584,11 @@ public class HouseSceneManager : MonoBehaviour
 
     private void ReturnControl()
     {
-        CameraInputChecker component = Camera.main.GetComponent<CameraInputChecker>();
-        ControllerMovement component2 = myPlayer.GetComponent<ControllerMovement>();
+        CameraInputChecker cameraInputChecker = Camera.main.GetComponent<CameraInputChecker>();
+        ControllerMovement controllerMovement = myPlayer.GetComponent<ControllerMovement>();
         if (cursor.FindIfControllerIsBeingUsed())
         {
-            component2.enabled = true;
+            controllerMovement.enabled = true;
             myPlayer.GetComponent<SynovoBigWorldMovement>().enabled = false;
             myPlayer.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
             myPlayer.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = true;
@@ -602,13 +597,13 @@ public class HouseSceneManager : MonoBehaviour
         }
         else
         {
-            component.UnFreezePlayer();
-            component.UnFreezePlayerInput();
-            component.enabled = true;
+            cameraInputChecker.UnFreezePlayer();
+            cameraInputChecker.UnFreezePlayerInput();
+            cameraInputChecker.enabled = true;
             cursor.talking = false;
         }
-        component.ReturnAnimationControl();
-        component2.inputFrozen = false;
+        cameraInputChecker.ReturnAnimationControl();
+        controllerMovement.inputFrozen = false;
         cursor.HideCursor = false;
         cursor.ShowInventoryY(true);
         if (!cursor.FindIfControllerIsBeingUsed())
