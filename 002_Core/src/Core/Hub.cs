@@ -21,14 +21,14 @@ namespace Pewter.Core
         {
             get
             {
-                CoroutineManager gameObject = _coroutineManager;
-                if (gameObject == null)
+                CoroutineManager coroutineManager = _coroutineManager;
+                if (coroutineManager == null)
                 {
-                    gameObject = new GameObject().AddComponent<CoroutineManager>();
-                    gameObject.name = "_CoroutineManager";
-                    _coroutineManager = gameObject;
+                    coroutineManager = new GameObject().AddComponent<CoroutineManager>();
+                    coroutineManager.name = "_CoroutineManager";
+                    _coroutineManager = coroutineManager;
                 }
-                return gameObject;
+                return coroutineManager;
             }
         }
 

@@ -408,10 +408,7 @@ public class LabSceneManager : MonoBehaviour, IMessageSubscriber
 		dialogueAudio.FindAndPlay(4);
 		text.text = line3;
 		yield return new WaitForSeconds(1.2f);
-		Text text2 = text;
-		string text3 = line4;
-		text.text = text3;
-		text2.text = text3;
+		text.text = line4;
 		dialogueAudio.FindAndPlay(5);
 		yield return new WaitForSeconds(3.7f);
 		text.text = line5;
