@@ -162,9 +162,9 @@ public class InputPopUp : MonoBehaviour {
                 shed.ClickedOn();
                 break;
             case "WalkOver":
-                WalkOverAnimateAndSpeak shedCrocodile = interactObject.GetComponent<WalkOverAnimateAndSpeak>();
-                shedCrocodile.ClickedOn();
-                playerPos.SetCustomDestination(shedCrocodile.desiredPlayerLocation);
+                WalkOverAnimateAndSpeak walkOver = interactObject.GetComponent<WalkOverAnimateAndSpeak>();
+                walkOver.ClickedOn();
+                playerPos.SetCustomDestination(walkOver.desiredPlayerLocation);
                 break;
             case "HangingBelt":
                 HangingBelt shedGnomeBelt = interactObject.GetComponent<HangingBelt>();

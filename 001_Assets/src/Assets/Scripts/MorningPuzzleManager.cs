@@ -554,10 +554,10 @@ public class MorningPuzzleManager : MonoBehaviour
                 case "NewBackground":
                     if (cursor.currentItem != string.Empty)
                     {
-                        InventoryManager bob = inventory.GetComponent<InventoryManager>();
-                        if (bob.showingDisplay)
+                        InventoryManager inventoryManager = inventory.GetComponent<InventoryManager>();
+                        if (inventoryManager.showingDisplay)
                         {
-                            bob.moveUpToHide = true;
+                            inventoryManager.moveUpToHide = true;
                         }
                         else
                         {
@@ -1004,15 +1004,15 @@ public class MorningPuzzleManager : MonoBehaviour
         if (myState.yawning)
         {
             TakeSweater();
-            CursorManager islandBoy = Camera.main.GetComponent<CursorManager>();
-            Slot myFruit = islandBoy.SlotClickedOn.GetComponent<Slot>();
-            myFruit.EmptyThisSlot();
+            CursorManager cursorManager = Camera.main.GetComponent<CursorManager>();
+            Slot slot = cursorManager.SlotClickedOn.GetComponent<Slot>();
+            slot.EmptyThisSlot();
             idle = false;
         }
         else
         {
-            CursorManager islandBoy = Camera.main.GetComponent<CursorManager>();
-            islandBoy.SetToNormal();
+            CursorManager cursorManager = Camera.main.GetComponent<CursorManager>();
+            cursorManager.SetToNormal();
         }
     }
 
@@ -1065,8 +1065,8 @@ public class MorningPuzzleManager : MonoBehaviour
     void LoadNextLevel()
     {
         GameObject myGameData = GameObject.FindGameObjectWithTag("GameData");
-        GameData islandBoy = myGameData.GetComponent<GameData>();
-        islandBoy.lastLevel = Application.loadedLevelName;
+        GameData gameData = myGameData.GetComponent<GameData>();
+        gameData.lastLevel = Application.loadedLevelName;
         BlacknessFade anim = blackness.GetComponent<BlacknessFade>();
         anim.FadeOutAndLoadLevel("House");
     }
@@ -1277,8 +1277,8 @@ public class MorningPuzzleManager : MonoBehaviour
 
     void FindSandwich()
     {
-        InventoryManager bob = inventory.GetComponent<InventoryManager>();
-        bob.FindAFreeSlot("Sandwich");
+        InventoryManager inventoryManager = inventory.GetComponent<InventoryManager>();
+        inventoryManager.FindAFreeSlot("Sandwich");
         talking = true;
         idle = false;
         text.text = "Huh?";
@@ -1289,8 +1289,8 @@ public class MorningPuzzleManager : MonoBehaviour
     IEnumerator ShowInventory(float time)
     {
         yield return new WaitForSeconds(time);
-        InventoryManager myGimmick = inventory.GetComponent<InventoryManager>();
-        myGimmick.DisplayInventory();
+        InventoryManager inventoryManager = inventory.GetComponent<InventoryManager>();
+        inventoryManager.DisplayInventory();
     }
 
     public void LilyRollsOver()
@@ -1364,8 +1364,8 @@ public class MorningPuzzleManager : MonoBehaviour
                 break;
             case "SynovoTrouserReachSuccess":
                 SynovoTrouserReachWithStick.SetActive(false);
-                InventoryManager bob = inventory.GetComponent<InventoryManager>();
-                bob.FindAFreeSlot("Sandwich");
+                InventoryManager inventoryManager = inventory.GetComponent<InventoryManager>();
+                inventoryManager.FindAFreeSlot("Sandwich");
                 talking = false;
                 idle = true;
                 SynovoFindSandwich.SetActive(true);

@@ -18,7 +18,7 @@ public class SceneEvent : MonoBehaviour
     
     public void UsedFeatherOnCat()
     {
-        var catOOL = sceneManager.GetComponent<WindowLedgeSceneManager>();
-        catOOL.UseFeatherOnCat();
+        var windowLedge = sceneManager.GetComponent<WindowLedgeSceneManager>();
+        windowLedge.UseFeatherOnCat();
     }
 }

@@ -66,8 +66,8 @@ public class SwampBridgePuzzleSceneManager : MonoBehaviour, IMessageSubscriber
 
     private static void __Compile()
     {
-        var aaa = new SwampBridgePuzzleSceneManager();
-        aaa.HandleMessage(-1, Language.English);
+        var manager = new SwampBridgePuzzleSceneManager();
+        manager.HandleMessage(-1, Language.English);
     }
 
     public void HandleMessage<T>(int messageType, T data) where T : struct

@@ -224,8 +224,8 @@ public class ShedSceneManager : MonoBehaviour, IMessageSubscriber {
 		stop2.enabled = false;
 		CameraFollow bump = Camera.main.GetComponent<CameraFollow>();
 		if(bump.currentBumper != null){
-			CameraBumpMove sop = bump.currentBumper.GetComponent<CameraBumpMove>();
-			sop.StopMoving();
+			CameraBumpMove bumper = bump.currentBumper.GetComponent<CameraBumpMove>();
+			bumper.StopMoving();
 		}
 
 		CursorManager cursor = Camera.main.GetComponent<CursorManager>();

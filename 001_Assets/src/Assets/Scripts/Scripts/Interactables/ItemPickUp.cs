@@ -546,10 +546,10 @@ public class ItemPickUp : MonoBehaviour, IMessageSubscriber
             }
             else
             {
-                SynovoBigWorldMovement aid = myPlayer.GetComponent<SynovoBigWorldMovement>();
-                aid.animationOveride = true;
-                aid.anim.Play(InteractionAnimationToPlay);
-                aid.anim.AnimationCompleted = HitCompleteDelegate;
+                SynovoBigWorldMovement walker = myPlayer.GetComponent<SynovoBigWorldMovement>();
+                walker.animationOveride = true;
+                walker.anim.Play(InteractionAnimationToPlay);
+                walker.anim.AnimationCompleted = HitCompleteDelegate;
                 StartCoroutine(HideItemAfterTime());
             }
             foreach (GameObject t in objectsToHideBefore)
