@@ -29,8 +29,6 @@ namespace Game.Tests.Level
 	/// </summary>
 	public sealed class LevelScene
 	{
-		public const string SaveName = "savedGames.gd";
-
 		public SteamPlatform Platform;
 		public GameSettings Settings;
 		public GameObject Camera, Ground, Player, PlayerAnimation, GameDataObject;
@@ -384,7 +382,7 @@ namespace Game.Tests.Level
 		public GameProgress Saved()
 		{
 			GameProgress saved = null;
-			Platform.LoadGame<GameProgress>(SaveName).Done(result => saved = result.Data);
+			Platform.LoadGame<GameProgress>(GameConstants.SaveGameName).Done(result => saved = result.Data);
 			return saved;
 		}
 	}
