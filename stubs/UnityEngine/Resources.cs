@@ -18,8 +18,7 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object
         {
             var found = EngineHost.FindResource(path);
-            var t = found as T;
-            if (!ReferenceEquals(found, null)) return t;
+            if (!ReferenceEquals(found, null)) return found as T;
             Object placeholder = null;
             if (typeof(T) == typeof(Sprite)) placeholder = Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
             else if (typeof(T) == typeof(Texture2D) || typeof(T) == typeof(Texture)) placeholder = new Texture2D(1, 1);

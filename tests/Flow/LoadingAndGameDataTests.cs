@@ -22,8 +22,7 @@ namespace Game.Tests.Flow
 
 		private static bool Subscribed(int message, object subscriber)
 		{
-			var bus = typeof(MessageBus).GetField("_subscribers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Hub.MessageBus);
-			var subscribers = (Dictionary<int, List<IMessageSubscriber>>)bus;
+			var subscribers = (Dictionary<int, List<IMessageSubscriber>>)typeof(MessageBus).GetField("_subscribers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Hub.MessageBus);
 			return subscribers.ContainsKey(message) && subscribers[message].Any(s => ReferenceEquals(s, subscriber));
 		}
 
