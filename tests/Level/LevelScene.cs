@@ -320,6 +320,17 @@ namespace Game.Tests.Level
 			ClickAt(target.GetComponent<Collider>().bounds.center);
 		}
 
+		/// <summary>The wheel shows the inventory and the mouse clicks the item's slot, which the cursor's own raycast sees.</summary>
+		public void ClickSlot(string item)
+		{
+			EngineHost.SetAxis("Mouse ScrollWheel", -1f);
+			EngineHost.RunFrame();
+			EngineHost.SetAxis("Mouse ScrollWheel", 0f);
+			EngineHost.RunFor(0.5f);
+			Click(Array.Find(Slots, slot => slot.inUse && slot.currentItem == item).gameObject);
+			EngineHost.RunFor(0.5f);
+		}
+
 		/// <summary>A pad button pressed for a frame and released (the virtual button and its joystick key,
 		/// as the input manager maps them: "A" JoystickButton0, "B" 1, "X" 2, "Y" 3).</summary>
 		public void PadPress(string button, KeyCode key)

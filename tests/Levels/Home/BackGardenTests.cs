@@ -271,7 +271,8 @@ namespace Game.Tests.Levels.Home
 			Assert.True(level.RunUntil(() => level.Subtitle.text == string.Empty && level.Clicks.enabled && !level.Cursor.HideCursor));
 			Assert.False(GameProgress.current.shedDoorUnLocked);
 
-			HomeScene.Use(level, "Water Pump", door.gameObject);
+			level.ClickSlot("Water Pump");
+			level.Click(door.gameObject);
 			Assert.True(door.usedShard);
 			Assert.True(level.RunUntil(() => door.synovoOpenDoorAnimation.activeSelf));
 			Assert.Equal(door.desiredOpenDoorPosition, level.Player.transform.position);

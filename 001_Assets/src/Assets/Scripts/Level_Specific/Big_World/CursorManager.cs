@@ -551,7 +551,7 @@ public class CursorManager : MonoBehaviour, Pewter.Core.Messaging.IMessageSubscr
 								SetToSandwich();
 								holdingItem = true;
 								break;
-							case "Shard":
+							case "Water Pump":
 								SetToShard();
 								holdingItem = true;
 								break;
