@@ -245,7 +245,8 @@ namespace Game.Tests.Levels.Merr
 			Assert.True(merr.portal.activeSelf);
 			Assert.Equal("LilyGlove", level.Slots[0].currentItem);
 
-			Use(level, "LilyGlove", merr.portal);
+			level.ClickSlot("LilyGlove");
+			level.Click(merr.portal);
 			Assert.True(portal.clickedOn);
 			Assert.True(level.RunUntil(() => GameProgress.current.portalOverMonsterOpen));
 			Assert.Equal(portal.desiredPlayerLocation, lily.transform.position);

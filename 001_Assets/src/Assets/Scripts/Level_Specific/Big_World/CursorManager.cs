@@ -602,18 +602,23 @@ public class CursorManager : MonoBehaviour, Pewter.Core.Messaging.IMessageSubscr
 								break;
 							case "Teddy":
 								SetToTeddy();
+								holdingItem = true;
 								break;
 							case "Padlock":
 								SetToPadlock();
+								holdingItem = true;
 								break;
 							case "Rope":
 								SetToRope();
+								holdingItem = true;
 								break;
 							case "BirrelFur":
 								SetToBirrelFur();
+								holdingItem = true;
 								break;
 							case "LilyGlove":
 								SetToLilyGlove();
+								holdingItem = true;
 								break;
 						}
 					}
