@@ -319,6 +319,10 @@ namespace Game.Tests.Levels.Merr
 			EngineHost.RunFor(0.5f);
 			level.ClickAt(new Vector3(120f, 0f, 0f));
 			Assert.True(level.RunUntil(() => lilySaves.transform.position.x > 115f));
+			level.Cursor.InventoryClick(Array.Find(level.Slots, slot => slot.currentItem == "Rope").gameObject);
+			EngineHost.RunFor(0.5f);
+			Assert.True(level.Cursor.holdingItem);
+			Assert.Equal("PokerOnHover", level.Inventory.iosCurrentItem.name);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 

@@ -2935,6 +2935,7 @@ public class CursorManager : MonoBehaviour, Pewter.Core.Messaging.IMessageSubscr
 		currentCursor = Poker;
 		currentItem = "Rope";
 		currentItemTexture = Poker;
+		itemOnHoverCursor = PokerOnHover;
 	}
 	
 	public void SetToUseRopeWith()
