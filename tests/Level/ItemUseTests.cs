@@ -38,12 +38,7 @@ namespace Game.Tests.Level
 				GameProgress.current.gotSword = true;
 				addObjects(s);
 			});
-			EngineHost.SetAxis("Mouse ScrollWheel", -1f);
-			EngineHost.RunFrame();
-			EngineHost.SetAxis("Mouse ScrollWheel", 0f);
-			EngineHost.RunFor(0.5f);
-			level.Click(level.Slots[0].gameObject);
-			EngineHost.RunFor(0.5f);
+			level.ClickSlot("Sword");
 			return level;
 		}
 

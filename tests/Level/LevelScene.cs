@@ -320,13 +320,19 @@ namespace Game.Tests.Level
 			ClickAt(target.GetComponent<Collider>().bounds.center);
 		}
 
-		/// <summary>The wheel shows the inventory and the mouse clicks the item's slot, which the cursor's own raycast sees.</summary>
-		public void ClickSlot(string item)
+		/// <summary>The mouse wheel shows the inventory, which then comes down.</summary>
+		public void ShowInventoryWithTheWheel()
 		{
 			EngineHost.SetAxis("Mouse ScrollWheel", -1f);
 			EngineHost.RunFrame();
 			EngineHost.SetAxis("Mouse ScrollWheel", 0f);
 			EngineHost.RunFor(0.5f);
+		}
+
+		/// <summary>The wheel shows the inventory and the mouse clicks the item's slot, which the cursor's own raycast sees.</summary>
+		public void ClickSlot(string item)
+		{
+			ShowInventoryWithTheWheel();
 			Click(Array.Find(Slots, slot => slot.inUse && slot.currentItem == item).gameObject);
 			EngineHost.RunFor(0.5f);
 		}

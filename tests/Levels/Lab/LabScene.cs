@@ -91,10 +91,7 @@ namespace Game.Tests.Levels.Lab
 			{
 				s.Inventory.FindAFreeSlot(item);
 			}
-			EngineHost.SetAxis("Mouse ScrollWheel", -1f);
-			EngineHost.RunFrame();
-			EngineHost.SetAxis("Mouse ScrollWheel", 0f);
-			EngineHost.RunFor(0.5f);
+			s.ShowInventoryWithTheWheel();
 			s.Cursor.InventoryClick(Array.Find(s.Slots, slot => slot.inUse && slot.currentItem == item).gameObject);
 			EngineHost.RunFor(0.5f);
 		}

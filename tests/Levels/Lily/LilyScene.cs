@@ -76,10 +76,7 @@ namespace Game.Tests.Levels.Lily
 		/// trigger hands it to CursorManager.InventoryClick while the cursor's own raycast sees the slot too.</summary>
 		public static void Take(LevelScene level, string item)
 		{
-			EngineHost.SetAxis("Mouse ScrollWheel", -1f);
-			EngineHost.RunFrame();
-			EngineHost.SetAxis("Mouse ScrollWheel", 0f);
-			EngineHost.RunFor(0.5f);
+			level.ShowInventoryWithTheWheel();
 			var slot = Array.Find(level.Slots, s => s.currentItem == item).gameObject;
 			level.PointAt(slot);
 			EngineHost.RunFrame();
